@@ -1,0 +1,16 @@
+namespace BririDex.Shared.Core.DeviceServices
+{
+	public interface IPlatformMap
+	{
+		/// <summary>
+		/// Coordinates are passed as strings, so each platform parses them itself.
+		/// </summary>
+		bool ShowMap (string sLatitude, string sLongitude);
+
+		bool ShowMap (string sStreet, string sCity, string sState, string sZIP);
+
+		bool ShowNavigation (string sLatitude, string sLongitude);
+
+		bool ShowNavigation (string sStreet, string sCity, string sState, string sZIP);
+	}
+}

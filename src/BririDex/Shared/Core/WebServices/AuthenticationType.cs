@@ -1,0 +1,8 @@
+namespace BririDex.Shared.Core.WebServices
+{
+	public enum AuthenticationType
+	{
+		None,
+		Basic
+	}
+}

@@ -1,0 +1,904 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Xml.Serialization;
+using Android.Util;
+using Newtonsoft.Json;
+using BririDex.Shared.Core.Collections;
+using BririDex.Shared.Core.Database;
+using BririDex.Shared.Core.Database.Device;
+using BririDex.Shared.Core.Database.Outbox;
+using BririDex.Shared.Core.Database.Security;
+using BririDex.Shared.Core.Diagnostics;
+using BririDex.Shared.Core.Extensions;
+using BririDex.Shared.Core.Messenger;
+using BririDex.Shared.Core.Models;
+using BririDex.Shared.Core.Models.Device;
+using BririDex.Shared.Core.Models.Outbox;
+using BririDex.Shared.Core.Models.Rest.Outbox;
+using BririDex.Shared.Core.Models.Security.Account;
+using BririDex.Shared.Core.Security;
+using BririDex.Shared.Core.WebServices;
+using QuameFen.Shared.Core.Database.Common;
+using QuameFen.Shared.Core.Database.Common.Exceptions;
+using QuameFen.Shared.Core.Database.PrivateProperty.Common;
+using QuameFen.Shared.Core.Database.PrivateProperty.Violations;
+using QuameFen.Shared.Core.Extensions;
+using QuameFen.Shared.Core.Messenger;
+using QuameFen.Shared.Core.Models.Common;
+using QuameFen.Shared.Core.Models.PrivateProperty.Common;
+using QuameFen.Shared.Core.Models.PrivateProperty.Common.CommonResponseService;
+using QuameFen.Shared.Core.Models.PrivateProperty.Violations.OutboxMessages;
+using QuameFen.Shared.Core.WebServices.Outbox.PrivateProperty.Violation;
+using QuameFen.Shared.Core.WebServices.PrivateProperty.Common;
+using QuameFen.Shared.Core.WebServices.PrivateProperty.LotService.ListDeviceConfigByLot;
+using QuameFen.Shared.Core.WebServices.PrivateProperty.ViolationService;
+using QuameFen.Shared.Core.WebServices.PrivateProperty.ViolationService.ListViolations;
+using QuameFen.Shared.Core.Models;
+using QuameFen.Shared.Core.Models.PrivateProperty.Violations;
+using QuameFen.Shared.Core.Models.Common;
+using QuameFen.Shared.Core.Models.Outbox;
+
+
+namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations
+{
+  public partial class ViolationModel : RangerModel, IOutboxSender
+  {
+    /// <summary>
+    /// Uses Generics to retrieve all the violation summaries for a specific type of items.
+    /// So you can pass a list of lots or cars to get the violation summary for that type of object.
+    /// </summary>
+    /// <typeparam name="T">Must be able to those items must be ICompanyLotIDs</typeparam>
+    /// <param name="oItems">The list of items to get the summaries</param>
+    /// <returns>A list of Violation summaries per item</returns>
+    public async Task<List<ViolationSummary<T>>> GetViolationSummary<T>(List<T> oItems) where T : ICompanyLotID
+    {
+      // The summary table is read once and shared by all items, so the cost does not grow with the
+      // number of items. An empty list gives an empty result.
+      Logger.Trace("[ViolationModel:GetViolationSummary]");
+
+      DataTable dtVehicleSummary = null;
+      List<ViolationSummary<T>> lstViolationSummary = null;
+
+      using (ViolationDataModel oViolationDataModel = new ViolationDataModel())
+      {
+        dtVehicleSummary = await oViolationDataModel.GetViolationSummary();
+        lstViolationSummary = new List<ViolationSummary<T>>();
+        foreach (T oItem in oItems)
+        {
+          lstViolationSummary.Add(new ViolationSummary<T>(oItem, dtVehicleSummary));
+        }
+      }
+      return (lstViolationSummary);
+    }
+
+
+    /// <summary>
+    /// Returns true once the violation store is cleared. A failure while clearing the
+    /// recent-updates list is ignored and does not change the result.
+    /// </summary>
+    public async Task<bool> DumpAll()
+    {
+
+      Logger.Trace("[ViolationModel:DumpAll]");
+      try
+      {
+
+        // Dump Violations
+        using (var model = new ViolationDataModel())
+        {
+          await model.DumpAll();
+        }
+
+        // Dump ViolationRecentUpdatesList
+        try
+        {
+          m_oRecentUpdated.Dump();
+        }
+        catch (Exception)
+        {
+          ;
+        }
+
+        return (true);
+      }
+      catch (Exception oException)
+      {
+        Logger.LogException(oException);
+      }
+      return (false);
+    }
+
+
+    /// <summary>
+    /// Static, so every ViolationModel instance shares one recent-updates list, and DumpAll clears
+    /// it for all of them.
+    /// </summary>
+    protected static ViolationRecentUpdatesList m_oRecentUpdated = new ViolationRecentUpdatesList();
+
+    /// <summary>
+    /// Routes an outbox message to its handler by OutboxMessageTypeID. An unknown type yields no
+    /// result, so nothing is recorded and false is returned.
+    /// </summary>
+    public async Task<bool> SendMessage(OutboxMessage oOutboxMessage)
+    {
+
+      Logger.Trace("__________________________________________" + oOutboxMessage.OutboxResultCode);
+      Logger.Trace("[ViolationModel:SendMessage] oOutboxMessage=" + oOutboxMessage.ToString());
+      OutboxResult oOutboxResult = null;
+      switch (oOutboxMessage.Outbox.OutboxMessageTypeID)
+      {
+        case (int)OutboxMessageType.Violation_StatusUpdated:
+          oOutboxResult = await this.OutboxViolationStatusUpdate(oOutboxMessage);
+          break;
+        case (int)OutboxMessageType.Violation_Created:
+          oOutboxResult = await this.OutboxViolationCreated(oOutboxMessage);
+          break;
+        case (int)OutboxMessageType.Violation_Updated:
+          oOutboxResult = await this.OutboxViolationUpdated(oOutboxMessage);
+          break;
+        case (int)OutboxMessageType.Violation_DocumentReferenceCreated:
+          oOutboxResult = await this.OutboxViolationSaveDocumentReference(oOutboxMessage);
+          break;
+        case (int)OutboxMessageType.Violation_TowJobStatusUpdated:
+          oOutboxResult = await this.OutboxViolationTowJobStatusUpdate(oOutboxMessage);
+          break;
+        case (int)OutboxMessageType.Violation_DetailUpdated:
+          oOutboxResult = await this.OutboxViolationDetailUpdate(oOutboxMessage);
+          break;
+        default:
+          Logger.Warning("[ViolationModel:SendMessage] Unexpected: " + oOutboxMessage.Outbox.OutboxMessageTypeID);
+          break;
+      }
+      if (oOutboxResult == null)
+      {
+        Logger.Warning("[ViolationModel:SendMessage] Should not be here!");
+        return (false);
+      }
+      // The result is recorded before the success flag goes back to the outbox caller.
+      await this.RecordOutboxResult(oOutboxResult);
+      Logger.Trace("---------------------------------- " + oOutboxResult.Success);
+      return (oOutboxResult.Success);
+    }
+
+    protected async Task<OutboxResult> OutboxViolationStatusUpdate(OutboxMessage oOutboxMessage)
+    {
+
+      Logger.Trace("__________________________________________" + oOutboxMessage.OutboxResultCode);
+      Logger.Trace("[ViolationModel:OutboxViolationStatusUpdate] oOutboxMessage=" + oOutboxMessage.ToString());
+      // A message with a recorded success is not sent again; the handler reports AlreadyDone
+      // instead.
+      if (oOutboxMessage.OutboxMessageAttempts.Success == true)
+      {
+        return (OutboxResult.AlreadyDone());
+      }
+
+      ExecuteResult oExecuteResult = null;
+      OutboxListViolationsResponse oOutboxListViolationsResponse = null;
+
+      using (ViolationDataModel oViolationDataModel = new ViolationDataModel())
+      {
+        // The violation to refresh is read from the local store first. If it is absent, the
+        // attempt is recorded as failed and no server call is made.
+        Violation oViolation = await oViolationDataModel.RetrieveViolation(128);
+       
+
+        if (oViolation == null)
+        {
+          Logger.Warning("[ViolationModel:OutboxViolationStatusUpdate] Unable to retrieve violation!");
+          await oOutboxMessage.RecordAttempt(false, null);
+          return (OutboxResult.NoRetry(null));
+        }
+        Logger.Trace("__________________________________________" + oOutboxMessage.OutboxResultCode);
+
+
+        DeviceModel oDeviceModel = new DeviceModel();
+        String sDeviceToken = await oDeviceModel.GetDeviceToken();
+        // Only violations with a positive ViolationID are looked up on the server. Any other ID
+        // leaves the response null, so nothing is written locally.
+        if (oViolation.ViolationID > 0)
+        {
+          oOutboxListViolationsResponse = await this.PPListViolationsByViolationID(
+            sDeviceToken,
+            oViolation.ViolationID);
+        }
+        else
+        {
+          oOutboxListViolationsResponse = null;
+        }
+      }
+
+      if ((oOutboxListViolationsResponse != null) && (oOutboxListViolationsResponse.listViolationsResponse != null))
+      {
+        if (oOutboxListViolationsResponse.listViolationsResponse.violations != null)
+        {
+          foreach (ViolationDataObject oViolationDataObject in oOutboxListViolationsResponse.listViolationsResponse.violations)
+          {
+            Violation oResponseViolation = ViolationConverter(oViolationDataObject);
+
+            using (var oViolationModel = new ViolationDataModel())
+            {
+              // Each returned server record overwrites the local copy. oExecuteResult keeps only
+              // the result of the last record.
+              oExecuteResult = await oViolationModel.UpdateViolation(ref oResponseViolation, true);
+            }
+          }
+        }
+      }
+
+      await oOutboxMessage.RecordAttempt(oExecuteResult.Success, oExecuteResult.StatusMessage);
+      return (OutboxResult.NoRetry(oExecuteResult.Success));
+    }
+
+    protected async Task<OutboxResult> OutboxViolationCreated(OutboxMessage oOutboxMessage)
+    {
+      Logger.Trace("__________________________________________" + oOutboxMessage.OutboxResultCode);
+      Logger.Trace("[ViolationModel:OutboxViolationCreated] oOutboxMessage=" + oOutboxMessage.ToString());
+
+      if (oOutboxMessage.OutboxMessageAttempts.Success == true)
+      {
+        return (OutboxResult.AlreadyDone());
+      }
+
+      ViolationCreatedOutboxMessage oViolationCreatedOutboxMessage = oOutboxMessage as ViolationCreatedOutboxMessage;
+      // The context is taken before the try, so a message of the wrong type fails outside the
+      // handlers below.
+      ViolationOutboxContext oViolationOutboxContext = oViolationCreatedOutboxMessage.MessageContext;
+
+      try
+      {
+        Violation oViolation = await this.RetrieveViolation(oViolationCreatedOutboxMessage.ViolationID);
+        Logger.Trace("__________________________________________" + oOutboxMessage.OutboxResultCode);
+
+        DeviceModel oDeviceModel = new DeviceModel();
+        string sDeviceToken = await oDeviceModel.GetDeviceToken();
+
+        ExecuteResult oExecuteResult = await this.PPViolationCreate(
+           sDeviceToken,
+           oViolation.CompanyID,
+           oViolation.CompanyLotID,
+           oViolation.OfflineID,
+           oViolation.ViolationID,
+           oViolation.VehicleYear,
+           oViolation.VehicleColor,
+           oViolation.VehicleMake,
+           oViolation.VehicleModel,
+           oViolation.Vin,
+           oViolation.License,
+           oViolation.LicenseState,
+           oViolation.ViolationTypeID,
+           oViolation.PatrolJobID,
+           oViolation.StatusID,
+           oViolation.StatusTime.GetValueOrDefault().ToUniversalTime(),
+           oViolation.DriverNotes,
+           oViolation.WarningTagRequiredFlag,
+           oViolation.WarningTagTime.ToUniversalTime(),
+           oViolation.Latitude.GetValueOrDefault(),
+           oViolation.Longitude.GetValueOrDefault(),
+           oViolation.GPSTime.GetValueOrDefault().ToUniversalTime(),
+           oViolation.Address1,
+           oViolation.City,
+           oViolation.State,
+           oViolation.Zip,
+           oOutboxMessage.OutboxMessageAttempts.Count + 1);
+
+        // When the server answers the first create with "offline exists" (compared in lower case),
+        // the same fields are sent again through ViolationWebService.ViolationCreate. That result
+        // replaces the first one for everything that follows.
+        if(oExecuteResult.StatusMessage.ToLower() == "offline exists")
+          {
+
+          ViolationWebService oViolationWebService = new ViolationWebService();
+          oExecuteResult = await oViolationWebService.ViolationCreate(
+          sDeviceToken,
+          oViolation.CompanyID,
+          oViolation.CompanyLotID,
+          oViolation.OfflineID,
+          oViolation.ViolationID,
+          oViolation.VehicleYear,
+          oViolation.VehicleColor,
+          oViolation.VehicleMake,
+          oViolation.VehicleModel,
+          oViolation.Vin,
+          oViolation.License,
+          oViolation.LicenseState,
+          oViolation.ViolationTypeID,
+          oViolation.PatrolJobID,
+          oViolation.StatusID,
+          oViolation.StatusTime.GetValueOrDefault().ToUniversalTime(),
+          oViolation.DriverNotes,
+          oViolation.WarningTagRequiredFlag,
+          oViolation.WarningTagTime.ToUniversalTime(),
+          oViolation.Latitude.GetValueOrDefault(),
+          oViolation.Longitude.GetValueOrDefault(),
+          oViolation.GPSTime.GetValueOrDefault().ToUniversalTime(),
+          oViolation.Address1,
+          oViolation.City,
+          oViolation.State,
+          oViolation.Zip,
+          oOutboxMessage.OutboxMessageAttempts.Count + 1);
+          }
+
+        // One attempt is recorded per pass, after any resend, so the stored result is that of the
+        // last create call.
+        await oOutboxMessage.RecordAttempt(oExecuteResult.Success, oExecuteResult.StatusMessage);
+
+
+        if (oExecuteResult.Success)
+        {
+          // A tow status captured with the create goes out as its own
+          // Violation_TowJobStatusUpdated message. It is queued only after the server accepted the
+          // violation, so the tow update cannot arrive before the violation exists there.
+          if (oViolationOutboxContext.TowJobStatusID != null)
+          {
+            OutboxMessage oNewOutboxMessage = new OutboxMessage(OutboxMessageType.Violation_TowJobStatusUpdated);
+            ViolationOutboxContext oNewViolationOutboxContext = new ViolationOutboxContext(oOutboxMessage as ViolationOutboxMessage);
+            oNewViolationOutboxContext.TowJobStatusID = oViolationOutboxContext.TowJobStatusID;
+
+            using (OutboxBackgroundModel oOutboxBackgroundModel = new OutboxBackgroundModel())
+            {
+              Logger.Trace("__________________________________________" + oOutboxMessage.OutboxResultCode);
+              // The new message is inserted in the background with an empty continuation task.
+              await oOutboxBackgroundModel.InsertOutboxMessageInBackground(oNewOutboxMessage, false, new Task(() => { }));
+            }
+    }
+
+          Logger.Debug("oViolation.ViolationID = " + oViolation.ViolationID);
+
+          using (var oViolationModel = new ViolationDataModel())
+          {
+            // Local documents are renamed from the offline ID to the server ViolationID first. The
+            // re-read below and the upload then see the renamed documents.
+            oExecuteResult = await oViolationModel.ViolationRenameDocuments(oViolation.ViolationID, oViolation.OfflineID);
+          }
+
+          using (var oViolationModel = new ViolationDataModel())
+          {
+            string sDeviceToken1 = await oDeviceModel.GetDeviceToken();
+            // The violation is read again so that ViolationDocuments reflects the rename rather
+            // than the copy loaded before the create.
+            oViolation = await oViolationModel.RetrieveViolation(oViolation.ViolationID);
+
+            oExecuteResult = await this.PPViolationDocumentsCreate(
+              sDeviceToken1,
+              oViolation.ViolationID,
+              oViolation.ViolationDocuments
+              );
+          }
+
+
+          //Update Violation's client token to match offline id.
+          ViolationWebService oViolationWebService = new ViolationWebService();
+          // Runs after the document upload and overwrites oExecuteResult. On the success path, the
+          // value returned below is therefore the outcome of this update, not of the create.
+          oExecuteResult = await oViolationWebService.PPViolationUpdate(
+            sDeviceToken,
+            oViolation.ViolationID,
+            oViolation.OfflineID,
+            oViolation.ViolationTypeID,
+            oViolation.PatrolJobID,
+            oViolation.StatusID,
+            oViolation.StatusTime.GetValueOrDefault().ToUniversalTime(),
+            oViolation.DriverNotes,
+            oViolation.WarningTagRequiredFlag,
+            oViolation.WarningTagTime.ToUniversalTime(),
+            oViolation.Latitude.GetValueOrDefault(),
+            oViolation.Longitude.GetValueOrDefault(),
+            oViolation.GPSTime.GetValueOrDefault().ToUniversalTime(),
+            oOutboxMessage.OutboxMessageAttempts.Count + 1);
+        Logger.Trace("__________________________________________" + oOutboxMessage.OutboxResultCode);
+        }
+
+
+
+
+        // Every path through the create returns NoRetry. Whether the message is sent again rests
+        // with the outbox, using the recorded attempts.
+        return (OutboxResult.NoRetry(oExecuteResult.Success));
+      }
+      catch (WebServiceResponseErrorException oException)
+      {
+        await oOutboxMessage.RecordAttempt(false, oException.InnerMessage);
+
+        // An invalid token is reported as SessionNotClosed rather than as a plain failure, so the
+        // caller can tell a session problem apart from a rejected message.
+        if (oException.Response == WebServiceResponse.Error_InvalidToken)
+        {
+          return (OutboxResult.SessionNotClosed("Invalid Token"));
+        }
+
+        // Any other service error counts as a final failure for this pass.
+        return (OutboxResult.NoRetry(false));
+      }
+      catch (ModelNotFoundException)
+      {
+        await oOutboxMessage.RecordAttempt(false, "Violation Not Found in model");
+        return (OutboxResult.NoRetry(false));
+      }
+      catch (Exception oException)
+      {
+        await oOutboxMessage.RecordAttempt(false, oException.Message);
+        Logger.LogException(oException);
+        throw;
+      }
+    }
+
+    /// <summary>
+    /// Sends the local state of the violation as an update. It uses the same fields and the same
+    /// web call as OutboxViolationDetailUpdate.
+    /// </summary>
+    protected async Task<OutboxResult> OutboxViolationUpdated(OutboxMessage oOutboxMessage)
+    {
+      Logger.Trace("__________________________________________" + oOutboxMessage.OutboxResultCode);
+      Logger.Trace("[ViolationModel:OutboxViolationUpdated] oOutboxMessage=" + oOutboxMessage.ToString());
+
+      if (oOutboxMessage.OutboxMessageAttempts.Success == true)
+      {
+        return (OutboxResult.AlreadyDone());
+      }
+
+
+
+      ViolationUpdatedOutboxMessage oViolationUpdatedOutboxMessage = oOutboxMessage as ViolationUpdatedOutboxMessage;
+      ViolationOutboxContext oViolationOutboxContext = oViolationUpdatedOutboxMessage.MessageContext;
+
+      Logger.Trace(oOutboxMessage.Outbox.OutboxMessageID.ToString());
+
+      try
+      {
+        Violation oViolation = await this.RetrieveViolation(oViolationUpdatedOutboxMessage.ViolationID);
+
+        DeviceModel oDeviceModel = new DeviceModel();
+        string sDeviceToken = await oDeviceModel.GetDeviceToken();
+
+        ViolationWebService oViolationWebService = new ViolationWebService();
+        ExecuteResult oExecuteResult = await oViolationWebService.PPViolationUpdate(
+          sDeviceToken,
+          oViolation.ViolationID,
+          oViolation.OfflineID,
+          oViolation.ViolationTypeID,
+          oViolation.PatrolJobID,
+          oViolation.StatusID,
+          oViolation.StatusTime.GetValueOrDefault().ToUniversalTime(),
+          oViolation.DriverNotes,
+          oViolation.WarningTagRequiredFlag,
+          oViolation.WarningTagTime.ToUniversalTime(),
+          oViolation.Latitude.GetValueOrDefault(),
+          oViolation.Longitude.GetValueOrDefault(),
+          oViolation.GPSTime.GetValueOrDefault().ToUniversalTime(),
+          oOutboxMessage.OutboxMessageAttempts.Count + 1);
+
+        await oOutboxMessage.RecordAttempt(oExecuteResult.Success, oExecuteResult.StatusMessage);
+        return (OutboxResult.NoRetry(oExecuteResult.Success));
+      }
+      catch (WebServiceResponseErrorException oException)
+      {
+        await oOutboxMessage.RecordAttempt(false, oException.InnerMessage);
+
+        if (oException.Response == WebServiceResponse.Error_InvalidToken)
+        {
+          return (OutboxResult.SessionNotClosed("Invalid Token"));
+        }
+
+        return (OutboxResult.NoRetry(false));
+      }
+      catch (ModelNotFoundException)
+      {
+        await oOutboxMessage.RecordAttempt(false, "Violation Not Found in model");
+        return (OutboxResult.NoRetry(false));
+      }
+      catch (Exception oException)
+      {
+        await oOutboxMessage.RecordAttempt(false, oException.Message);
+        Logger.LogException(oException);
+        throw;
+      }
+    }
+
+    protected async Task<OutboxResult> OutboxViolationSaveDocumentReference(OutboxMessage oOutboxMessage)
+    {
+      Logger.Trace("__________________________________________" + oOutboxMessage.OutboxResultCode);
+      Logger.Trace("[ViolationModel:OutboxViolationSaveDocumentReference] oOutboxMessage=" + oOutboxMessage.ToString());
+
+      if (oOutboxMessage.OutboxMessageAttempts.Success == true)
+      {
+        return (OutboxResult.AlreadyDone());
+      }
+
+      ViolationDocumentReferenceCreatedOutboxMessage oViolationDocumentReferenceCreatedOutboxMessage = oOutboxMessage as ViolationDocumentReferenceCreatedOutboxMessage;
+      ViolationOutboxContext oViolationOutboxContext = oViolationDocumentReferenceCreatedOutboxMessage.MessageContext;
+      Logger.Trace("__________________________________________" + oOutboxMessage.OutboxResultCode);
+
+      try
+      {
+        Logger.Trace("__________________________________________" + oOutboxMessage.OutboxResultCode);
+        // The file name is sent as the document type name.
+        string sDocumentTypeName = Path.GetFileName(oViolationDocumentReferenceCreatedOutboxMessage.Path);
+        // The whole file is read into memory and Base64-encoded, which grows it by a third: a 3 MB
+        // photo becomes a 4 MB string. A missing file throws into the general catch, which records
+        // a failed attempt and rethrows.
+        string sDocumentData = Convert.ToBase64String(File.ReadAllBytes(oViolationDocumentReferenceCreatedOutboxMessage.Path));
+        Logger.Trace("__________________________________________" + oOutboxMessage.OutboxResultCode);
+
+        DeviceModel oDeviceModel = new DeviceModel();
+        string sDeviceToken = await oDeviceModel.GetDeviceToken();
+        Logger.Trace("__________________________________________" + oOutboxMessage.OutboxResultCode);
+
+        ViolationWebService oViolationWebService = new ViolationWebService();
+        ExecuteResult oExecuteResult = await oViolationWebService.ViolationSaveDocumentReference(
+          sDeviceToken,
+          oViolationDocumentReferenceCreatedOutboxMessage.ViolationID,
+          oViolationDocumentReferenceCreatedOutboxMessage.ViolationDocumentID,
+          sDocumentTypeName, 
+          sDocumentData,   
+          oOutboxMessage.OutboxMessageAttempts.Count + 1);
+
+        await oOutboxMessage.RecordAttempt(oExecuteResult.Success, oExecuteResult.StatusMessage);
+        Logger.Trace("__________________________________________" + oOutboxMessage.OutboxResultCode);
+        return (OutboxResult.NoRetry(oExecuteResult.Success));
+      }
+      catch (WebServiceResponseErrorException oException)
+      {
+        await oOutboxMessage.RecordAttempt(false, oException.InnerMessage);
+
+        if (oException.Response == WebServiceResponse.Error_InvalidToken)
+        {
+          return (OutboxResult.SessionNotClosed("Invalid Token"));
+        }
+
+        return (OutboxResult.NoRetry(false));
+      }
+      catch (ModelNotFoundException)
+      {
+        await oOutboxMessage.RecordAttempt(false, "Violation Not Found in model");
+        return (OutboxResult.NoRetry(false));
+      }
+      catch (Exception)
+      {
+        await oOutboxMessage.RecordAttempt(false);
+        throw;
+      }
+    }
+
+    protected async Task<OutboxResult> OutboxViolationTowJobStatusUpdate(OutboxMessage oOutboxMessage)
+    {
+      Logger.Trace("__________________________________________" + oOutboxMessage.OutboxResultCode);
+      Logger.Trace("[ViolationModel:OutboxViolationTowJobStatusUpdate] oOutboxMessage=" + oOutboxMessage.ToString());
+
+      if (oOutboxMessage.OutboxMessageAttempts.Success == true)
+      {
+        return (OutboxResult.AlreadyDone());
+      }
+
+      ViolationTowJobStatusUpdatedOutboxMessage oViolationTowJobStatusUpdatedOutboxMessage = oOutboxMessage as ViolationTowJobStatusUpdatedOutboxMessage;
+      ViolationOutboxContext oViolationOutboxContext = oViolationTowJobStatusUpdatedOutboxMessage.MessageContext;
+
+      try
+      {
+        Violation oViolation = await this.RetrieveViolation(oViolationTowJobStatusUpdatedOutboxMessage.ViolationID);
+
+        // Tow status is sent only while the violation is ReadyToTow. This early return records no
+        // attempt.
+        if (oViolation.Status != Violation.ViolationStatus.ReadyToTow)
+        {
+          Logger.Warning("[ViolationModel:OutboxViolationTowJobStatusUpdate] Violation invalid for tow status update: " + oViolation.ToString());
+          return (OutboxResult.NoRetry(false));
+        }
+
+        // A null or non-positive host status is never sent, so the cast below always sees a
+        // positive value.
+        if (oViolation.TowJobHostStatusID == null || oViolation.TowJobHostStatusID <= 0)
+        {
+          Logger.Warning("[ViolationModel:OutboxViolationTowJobStatusUpdate] Tow is status invalid: " + oViolation.TowJobHostStatusID);
+          return (OutboxResult.NoRetry(false));
+        }
+
+        DeviceModel oDeviceModel = new DeviceModel();
+        string sDeviceToken = await oDeviceModel.GetDeviceToken();
+
+        ViolationWebService oViolationWebService = new ViolationWebService();
+        ExecuteResult oExecuteResult = await oViolationWebService.ViolationTowJobStatusUpdate(
+          sDeviceToken,
+          oViolation.ViolationID,
+          (int)oViolation.TowJobHostStatusID,
+          oOutboxMessage.OutboxMessageAttempts.Count + 1);
+
+        await oOutboxMessage.RecordAttempt(oExecuteResult.Success, oExecuteResult.StatusMessage);
+        return (OutboxResult.NoRetry(oExecuteResult.Success));
+      }
+      catch (WebServiceResponseErrorException oException)
+      {
+        await oOutboxMessage.RecordAttempt(false, oException.InnerMessage);
+
+        if (oException.Response == WebServiceResponse.Error_InvalidToken)
+        {
+          return (OutboxResult.SessionNotClosed("Invalid Token"));
+        }
+
+        return (OutboxResult.NoRetry(false));
+      }
+      catch (ModelNotFoundException)
+      {
+        await oOutboxMessage.RecordAttempt(false, "Violation Not Found in model");
+        return (OutboxResult.NoRetry(false));
+      }
+      catch (Exception oException)
+      {
+        await oOutboxMessage.RecordAttempt(false, oException.Message);
+        Logger.LogException(oException);
+        throw;
+      }
+    }
+
+    /// <summary>
+    /// Sends the same PPViolationUpdate as OutboxViolationUpdated. Only the message type and its
+    /// context class differ.
+    /// </summary>
+    protected async Task<OutboxResult> OutboxViolationDetailUpdate(OutboxMessage oOutboxMessage)
+    {
+      Logger.Trace("__________________________________________" + oOutboxMessage.OutboxResultCode);
+      Logger.Trace("[ViolationModel:OutboxViolationDetailUpdate] oOutboxMessage=" + oOutboxMessage.ToString());
+
+      if (oOutboxMessage.OutboxMessageAttempts.Success == true)
+      {
+        return (OutboxResult.AlreadyDone());
+      }
+
+      ViolationDetailUpdatedOutboxMessage oViolationDetailUpdatedOutboxMessage = oOutboxMessage as ViolationDetailUpdatedOutboxMessage;
+      ViolationOutboxContext oViolationOutboxContext = oViolationDetailUpdatedOutboxMessage.MessageContext;
+
+      try
+      {
+        Violation oViolation = await this.RetrieveViolation(oViolationDetailUpdatedOutboxMessage.ViolationID);
+        Logger.Debug("oViolation.ViolationID = " + oViolationDetailUpdatedOutboxMessage.ViolationID);
+
+        DeviceModel oDeviceModel = new DeviceModel();
+        string sDeviceToken = await oDeviceModel.GetDeviceToken();
+
+        ViolationWebService oViolationWebService = new ViolationWebService();
+
+        ExecuteResult oExecuteResult = await oViolationWebService.PPViolationUpdate(
+          sDeviceToken,
+          oViolation.ViolationID,
+          oViolation.OfflineID,
+          oViolation.ViolationTypeID,
+          oViolation.PatrolJobID,
+          oViolation.StatusID,
+          oViolation.StatusTime.GetValueOrDefault().ToUniversalTime(),
+          oViolation.DriverNotes,
+          oViolation.WarningTagRequiredFlag,
+          oViolation.WarningTagTime.ToUniversalTime(),
+          oViolation.Latitude.GetValueOrDefault(),
+          oViolation.Longitude.GetValueOrDefault(),
+          oViolation.GPSTime.GetValueOrDefault().ToUniversalTime(),
+          oOutboxMessage.OutboxMessageAttempts.Count + 1);
+
+        await oOutboxMessage.RecordAttempt(oExecuteResult.Success, oExecuteResult.StatusMessage);
+        return (OutboxResult.NoRetry(oExecuteResult.Success));
+      }
+      catch (WebServiceResponseErrorException oException)
+      {
+        await oOutboxMessage.RecordAttempt(false, oException.InnerMessage);
+
+        if (oException.Response == WebServiceResponse.Error_InvalidToken)
+        {
+          return (OutboxResult.SessionNotClosed("Invalid Token"));
+        }
+
+        return (OutboxResult.NoRetry(false));
+      }
+      catch (ModelNotFoundException)
+      {
+        await oOutboxMessage.RecordAttempt(false, "Violation Not Found in model");
+        return (OutboxResult.NoRetry(false));
+      }
+      catch (Exception oException)
+      {
+        await oOutboxMessage.RecordAttempt(false, oException.Message);
+        Logger.LogException(oException);
+        throw;
+      }
+    }
+
+    /// <summary>
+    /// Maps a server record to a local Violation. OfflineID is cleared and the server clientToken
+    /// is kept in HistoricalOfflineID, so that UpdateSelectedViolation can match the record against
+    /// a selection made while offline. Server times are turned into local time here. Outgoing calls
+    /// convert back with ToUniversalTime.
+    /// </summary>
+    protected Violation ViolationConverter(ViolationDataObject oViolationDataObject)
+    {
+      Logger.Trace("[ViolationModel:ViolationConverter]");
+
+      Violation oViolation = new Violation
+      {
+        ViolationID = oViolationDataObject.violationID,
+        OfflineID = string.Empty,
+        HistoricalOfflineID = oViolationDataObject.clientToken,
+        LastAlertDateTime = DateTime.MinValue,
+        ViolationTypeID = oViolationDataObject.violationTypeID,
+        PatrolJobID = oViolationDataObject.patrolJobID,
+        CompanyID = oViolationDataObject.companyID,
+        CompanyLotID = oViolationDataObject.companyLotID,
+        VehicleID = oViolationDataObject.vehicleID,
+        SessionID = oViolationDataObject.sessionID,
+        Username = oViolationDataObject.username,
+        Space = oViolationDataObject.space,
+        StatusTime = oViolationDataObject.statusTime.ToLocalTime(),
+        Category = oViolationDataObject.category,
+        DriverNotes = oViolationDataObject.driverNotes,
+        Latitude = oViolationDataObject.GPS.Latitude,
+        Longitude = oViolationDataObject.GPS.Longitude,
+        GpsTime = oViolationDataObject.GPS.GpsTime,
+        Address1 = oViolationDataObject.address1,
+        City = oViolationDataObject.city,
+        State = oViolationDataObject.state,
+        Zip = oViolationDataObject.zip,
+        VehicleYear = oViolationDataObject.vehicleYear,
+        VehicleColor = oViolationDataObject.vehicleColor,
+        VehicleMake = oViolationDataObject.vehicleMake,
+        VehicleModel = oViolationDataObject.vehicleModel,
+        Vin = oViolationDataObject.vin,
+        License = oViolationDataObject.license,
+        LicenseState = oViolationDataObject.licenseState,
+        DisallowmentRuleID = oViolationDataObject.disallowmentRuleID,
+        Status = oViolationDataObject.status,
+        WarningTagRequiredFlag = oViolationDataObject.warningTagRequiredFlag,
+        UserEntryFlag = oViolationDataObject.userEntryFlag,
+        PreapprovalRequiredFlag = oViolationDataObject.preapprovalRequiredFlag,
+        AttendanceRequiredFlag = oViolationDataObject.attendanceRequiredFlag,
+        GracePeriod = oViolationDataObject.gracePeriod,
+        DocumentsAvailableFlag = oViolationDataObject.documentsAvailableFlag,
+        WarningTagTime = oViolationDataObject.warningTagTime.ToNullableLocalTime(),
+        PreapprovalUsername = oViolationDataObject.preapprovalUsername,
+        PreapprovalTime = oViolationDataObject.preapprovalTime.ToNullableLocalTime(),
+        LastApprovalNoticeTime = oViolationDataObject.lastApprovalNoticeTime.ToNullableLocalTime(),
+        CreatedDate = oViolationDataObject.createdDate.ToLocalTime(),
+        OpportunityTime = oViolationDataObject.opportunityTime.ToNullableLocalTime(),
+        OpportunityTimeCalculated = oViolationDataObject.opportunityTimeCalculated,
+        CancelledTime = oViolationDataObject.cancelledTime.ToNullableLocalTime(),
+        TowJobID = oViolationDataObject.towJobID,
+        TowJobHostStatusID = oViolationDataObject.towJobStatusID,
+        TowJobHostStatusDescription = oViolationDataObject.towJobStatus,
+        TowJobAssignedDriverNumber = oViolationDataObject.towJobAssignedDriverNumber,
+        TowJobAssignedDriverName = oViolationDataObject.towJobAssignedDriverName,
+        TowJobAssignedTruckNumber = oViolationDataObject.towJobAssignedTruckNumber,
+        IsDeleted = oViolationDataObject.isDeleted,
+        LotName = oViolationDataObject.lotName,
+        ViolationDescription = oViolationDataObject.violationDescription,
+        JobStatus = oViolationDataObject.jobStatus,
+        DriverUsername = oViolationDataObject.driverUsername,
+        VehicleDescription = oViolationDataObject.vehicleDescription,
+        CaseNumber = oViolationDataObject.caseNumber,
+        CaseNumberTime = oViolationDataObject.caseNumberTime.ToNullableLocalTime()
+      };
+      return (oViolation);
+    }
+
+    /// <summary>
+    /// CompanyLotID comes from the caller, not from the data object. The same server type can
+    /// therefore be stored once for each lot it is listed under.
+    /// </summary>
+    protected ViolationType ViolationTypeConverter(ViolationTypeDataObject oViolationTypeDataObject, long lCompanyLotID)
+    {
+      Logger.Trace("[ViolationModel:ViolationTypeConverter]");
+
+      ViolationType oViolationType = new ViolationType
+      {
+        ViolationTypeID = oViolationTypeDataObject.violationTypeID,
+        CompanyLotID = lCompanyLotID,
+        CompanyID = oViolationTypeDataObject.companyID,
+        Description = oViolationTypeDataObject.description,
+        Order = oViolationTypeDataObject.order,
+        Category = oViolationTypeDataObject.category,
+        RulesCount = oViolationTypeDataObject.rulesCount,
+        LotCount = oViolationTypeDataObject.lotCount,
+        WarningTagRequiredPossibly = oViolationTypeDataObject.warningTagRequiredPossibly,
+        IsDeleted = oViolationTypeDataObject.isDeleted
+      };
+
+      return (oViolationType);
+    }
+
+    /// <summary>
+    /// The ID is stored first. The offline ID is written only if that write succeeded, so a failure
+    /// can leave a new ID beside an old offline ID.
+    /// </summary>
+    public async Task<bool> SetSelectedViolation(long lViolationID, string sOfflineID)
+    {
+      bool bSuccess = false;
+
+      Logger.Trace("[ViolationModel:SetSelectedViolation] lViolationID=" + lViolationID);
+
+      bSuccess = await this.SetConfigurationValue<long>("PPViolationID", lViolationID);
+      if (bSuccess)
+      {
+        bSuccess = await this.SetConfigurationValue<string>("PPOfflineID", sOfflineID);
+      }
+
+      Logger.Trace("[ViolationModel:SetSelectedViolation] bSuccess=" + bSuccess);
+      return (bSuccess);
+    }
+
+    /// <summary>
+    /// The Selected event is published even when saving failed. It is not awaited, so subscribers
+    /// may run after this method returns. A null violation does nothing and returns false.
+    /// </summary>
+    public async Task<bool> SetSelectedViolation(Violation oViolation)
+    {
+      bool bSuccess = false;
+      if (oViolation != null)
+      {
+        Logger.Trace("[ViolationModel:SetSelectedViolation:2] oViolation=" + oViolation.ToString());
+        bSuccess = await SetSelectedViolation(oViolation.ViolationID, oViolation.OfflineID);
+        ViolationEventMessage oViolationEventMessage = new ViolationEventMessage
+        {
+          ViolationEvent = ViolationEvent.Selected,
+          ViolationID = oViolation.ViolationID,
+          OfflineID = oViolation.OfflineID
+        };
+        oViolationEventMessage.PublishAsync();
+      }
+      return (bSuccess);
+    }
+
+    public async Task<bool> ClearSelectedViolation()
+    {
+      bool bSuccess = false;
+
+      // -1 and an empty offline ID together mean that no violation is selected.
+      bSuccess = await this.SetConfigurationValue<long>("PPViolationID", (long)-1);
+      if (bSuccess)
+      {
+        bSuccess = await this.SetConfigurationValue<string>("PPOfflineID", string.Empty);
+      }
+
+      Logger.Trace("[ViolationModel:ClearSelectedViolation] bSuccess=" + bSuccess);
+      return (bSuccess);
+    }
+
+    /// <summary>
+    /// When a server copy of a violation created offline arrives, its HistoricalOfflineID is
+    /// compared with the stored offline ID. On a match, the selection is rewritten with the server
+    /// ID. Because the converted violation has an empty OfflineID, the stored offline ID becomes
+    /// empty too.
+    /// </summary>
+    public async Task<bool> UpdateSelectedViolation(Violation oViolation)
+    {
+      Logger.Trace("[ViolationModel:UpdateSelectedViolation]");
+
+      bool bUpdated = false;
+
+      if ((oViolation != null) && (oViolation.HistoricalOfflineID != null))
+      {
+        string sOfflineID = await this.GetConfigurationValue<string>("PPOfflineID");
+        // A null stored value never matches, because a null HistoricalOfflineID is excluded above.
+        if (sOfflineID == oViolation.HistoricalOfflineID)
+        {
+          Logger.Trace("[ViolationModel:UpdateSelectedViolation] Match! Reset the selected violation");
+          await this.SetSelectedViolation(oViolation);
+          bUpdated = true;
+        }
+      }
+
+      Logger.Trace("[ViolationModel:UpdateSelectedViolation] bUpdated=" + bUpdated);
+      return (bUpdated);
+    }
+
+    /// <summary>
+    /// Used to update selected violation state when the app session is closes.
+    /// </summary>
+    /// <returns></returns>
+    public async Task<bool> SessionClosed()
+    {
+      bool result = false;
+
+      result = await this.ClearSelectedViolation();
+
+      return result;
+    }
+  }
+}

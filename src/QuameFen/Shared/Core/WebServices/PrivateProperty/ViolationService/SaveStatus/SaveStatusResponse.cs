@@ -1,0 +1,14 @@
+using BririDex.Shared.Core.Diagnostics;
+
+using QuameFen.Shared.Core.WebServices.Common;
+
+namespace QuameFen.Shared.Core.WebServices.PrivateProperty.ViolationService.SaveStatus {
+    /// <summary>
+    /// Response wrapper for the violation "saveStatus" call.
+    /// </summary>
+    public class SaveStatusResponse : RangerResponse<SaveStatusResponsePayload> {
+        public SaveStatusResponse() {
+            Logger.Trace("[SaveStatusResponse:SaveStatusResponse]");
+        }
+    }
+}
