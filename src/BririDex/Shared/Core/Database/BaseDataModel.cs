@@ -107,7 +107,7 @@ namespace BririDex.Shared.Core.Database
                         // query, count, insert, update and delete on it then does nothing.
                         if (oResult != null)
                         {
-                            foreach (KeyValuePair<Type, int> oPair in oResult.Results)
+                            foreach (KeyValuePair<Type, CreateTableResult> oPair in oResult.Results)
                             {
                                 Logger.Trace("[BaseDataModel:Initialize] Result oPair.Key=" + (oPair.Key));
                                 Logger.Trace("[BaseDataModel:Initialize] Result oPair.Value=" + (oPair.Value));

@@ -53,7 +53,7 @@ namespace BririDex.Shared.Core.Database
 			Logger.Trace("[DatabaseManager:Close]");
 
 			// Resets the pool shared by all async connections, not only this manager's.
-			SQLiteConnectionPool.Shared.Reset ();
+			SQLiteAsyncConnection.ResetPool ();
 			Connection = null;
 
 			return true;

@@ -7,34 +7,31 @@ using Newtonsoft.Json;
 
 namespace BririDex.Shared.Core.Utilities
 {
-    public class StringUtilities
+    public static class StringUtilities
     {
-        public StringUtilities()
-        {
-        }
         
         /// <summary>
         /// Null becomes the empty string; anything else uses ToString.
         /// </summary>
-        public static string ForceString(object oObject)
+        public static string ForceString(this object oObject)
         {
             return ForceString(oObject, string.Empty);
         }
         
-        public static string ForceString(object oObject, string sNullValue)
+        public static string ForceString(this object oObject, string sNullValue)
         {
             return oObject == null ? sNullValue : oObject.ToString();
         }
 
         public static string
-        GetProperties(object o)
+        GetProperties(this object o)
         {
             // Serializes the object's public properties as indented JSON. Null gives "NULL!!".
             // Json.NET exceptions, such as one for a self-referencing loop, are not caught.
             return GetPropertiesAsJson(o);
         }
 
-        protected static string
+        private static string
         GetPropertiesAsJson(object o)
         {
             string sResult = null;

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-using BririDex.Shared.Core.App.Controller;
 using BririDex.Shared.Core.Diagnostics;
-using BririDex.Shared.Core.Enums;
 using BririDex.Shared.Core.Environment;
 using BririDex.Shared.Core.Settings;
 using BririDex.Shared.Core.Utilities;

@@ -25,7 +25,7 @@ namespace BririDex.Shared.Core.Database.Configuration
 			Logger.Trace("[BaseConfigurationDataModel:CreateTables]");
 
 			CreateTablesResult result;
-			result = await oConn.CreateTableAsync<ConfigurationItem>();
+			result = await oConn.CreateTablesAsync(CreateFlags.None, typeof(ConfigurationItem));
 
 			return result;
 		}

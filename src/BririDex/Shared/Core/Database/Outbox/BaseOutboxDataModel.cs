@@ -32,7 +32,7 @@ namespace BririDex.Shared.Core.Database.Outbox
 			Logger.Trace("[BaseOutboxDataModel:CreateTables]");
 
 			// Only OutboxMessage is created here; DropTables must remove the same set of tables.
-			return await oConn.CreateTableAsync<OutboxMessage>(CreateFlags.None);
+			return await oConn.CreateTablesAsync(CreateFlags.None, typeof(OutboxMessage));
 		}
 
 		/// <summary>
@@ -303,7 +303,7 @@ namespace BririDex.Shared.Core.Database.Outbox
 					sOrderExpression
 				)
 				// SORT DESCENDING
-				, true
+				, false
 			);
 			if (oQueryResult != null && oQueryResult.Count > 0)
 			{

@@ -10,7 +10,6 @@ using TinyIoC;
 using BririDex.Shared.Core.Database;
 using BririDex.Shared.Core.Database.Outbox;
 using BririDex.Shared.Core.Diagnostics;
-using BririDex.Shared.Core.Managers;
 using BririDex.Shared.Core.Threading;
 using BririDex.Shared.Core.Utilities;
 

@@ -1,11 +1,3 @@
-using Android.Media;
-using Android.Net;
-using Android.Provider;
-using Android.Widget;
-using Android.Graphics;
-using Android.App;
-using Android.Content;
-using Android.Webkit;
 
 using BririDex.Shared.Core.Diagnostics;
 
