@@ -233,5 +233,31 @@ namespace BririDex.Shared.Core.Settings
         {
             c_oPlatformSettings.Dump();
         }
+
+        /// <summary>
+        /// Key of the setting that points every service at another host, e.g. http://127.0.0.1:5080.
+        /// </summary>
+        public const string SERVER_HOST_KEY = "pref_server_host";
+
+        /// <summary>
+        /// Replaces the scheme, host and port of sUrl with those of the server-host setting when it
+        /// is set; otherwise sUrl stands.
+        /// </summary>
+        public string
+        ApplyServerHost(string sUrl)
+        {
+            string sServerHost = GetString(SERVER_HOST_KEY);
+            Uri oServerHost;
+
+            if (string.IsNullOrWhiteSpace(sServerHost) == false &&
+                    Uri.TryCreate(sServerHost.Trim(), UriKind.Absolute, out oServerHost) == true &&
+                        string.IsNullOrEmpty(sUrl) == false)
+            {
+                var oUrl = new UriBuilder(sUrl) { Scheme = oServerHost.Scheme, Host = oServerHost.Host, Port = oServerHost.Port };
+                sUrl = oUrl.Uri.AbsoluteUri;
+            }
+
+            return sUrl;
+        }
     }
 }

@@ -13,6 +13,7 @@ using System.Net;
 using ModernHttpClient;
 using Newtonsoft.Json;
 using BririDex.Shared.Core.Constants;
+using BririDex.Shared.Core.Settings;
 
 #endregion
 
@@ -63,8 +64,8 @@ namespace BririDex.Shared.Core.WebServices {
 
 		public string FullUrl {
 			// The two segments are joined with no separator, so the service segment must carry any
-			// trailing slash.
-			get { return ServiceUrlSegment + MethodUrlSegment; }
+			// trailing slash. The server-host setting, when set, replaces scheme and host.
+			get { return new SettingsManager().ApplyServerHost(ServiceUrlSegment + MethodUrlSegment); }
 		}
 
 		public OperationType OperationType { get; set; }
