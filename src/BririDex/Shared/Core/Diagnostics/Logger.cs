@@ -82,5 +82,11 @@ namespace BririDex.Shared.Core.Diagnostics
                 }
             }
         }
+
+        public static void
+        Exception(string sMessage, System.Exception oException)
+        {
+            Trace(sMessage + " EXCEPTION E=" + oException, TraceLevel.Error);
+        }
     }
 }

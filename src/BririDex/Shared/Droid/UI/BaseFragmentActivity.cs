@@ -350,7 +350,7 @@ namespace BririDex.Shared.Droid.UI
 
         protected virtual async Task<bool> RefreshFragments(List<int> oFragmentIDs)
         {
-            // Registering or unregistering from inside UfRefreshFragment modifies this list during
+            // Registering or unregistering from inside UfRefreshForm modifies this list during
             // enumeration and throws InvalidOperationException. Ids with no fragment, or with a
             // fragment that is not a BaseFragment, are skipped. The result is always true.
             foreach (int iFragmentID in oFragmentIDs)
@@ -359,7 +359,7 @@ namespace BririDex.Shared.Droid.UI
                 if (oFragment != null && 
                     oFragment is BaseFragment)
                 {
-                    await ((BaseFragment)oFragment).UfRefreshFragment();
+                    await ((BaseFragment)oFragment).UfRefreshForm();
                 }
             }
 

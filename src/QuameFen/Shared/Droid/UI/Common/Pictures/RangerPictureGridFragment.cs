@@ -122,13 +122,13 @@ namespace QuameFen.Shared.Droid.UI.Common.Pictures
             (
                 CoordinatedViewType.Content,
                 new AndroidView() { View = View.FindViewById(global::Shared.Droid.Resource.Id.vehicle_picture_grid_content) },
-                isViewGroup: true
+                true
             ));
             m_oViewCoordinator.AddInferHidden(new CoordinatedViewGroup<CoordinatedViewType>
             (
                 CoordinatedViewType.Activity,
                 new AndroidView() { View = View.FindViewById(global::Shared.Droid.Resource.Id.ranger_shared_activityindicator_main) },
-                isViewGroup: true
+                true
             ));
             // The spinner shows until LoadUrlsComplete switches to the Content group.
             m_oViewCoordinator.ShowGroup(CoordinatedViewType.Activity);

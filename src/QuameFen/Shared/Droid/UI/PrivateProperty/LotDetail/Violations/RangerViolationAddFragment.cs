@@ -79,7 +79,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.Violations
             RangerActivityIndicatorBuilder oActivityIndicatorBuilder = new RangerActivityIndicatorBuilder(View);
             oActivityIndicatorBuilder.SetTopLabel("Adding").SetBottomLabel("Please Wait...");
 
-            m_oViewCoordinator.PlatformNavigation = new AndroidNavigation() { Activity = Activity };
+            m_oViewCoordinator.PlatformNavigation = new AndroidNavigation() { Activity = (BaseFragmentActivity)Activity };
 
             AndroidView oAreaContent = new AndroidView() { View = View.FindViewById(Resource.Id.ranger_pp_lotdetail_violations_add_fragment_content_view) };
             AndroidView oAreaRepeatFields = new AndroidView() { View = View.FindViewById(Resource.Id.ranger_pp_lotdetail_violations_repeat_fields_view) };

@@ -185,7 +185,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.ViolationStat
         Violation oViolation = await oViolationModel.GetViolation();
 
         // The selected status code and the notes text are saved together in one update call.
-        bool bSuccess = await oViolationModel.UpdateViolationStatus(oViolation, this.m_oStatusListManager.GetSelected().Code, this.GetTextViewValue(Resource.Id.ranger_pp_violationdetail_violationstatus_edit_fragment_drivernotes_text));
+        bool bSuccess = await oViolationModel.UpdateViolationStatus(oViolation, this.m_oStatusListManager.GetSelected().Code, this.GetTextViewValue(Resource.Id.ranger_pp_violationdetail_violationstatus_edit_fragment_drivernotes_text, string.Empty));
         if (bSuccess)
         {
           this.SaveSuccess();

@@ -9,6 +9,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 
+using BririDex.Shared.Core.CodeTables;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.UI.ViewCoordination;
 using BririDex.Shared.Core.Utilities;
