@@ -1,6 +1,5 @@
 using BririDex.Shared.Core.CodeTables;
 using BririDex.Shared.Core.Diagnostics;
-using BririDex.Shared.Core.ExtensionMethods;
 using BririDex.Shared.Core.Utilities;
 
 namespace QuameFen.Shared.Core.CodeTables

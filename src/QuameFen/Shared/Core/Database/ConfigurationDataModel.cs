@@ -1,4 +1,3 @@
-using BririDex.Shared.Core.Helpers;
 using BririDex.Shared.Core.Database.Configuration;
 
 namespace QuameFen.Shared.Core.Database

@@ -10,8 +10,6 @@ using BririDex.Shared.Core.Communication.SignalR;
 using BririDex.Shared.Core.Utilities;
 using QuameFen.Shared.Core.Database;
 using TinyIoC;
-using QuameFen.Shared.Core.Enums;
-using BririDex.Shared.Core.Error;
 using BririDex.Shared.Core.Database;
 
 namespace QuameFen.Shared.Core.Communication.SignalR

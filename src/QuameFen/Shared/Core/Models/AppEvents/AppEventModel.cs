@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 
 using BririDex.Shared.Core.Diagnostics;
-using BririDex.Shared.Core.Utilities.Data;
 using BririDex.Shared.Core.Utilities;
 
 using QuameFen.Shared.Core.Database.Common;

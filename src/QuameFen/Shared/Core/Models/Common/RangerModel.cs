@@ -16,7 +16,6 @@ using BririDex.Shared.Core.Utilities;
 
 using Nito.AsyncEx;
 using TinyIoC;
-using QuameFen.Shared.Core.Utilities;
 
 namespace QuameFen.Shared.Core.Models.Common
 {

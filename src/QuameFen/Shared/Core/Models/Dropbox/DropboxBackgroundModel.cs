@@ -10,7 +10,6 @@ using CloudStorage.Dropbox.StorageProvider;
 
 using BririDex.Shared.Core.Utilities;
 
-using QuameFen.Shared.Core.CompactFramework;
 using QuameFen.Shared.Core.Database;
 using QuameFen.Shared.Core.Encryption;
 using QuameFen.Shared.Core.FileSystem;

@@ -6,7 +6,6 @@ using QuameFen.Shared.Core.Models.Common;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.Utilities;
 using QuameFen.Shared.Core.Database;
-using QuameFen.Shared.Core.Utilities;
 
 namespace QuameFen.Shared.Core.Models.LotManager
 {

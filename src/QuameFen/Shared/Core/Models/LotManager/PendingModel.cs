@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using QuameFen.Shared.Core.Database;
 using QuameFen.Shared.Core.Models.Common;
 using QuameFen.Shared.Core.Models.Types;
-using QuameFen.Shared.Core.WebServices.LotManager.GetStorageJobs;
 using QuameFen.Shared.Core.WebServices.LotManager.GetStorageJobTowStatus;
 using QuameFen.Shared.Core.WebServices.LotManager.SaveJob;
 using BririDex.Shared.Core.Diagnostics;

@@ -1,5 +1,4 @@
 using BririDex.Shared.Core.Diagnostics;
-using BririDex.Shared.Core.Forms;
 using BririDex.Shared.Core.Models;
 using BririDex.Shared.Core.WebServices;
 using QuameFen.Shared.Core.Database;

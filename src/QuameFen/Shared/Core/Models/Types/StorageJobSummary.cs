@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text;
 
-using QuameFen.Shared.Core.WebServices.LotManager.Common;
 using QuameFen.Shared.Core.WebServices.LotManager.ListInventory;
 
 using BririDex.Shared.Core.Diagnostics;

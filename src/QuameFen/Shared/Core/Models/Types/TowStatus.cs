@@ -1,6 +1,5 @@
 using System;
 
-using QuameFen.Shared.Core.WebServices.LotManager.Common;
 using QuameFen.Shared.Core.WebServices.LotManager.GetStorageJobTowStatus;
 
 using BririDex.Shared.Core.Diagnostics;

@@ -4,7 +4,6 @@ using BririDex.Shared.Core.Geolocation;
 
 using TinyIoC;
 
-using QuameFen.Shared.Core.Utilities;
 using QuameFen.Shared.Core.Extensions;
 
 namespace QuameFen.Shared.Core.WebServices.Common {

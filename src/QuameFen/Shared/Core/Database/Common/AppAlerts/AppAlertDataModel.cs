@@ -85,7 +85,7 @@ namespace QuameFen.Shared.Core.Database.Common.AppAlerts
         {
             Logger.Trace("[AppAlertDataModel:CreateTables]");
 
-            return await oConn.CreateTableAsync<AppAlert>();
+            return await oConn.CreateTablesAsync(CreateFlags.None, typeof(AppAlert));
         }
 
         protected override async Task<int> DropTables(SQLiteAsyncConnection oConn)
@@ -181,7 +181,7 @@ namespace QuameFen.Shared.Core.Database.Common.AppAlerts
 	        int iDeleteCount = 0;
 	        int iEndCount = 0;
 
-            iStartCount = await this.QueryCount<AppAlert>(null);
+            iStartCount = await this.QueryCount<AppAlert>((Expression<Func<AppAlert, bool>>)null);
 
             Logger.Trace("[AppAlertDataModel:Truncate] iStartCount=" + iStartCount);
 
@@ -232,7 +232,7 @@ namespace QuameFen.Shared.Core.Database.Common.AppAlerts
             }
 
             // Grab the latest count of records AFTER executing the maintenence methods
-            iEndCount = await this.QueryCount<AppAlert>(null);
+            iEndCount = await this.QueryCount<AppAlert>((Expression<Func<AppAlert, bool>>)null);
 
             Logger.Trace("[AppAlertDataModel:Truncate] iEndCount=" + iEndCount);
 

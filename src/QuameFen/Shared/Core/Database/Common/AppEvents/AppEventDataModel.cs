@@ -4,16 +4,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Text;
 using System.Threading.Tasks;
-using ZXing.Mobile;
-using BririDex.Shared.Core.Cloud;
 using BririDex.Shared.Core.Diagnostics;
-using BririDex.Shared.Core.Coordinates;
-using BririDex.Shared.Core.Database.DataModels;
-using BririDex.Shared.Core.Hardware.Camera.Barcodes.Zxing;
-using BririDex.Shared.Core.Maps;
-using BririDex.Shared.Core.Security;
-using BririDex.Shared.Core.Notifications;
-using BririDex.Shared.Core.RestServices;
 using BririDex.Shared.Core.Utilities;
 using SQLite;
 
@@ -41,7 +32,7 @@ namespace QuameFen.Shared.Core.Database.Common.AppEvents
         {
             CreateTablesResult oCreateResult = null;
             Logger.Trace("[AppEventDataModel:CreateTables]");
-            oCreateResult = await oConn.CreateTableAsync<AppEvent>();
+            oCreateResult = await oConn.CreateTablesAsync(CreateFlags.None, typeof(AppEvent));
 
             return oCreateResult;
         }
@@ -155,7 +146,7 @@ namespace QuameFen.Shared.Core.Database.Common.AppEvents
             int iEndCount = 0;
 
             // Passing null as the filter counts every row in the table.
-            iStartCount = await QueryCount<AppEvent>(null);
+            iStartCount = await QueryCount<AppEvent>((Expression<Func<AppEvent, bool>>)null);
             Logger.Trace("[AppEventDataModel:Truncate] iStartCount=" + iStartCount);
             // Below the high threshold nothing is deleted, and the method returns the difference
             // between the start and end counts.
@@ -215,7 +206,7 @@ namespace QuameFen.Shared.Core.Database.Common.AppEvents
                     );
                 }
             }
-            iEndCount = await QueryCount<AppEvent>(null);
+            iEndCount = await QueryCount<AppEvent>((Expression<Func<AppEvent, bool>>)null);
             Logger.Trace("[AppEventDataModel:Truncate] iEndCount=" + iEndCount);
             Logger.Trace("[AppEventDataModel:Truncate] Deleted = " + (iStartCount - iEndCount));
             // The result is measured from two counts rather than from the delete call, so it also

@@ -30,7 +30,7 @@ namespace QuameFen.Shared.Core.Database.PrivateProperty.Patrols
             {
             Logger.Trace("[PatrolDataModel:CreateTables]");
 
-            return await oConn.CreateTableAsync<Patrol>(CreateFlags.None);
+            return await oConn.CreateTablesAsync(CreateFlags.None, typeof(Patrol));
             }
         /// <summary>
         /// Returns the value DropTableAsync reports. It is logged twice and nothing else is done
@@ -138,7 +138,7 @@ namespace QuameFen.Shared.Core.Database.PrivateProperty.Patrols
             if (oPatrol != null)
                 {
                 Logger.Trace("[PatrolDataModel:UpdatePatrol] oPatrol.PatrolJobID=" + oPatrol.PatrolJobID);
-                bResult = await this.Update(t => t.PatrolJobID == oPatrol.PatrolJobID,
+                bResult = await this.Update<Patrol>(t => t.PatrolJobID == oPatrol.PatrolJobID,
                                             oPatrolRecord =>
                                                 {
                                                     oPatrolRecord.LotName = oPatrol.LotName;

@@ -81,7 +81,7 @@ namespace QuameFen.Shared.Core.Database.PrivateProperty.Properties
                 iExpected = iExpected + oLots.Count;
                 try
                 {
-                    int iResult = await BulkInsert(oLots, oLotConverter);
+                    int iResult = await BulkInsert(oLots, oLotConverter, null, false);
                     iInserted= iInserted + iResult;
                 }
                 catch (Exception e)
@@ -245,8 +245,8 @@ namespace QuameFen.Shared.Core.Database.PrivateProperty.Properties
 
 			if (SpaceID != null)
 			{
-				// When SpaceID is given, its value is compared against each space's LotID column.
-				oQueryResult = await Query<Space, string>(f => f.LotID == (long)SpaceID.Value, s => s.Name, true);
+				// When SpaceID is given, its value is compared against each space's SpaceID column.
+				oQueryResult = await Query<Space, string>(f => f.SpaceID == (long)SpaceID.Value, s => s.Name, true);
 			}
 			else
 			{

@@ -5,10 +5,7 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using SQLite;
 using BririDex.Shared.Core.Diagnostics;
-using BririDex.Shared.Core.Communications;
 using BririDex.Shared.Core.Utilities;
-using BririDex.Shared.Core.Communications.Encryption;
-using BririDex.Shared.Core.Utilities.Extensions;
 
 using QuameFen.Shared.Core.Database.Common;
 using QuameFen.Shared.Core.Database.PrivateProperty.Common;
@@ -326,7 +323,7 @@ namespace QuameFen.Shared.Core.Database.PrivateProperty.Violations
 					, oFilterParam
 				);
 
-				iReturnValue = await Count<Violation>(
+				iReturnValue = await QueryCount<Violation>(
 					oFilter
 				);
 

@@ -32,7 +32,7 @@ namespace QuameFen.Shared.Core.Database.PrivateProperty.Visitors
 
             // CreateFlags.None keeps the table layout exactly as the Visitor attributes declare
             // it.
-            return await oConn.CreateTableAsync<Visitor>(CreateFlags.None);
+            return await oConn.CreateTablesAsync(CreateFlags.None, typeof(Visitor));
         }
 
         protected override async Task<int> DropTables(SQLiteAsyncConnection oConn)

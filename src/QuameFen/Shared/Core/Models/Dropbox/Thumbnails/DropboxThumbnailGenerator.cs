@@ -9,11 +9,7 @@ using BririDex.Shared.Core.Diagnostics;
 
 using QuameFen.Shared.Core.Models;
 using QuameFen.Shared.Core.Models.Dropbox;
-using QuameFen.Shared.Core.Models.Dropbox.TransferRates;
-using QuameFen.Shared.Core.Models.Dropbox.Statistics;
-using QuameFen.Shared.Core.Models.Dropbox.Photos;
 using QuameFen.Shared.Core.Models.Dropbox.Thumbnails;
-using QuameFen.Shared.Core.Models.Enums;
 using System.Diagnostics;
 using BririDex.Shared.Core.FileSystem;
 

@@ -79,7 +79,7 @@ namespace QuameFen.Shared.Core.Models.Geolocation.Geofencing
 
 			ShowAlert ("COMPLETED " + Name);
 
-			WaitingForTransitionType = GeofenceTransitionType.WaitingForEntry;
+			WaitingForTransitionType = GeofenceTransitionType.WaitingForEntrance;
 
 			return true;
 

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.Geolocation;
-using QuameFen.Shared.Core.Models.Geolocation.Cache;
 
 namespace QuameFen.Shared.Core.Models.Geolocation.Geofencing
 {

@@ -110,7 +110,7 @@ namespace QuameFen.Shared.Core.Models.Geolocation.Geofencing
 				foreach (var oGeofence in Geofences) {
 					Logger.Trace ("[GeofenceMonitor:AnalyzeGeofences] oGeofence=" + oGeofence);
 
-					var oActivityStatus = await oGeofence.GetActivityStatus (oPosition);
+					var oActivityStatus = await oGeofence.CheckPosition (oPosition);
 					Logger.Trace ("[GeofenceMonitor:AnalyzeGeofences] oActivityStatus=" + oActivityStatus);
 				}
 			} finally {

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using BririDex.Shared.Core.Geolocation;
-using QuameFen.Shared.Core.Models.Geolocation.Cache;
 
 namespace QuameFen.Shared.Core.Models.Geolocation.Geofencing
 {
@@ -12,7 +11,8 @@ namespace QuameFen.Shared.Core.Models.Geolocation.Geofencing
 	{
 		Unknown,
 		Outside,
-		Inside
+		Inside,
+		Error
 	}
 
 	/// <summary>

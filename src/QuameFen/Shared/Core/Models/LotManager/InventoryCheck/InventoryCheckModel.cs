@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using TinyIoC;
 
 using BririDex.Shared.Core.Diagnostics;
-using BririDex.Shared.Core.Framework;
 using BririDex.Shared.Core.Utilities;
 
 using QuameFen.Shared.Core.Models.Common;

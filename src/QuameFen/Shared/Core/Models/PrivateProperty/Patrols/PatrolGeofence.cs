@@ -96,7 +96,7 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Patrols
         /// <returns></returns>
         protected GeofenceTransitionType DetermineStartingTransition(string sStatus)
         {
-            GeofenceTransitionType eStartingTransition	= GeofenceTransitionType.WaitingForEntry;
+            GeofenceTransitionType eStartingTransition	= GeofenceTransitionType.WaitingForEntrance;
 
             Logger.Trace("[PatrolGeofence:DetermineStartingTransition]");
 
@@ -104,7 +104,7 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Patrols
             {
                 case "ASSIGNED":
                 case "ENROUTE":
-                    eStartingTransition					= GeofenceTransitionType.WaitingForEntry;
+                    eStartingTransition					= GeofenceTransitionType.WaitingForEntrance;
                     break;
                     
                 case "ARRIVED":
@@ -202,7 +202,7 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Patrols
 
             // Leaving Complete goes back to waiting for entry. A later entry would mark the job
             // "@ARRIVED" again.
-            this.WaitingForTransitionType				= GeofenceTransitionType.WaitingForEntry;
+            this.WaitingForTransitionType				= GeofenceTransitionType.WaitingForEntrance;
 
             return true;
         }

@@ -3,13 +3,8 @@ using System.Threading.Tasks;
 using TinyIoC;
 using BririDex.Shared.Core.Database;
 using QuameFen.Shared.Core.Database.PrivateProperty.Patrols;
-using BririDex.Shared.Core.Database.System.AppEvents;
 using QuameFen.Shared.Core.Models.Common;
-using BririDex.Shared.Core.Models.System.SystemFunctions;
-using BririDex.Shared.Core.WebServices.Common;
 using QuameFen.Shared.Core.WebServices.Common;
-using BririDex.Shared.Core.Models.System.Configuration;
-using QuameFen.Shared.Core.Models.PrivateProperty.Users;
 using BririDex.Shared.Core.UI.Alert;
 using BririDex.Shared.Core.Diagnostics;
 using QuameFen.Shared.Core.WebServices.PrivateProperty.PatrolJobService.GetByID;
@@ -27,15 +22,11 @@ using QuameFen.Shared.Core.UI.Alert;
 using Newtonsoft.Json;
 using BririDex.Shared.Core.Database.Outbox;
 using QuameFen.Shared.Core.Models.Outbox;
-using BririDex.Shared.Core.UI.Geolocation;
 using QuameFen.Shared.Core.Models.Geolocation;
 using BririDex.Shared.Core.Utilities;
-using QuameFen.Shared.Core.WebServices.PrivateProperty.JobCreationService;
-using QuameFen.Shared.Core.TinyIoC.Containers.CoreContainerExtension;
 using System.Collections.Generic;
 using System.Linq;
 using BririDex.Shared.Core.Models;
-using QuameFen.Shared.Core.Session;
 
 namespace QuameFen.Shared.Core.Models.PrivateProperty.Patrols
 {

@@ -9,7 +9,6 @@ using QuameFen.Shared.Core.Database;
 using QuameFen.Shared.Core.Database.PrivateProperty.Properties;
 using QuameFen.Shared.Core.Geolocation;
 using QuameFen.Shared.Core.Models.Common;
-using QuameFen.Shared.Core.Services.Common;
 using QuameFen.Shared.Core.WebServices.Common;
 using QuameFen.Shared.Core.WebServices.PrivateProperty.LotService.ListLotsAndPropertiesByCompany;
 using TinyIoC;

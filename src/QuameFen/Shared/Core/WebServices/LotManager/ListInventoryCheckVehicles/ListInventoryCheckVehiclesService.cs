@@ -1,5 +1,4 @@
 using System.Runtime.Serialization.Json;
-using BririDex.Shared.Core.Extensions;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.WebServices;
 using QuameFen.Shared.Core.WebServices.Common;
@@ -24,7 +23,7 @@ namespace QuameFen.Shared.Core.WebServices.LotManager.ListInventoryCheckVehicles
 		#region Constructors
 
 		public ListInventoryCheckVehiclesService(ListInventoryCheckVehiclesRequest oRequest)
-			: base(DEFAULT_SERVICE_URL_PREFIX, SERVICE_URL_SEGMENT, oRequest)
+			: base(LOT_MANAGEMENT_BASE_URL_SEGMENT, SERVICE_URL_SEGMENT, oRequest)
 		{
 			Logger.Trace("[ListInventoryCheckVehiclesService:ListInventoryCheckVehiclesService]");
 		}

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization.Json;
-using BririDex.Shared.Core.Extensions;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.WebServices;
 using QuameFen.Shared.Core.WebServices.Common;
@@ -22,7 +21,7 @@ namespace QuameFen.Shared.Core.WebServices.LotManager.ListVehicleMakesAndModels
 		#region Constructors
 
 		public ListVehicleMakesAndModelsService(ListVehicleMakesAndModelsRequest oRequest)
-			: base(DEFAULT_SERVICE_URL_PREFIX, SERVICE_URL_SEGMENT, oRequest)
+			: base(LOT_MANAGEMENT_BASE_URL_SEGMENT, SERVICE_URL_SEGMENT, oRequest)
 		{
 			Logger.Trace("[ListVehicleMakesAndModelsService:ListVehicleMakesAndModelsService]");
 		}

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Serialization.Json;
-using BririDex.Shared.Core.Extensions;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.WebServices;
 using QuameFen.Shared.Core.WebServices.Common;

@@ -1,5 +1,4 @@
 using System.Runtime.Serialization.Json;
-using BririDex.Shared.Core.Extensions;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.WebServices;
 using QuameFen.Shared.Core.WebServices.Common;
@@ -21,7 +20,7 @@ namespace QuameFen.Shared.Core.WebServices.LotManager.Logout
 		#region Constructors
 
 		public LogoutService(LogoutRequest oRequest)
-			: base(DEFAULT_SERVICE_URL_PREFIX, SERVICE_URL_SEGMENT, oRequest)
+			: base(LOT_MANAGEMENT_BASE_URL_SEGMENT, SERVICE_URL_SEGMENT, oRequest)
 		{
 			Logger.Trace("[LogoutService:LogoutService]");
 		}

@@ -4,7 +4,6 @@ using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.WebServices;
 
 using QuameFen.Shared.Core.WebServices.Common;
-using QuameFen.Shared.Core.Utilities;
 
 namespace QuameFen.Shared.Core.WebServices.PrivateProperty.Common {
     /// <summary>

@@ -2,15 +2,12 @@ using System;
 using System.Threading.Tasks;
 
 using BririDex.Shared.Core.Diagnostics;
-using BririDex.Shared.Core.Exceptions;
 using BririDex.Shared.Core.Utilities;
 
 using TinyIoC;
 
 using QuameFen.Shared.Core.Database;
 using QuameFen.Shared.Core.Models.Common;
-using QuameFen.Shared.Core.WebServices.Base;
-using QuameFen.Shared.Core.WebServices.Base.Data.Result;
 using QuameFen.Shared.Core.WebServices.LotManager.SaveJob;
 
 namespace QuameFen.Shared.Core.Models.LotManager.Vehicle.Description

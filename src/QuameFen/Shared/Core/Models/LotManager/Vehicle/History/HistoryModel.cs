@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 
 using BririDex.Shared.Core.Diagnostics;
-using BririDex.Shared.Core.Exceptions;
 using BririDex.Shared.Core.Utilities;
 
 
@@ -11,8 +10,6 @@ using TinyIoC;
 
 using QuameFen.Shared.Core.Database;
 using QuameFen.Shared.Core.Models.Common;
-using QuameFen.Shared.Core.WebServices.Base;
-using QuameFen.Shared.Core.WebServices.Base.Data.Result;
 using QuameFen.Shared.Core.WebServices.LotManager.GetTransactionHistory;
 
 namespace QuameFen.Shared.Core.Models.LotManager.Vehicle.History

@@ -7,7 +7,6 @@ using TinyIoC;
 
 using QuameFen.Shared.Core.Database;
 using QuameFen.Shared.Core.Models.Common;
-using QuameFen.Shared.Core.WebServices.Base;
 using QuameFen.Shared.Core.WebServices.LotManager.SaveLocation;
 
 namespace QuameFen.Shared.Core.Models.LotManager.Vehicle.Location

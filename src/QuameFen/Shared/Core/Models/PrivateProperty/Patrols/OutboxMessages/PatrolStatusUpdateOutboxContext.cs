@@ -2,8 +2,6 @@ using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.WebServices;
 
 using QuameFen.Shared.Core.WebServices.Common;
-using QuameFen.Shared.Core.WebServices.PrivateProperty.PatrolsService.Common;
-using QuameFen.Shared.Core.WebServices.PrivateProperty.PatrolsService.SaveStatus;
 
 namespace QuameFen.Shared.Core.Models.PrivateProperty.Patrols.OutboxMessages {
     /// <summary>

@@ -1,4 +1,3 @@
-using BririDex.Shared.Core.Interfaces.Services;
 using QuameFen.Shared.Core.WebServices.PrivateProperty.PatrolJobService.GetByID;
 
 namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations.OutboxMessages

@@ -1,6 +1,5 @@
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.WebServices;
-using BririDex.Shared.Core.UniqueDataStorableObject;
 
 using QuameFen.Shared.Core.WebServices.Common;
 using QuameFen.Shared.Core.WebServices.PrivateProperty.ViolationService.SaveStatus;
