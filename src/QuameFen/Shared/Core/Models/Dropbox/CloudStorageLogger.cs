@@ -1,4 +1,3 @@
-using BririDex.Shared.Core.Diagnostics;
 using CloudStorage.Common.Diagnostics;
 
 namespace QuameFen.Shared.Core.Models.Dropbox
@@ -14,7 +13,7 @@ namespace QuameFen.Shared.Core.Models.Dropbox
 
         public void Trace(string sMessage)
         {
-            Logger.Trace("[CloudStorageLogger:Trace] " + sMessage);
+            BririDex.Shared.Core.Diagnostics.Logger.Trace("[CloudStorageLogger:Trace] " + sMessage);
         }
     }
 }

@@ -563,7 +563,7 @@ namespace QuameFen.Shared.Core.Models.Dropbox
             if (m_oUploader == null)
             {
                 m_oUploader = new DropboxUploadManager(sFolder);
-                bSuccess = m_oUploader.Start(bIsAppInitiated: true);
+                bSuccess = m_oUploader.Start(bImmediateDelayExpiration: true);
             }
             else
             {
