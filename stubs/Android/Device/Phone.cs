@@ -115,7 +115,7 @@ namespace Android.Device
 			Directory.CreateDirectory(sDataDir);
 			Phone oPhone = new Phone(oAppAssembly, sDataDir);
 			Current = oPhone;
-			System.Environment.SetEnvironmentVariable("HOME", oPhone.DataDir);
+			oPhone.MakePersonalFolder();
 			oPhone.Loop = new UiLoop(oPhone.Crash);
 			if (oSettings != null && oSettings.Count > 0)
 			{
@@ -250,6 +250,21 @@ namespace Android.Device
 		#endregion
 
 		#region Start
+
+		/// <summary>
+		/// Makes the data folder the app's personal folder: HOME points there, and the XDG documents folder
+		/// (what .NET answers for SpecialFolder.Personal on Linux) is the data folder itself.
+		/// </summary>
+		private void MakePersonalFolder()
+		{
+			string sConfig = Path.Combine(DataDir, ".config");
+			Directory.CreateDirectory(sConfig);
+			Directory.CreateDirectory(Path.Combine(DataDir, ".local", "share"));
+			File.WriteAllText(Path.Combine(sConfig, "user-dirs.dirs"), "XDG_DOCUMENTS_DIR=\"" + DataDir + "\"\n");
+			System.Environment.SetEnvironmentVariable("HOME", DataDir);
+			System.Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", sConfig);
+			System.Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(DataDir, ".local", "share"));
+		}
 
 		private void ReadManifest()
 		{
