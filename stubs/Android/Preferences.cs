@@ -162,7 +162,8 @@ namespace Android.Preferences
 
 		internal override string Describe()
 		{
-			return "\"" + Text + "\"";
+			bool bPassword = ((int)EditText.InputType & (int)Android.Text.InputTypes.TextVariationPassword) == (int)Android.Text.InputTypes.TextVariationPassword;
+			return "\"" + (bPassword ? new string('*', (Text ?? "").Length) : Text) + "\"";
 		}
 	}
 
