@@ -110,6 +110,7 @@ namespace ZXing.Mobile
 		public List<ZXing.BarcodeFormat> PossibleFormats { get; set; }
 		public bool? TryHarder { get; set; }
 		public bool? AutoRotate { get; set; }
+		public bool? UseFrontCameraIfAvailable { get; set; }
 	}
 
 	/// <summary>Opens the scanner screen; the `scan TEXT` command answers it, `back` cancels it (null).</summary>

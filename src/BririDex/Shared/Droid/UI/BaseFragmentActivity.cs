@@ -15,11 +15,8 @@ using Android.Support.V4.App;
 using BririDex.Shared.Core.UI.UnifiedFramework;
 using BririDex.Shared.Core.UI.ViewCoordination;
 using BririDex.Shared.Core.UI.EventLimiter;
-using BririDex.Shared.Core.Exceptions;
-using BririDex.Shared.Core.SystemDevice;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Droid.App;
-using BririDex.Shared.Droid.SystemDevice;
 using BririDex.Shared.Droid.UI.ViewCoordination;
 
 

@@ -4,7 +4,6 @@ using Java.IO;
 using Android.Graphics;
 using Android.OS;
 
-using BririDex.Shared.Core.Component;
 using BririDex.Shared.Core.Environment;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.Utilities;

@@ -26,6 +26,10 @@ namespace QuameFen.Shared.Droid.UI.Common
 
         protected bool bFirstItemChanged = true;
 
+        protected MakeAdapter MasterAdapter { get; set; }
+
+        protected MakeAdapter DetailAdapter { get; set; }
+
         public RangerVehicleMakeModelListManager(FragmentActivity oActivity, Spinner oMakeSpinner, Spinner oModelSpinner)
             : base(oActivity, oMakeSpinner, oModelSpinner)
         {

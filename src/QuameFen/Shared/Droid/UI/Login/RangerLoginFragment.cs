@@ -19,7 +19,6 @@ using QuameFen.Shared.Core.Models.Session.Credentials;
 using QuameFen.Shared.Droid.UI.Common;
 using QuameFen.Shared.Droid.UI.Main;
 using BririDex.Shared.Droid.UI;
-using QuameFen.Shared.Core.Models.Container;
 using BririDex.Shared.Droid.UI.ViewCoordination;
 using Shared.Droid;
 

@@ -4,15 +4,7 @@ using System;
 using System.Threading.Tasks;
 using Android.Support.V4.Widget;
 using BririDex.Shared.Droid.App;
-using BririDex.Shared.Droid.UI.ViewPager;
-using BririDex.Shared.Droid.UI.RecyclerView;
-using BririDex.Shared.Core.Services;
-using BririDex.Shared.Droid.Util;
 using BririDex.Shared.Core.Diagnostics;
-using BririDex.Shared.Droid.Services;
-using BririDex.Shared.Core.Bus.Messages;
-using BririDex.Shared.Core.Bus.Topics;
-using BririDex.Shared.Core.Bus;
 using BririDex.Shared.Droid.UI;
 using Shared.Droid;
 

@@ -2,7 +2,6 @@ using Android.App;
 using Android.Content;
 using Android.OS;
 using BririDex.Shared.Core.Diagnostics;
-using BririDex.Shared.Droid.Integration;
 using BririDex.Shared.Droid.UI;
 using QuameFen.Shared.Core.Database.PrivateProperty.Properties;
 using QuameFen.Shared.Core.Models.PrivateProperty.Properties;

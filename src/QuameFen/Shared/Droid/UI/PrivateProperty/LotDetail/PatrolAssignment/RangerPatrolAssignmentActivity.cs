@@ -5,8 +5,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using QuameFen.Shared.Core.Database.Shared;
-using QuameFen.Shared.Core.Models.PrivateProperty.LotPatrol;
 using QuameFen.Shared.Droid.UI.Main;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Droid.UI;

@@ -10,7 +10,6 @@ using QuameFen.Shared.Core.Models.PrivateProperty.Properties;
 using QuameFen.Shared.Core.Models.PrivateProperty.Patrols;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Droid.UI;
-using QuameFen.Shared.Core.Keys;
 using Resource = global::Shared.Droid.Resource;
 
 namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.PatrolAssignment

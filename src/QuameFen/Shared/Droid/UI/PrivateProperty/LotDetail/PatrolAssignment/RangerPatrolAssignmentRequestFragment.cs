@@ -21,7 +21,6 @@ using BririDex.Shared.Droid.UI.ViewCoordination;
 
 using QuameFen.Shared.Core.Models.PrivateProperty.Patrols;
 using QuameFen.Shared.Core.Models.PrivateProperty.Properties;
-using QuameFen.Shared.Core.Models.PrivateProperty.Problems;
 using QuameFen.Shared.Core.Database.PrivateProperty.Patrols;
 using QuameFen.Shared.Core.Database.PrivateProperty.Properties;
 using QuameFen.Shared.Core.UI.Alert;

@@ -1,11 +1,8 @@
 using Android.App;
 using Android.OS;
 using QuameFen.Shared.Core.Models.PrivateProperty.Patrols;
-using QuameFen.Shared.Core.Resx;
 using BririDex.Shared.Droid.Diagnostics;
 using BririDex.Shared.Droid.UI;
-using BririDex.Shared.Core.Bases;
-using BririDex.Shared.Core.Interfaces.Models;
 using QuameFen.Shared.Core.Database.PrivateProperty.Patrols;
 using System.Threading.Tasks;
 using BririDex.Shared.Core.Diagnostics;

@@ -3,17 +3,11 @@ using Android.OS;
 using Android.Views;
 using BririDex.Shared.Droid;
 using BririDex.Shared.Droid.UI;
-using BririDex.Shared.Core.Bases;
-using BririDex.Shared.Core.Helpers;
-using BririDex.Shared.Core.Interfaces.Models;
 using QuameFen.Shared.Core.Models.PrivateProperty.Patrols;
-using QuameFen.Shared.Core.Resx;
 using QuameFen.Shared.Droid.UI;
-using QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.ViolationDetail;
 using System;
 using BririDex.Shared.Droid.Diagnostics;
 using System.Threading.Tasks;
-using BririDex.Shared.Core.Interfaces;
 using BririDex.Shared.Core.Diagnostics;
 
 namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.PatrolDetail

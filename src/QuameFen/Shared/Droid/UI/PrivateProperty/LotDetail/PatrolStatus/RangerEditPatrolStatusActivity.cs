@@ -6,7 +6,6 @@ using Android.Views;
 using Android.Widget;
 using BririDex.Shared.Droid.UI;
 using QuameFen.Shared.Core.CodeTables;
-using QuameFen.Shared.Core.Database.PrivateProperty.Inventory;
 using QuameFen.Shared.Core.Database.PrivateProperty.Patrols;
 using QuameFen.Shared.Core.Models.PrivateProperty.Patrols;
 using System;

@@ -8,7 +8,6 @@ using Android.Widget;
 using Android.Support.V4.View;
 
 using BririDex.Shared.Core.Diagnostics;
-using BririDex.Shared.Core.Repository;
 using BririDex.Shared.Droid.UI;
 using BririDex.Shared.Droid.UI.Lists;
 using BririDex.Shared.Core.CodeTables;

@@ -1,16 +1,13 @@
 using Android.App;
 using Android.OS;
 using QuameFen.Shared.Core.Database.PrivateProperty.Patrols;
-using QuameFen.Shared.Core.Enumerations;
 using QuameFen.Shared.Core.Models;
-using QuameFen.Shared.Core.Models.Settings;
 using System.Threading.Tasks;
 using BririDex.Shared.Core.Diagnostics;
 using QuameFen.Shared.Core.CodeTables;
 using QuameFen.Shared.Core.Database.Common;
 using QuameFen.Shared.Core.Database.PrivateProperty;
 using QuameFen.Shared.Core.Models.PrivateProperty.Patrols;
-using QuameFen.Shared.Core.Models.PrivateProperty.Permits;
 using BririDex.Shared.Droid;
 using BririDex.Shared.Droid.UI;
 using Shared.Droid;

@@ -7,7 +7,6 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.PatrolSummary
     using Android.Views;
 
     using BririDex.Shared.Core.Diagnostics;
-    using BririDex.Shared.Core.Extensions;
     using BririDex.Shared.Droid.UI;
 
     using QuameFen.Shared.Core.Database.PrivateProperty.Patrols;

@@ -6,22 +6,15 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 
-using BririDex.Shared.Android.UI;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.Utilities;
 using BririDex.Shared.Core.Database;
-using BririDex.Shared.Core.Repository;
 using BririDex.Shared.Droid.UI;
 using BririDex.Shared.Droid.UI.ViewCoordination;
 using BririDex.Shared.Droid.UI.Lists;
-using BririDex.Shared.Core.Serialization;
 
-using QuameFen.Shared.Core.Repository;
 using QuameFen.Shared.Core.Database.PrivateProperty.Violations;
 using QuameFen.Shared.Core.Models.PrivateProperty.Violations;
-using QuameFen.Shared.Core.Database.PrivateProperty.Lots;
-using QuameFen.Shared.Core.Models.PrivateProperty.Lots;
-using QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.ViolationRule;
 
 namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.ViolationTypes
 {

@@ -11,7 +11,6 @@ using Android.Content;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.Utilities;
 using BririDex.Shared.Core.Database;
-using BririDex.Shared.Core.Repository;
 using BririDex.Shared.Core.UI.ViewCoordination;
 using BririDex.Shared.Droid.UI;
 using BririDex.Shared.Droid.UI.ViewCoordination;
@@ -19,8 +18,6 @@ using BririDex.Shared.Droid.UI.Lists;
 using QuameFen.Shared.Core.Models.PrivateProperty.Violations;
 using QuameFen.Shared.Droid.UI.Common;
 using QuameFen.Shared.Core.Database.PrivateProperty.Violations;
-using QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.ViolationRule;
-using BririDex.Shared.Android.UI;
 
 namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.ViolationTypes
 {

@@ -16,7 +16,6 @@ using BririDex.Shared.Droid.UI.ViewCoordination;
 using QuameFen.Shared.Core.CodeTables;
 using QuameFen.Shared.Core.Database.PrivateProperty.Violations;
 using QuameFen.Shared.Core.Models.PrivateProperty.Violations;
-using QuameFen.Shared.Core.Utilities;
 using QuameFen.Shared.Droid.UI.Common;
 
 namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.Violations

@@ -7,11 +7,7 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 
-using BririDex.Shared.Core.Database.FileStorage;
 using BririDex.Shared.Core.Diagnostics;
-using BririDex.Shared.Core.ReadWrite;
-using BririDex.Shared.Core.UI.Lists;
-using BririDex.Shared.Droid.CloudStorage;
 using BririDex.Shared.Droid.UI;
 using BririDex.Shared.Droid.UI.Lists;
 using BririDex.Shared.Droid.UI.ViewCoordination;
@@ -20,8 +16,6 @@ using QuameFen.Shared.Core.CodeTables;
 using QuameFen.Shared.Core.Database.PrivateProperty.Violations;
 using QuameFen.Shared.Core.Models;
 using QuameFen.Shared.Core.Models.PrivateProperty.Violations;
-using QuameFen.Shared.Core.ReadWrite.FileStorage;
-using QuameFen.Shared.Droid.ReadWrite.FileStorage;
 using QuameFen.Shared.Droid.UI.Common;
 using QuameFen.Shared.Droid.UI.Common.Pictures;
 

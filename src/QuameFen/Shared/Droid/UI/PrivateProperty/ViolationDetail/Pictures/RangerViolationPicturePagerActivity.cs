@@ -5,7 +5,6 @@ using Android.Views;
 using Android.Widget;
 
 using BririDex.Shared.Core.Diagnostics;
-using BririDex.Shared.Droid.CloudStorage;
 using BririDex.Shared.Droid.UI;
 using BririDex.Shared.Droid.UI.ViewCoordination;
 

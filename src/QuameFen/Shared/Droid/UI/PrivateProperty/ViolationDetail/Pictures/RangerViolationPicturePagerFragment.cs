@@ -1,7 +1,6 @@
 using Android.OS;
 using Android.Views;
 
-using BririDex.Shared.Droid.CloudStorage;
 using BririDex.Shared.Droid.UI;
 
 using QuameFen.Shared.Droid.UI.Common.Pictures;

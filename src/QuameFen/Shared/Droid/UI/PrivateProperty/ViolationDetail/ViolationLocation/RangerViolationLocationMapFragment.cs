@@ -13,12 +13,8 @@ using Android.Gms.Maps.Model;
 using Com.Google.Maps.Android.Clustering;
 
 using BririDex.Shared.Core.Diagnostics;
-using BririDex.Shared.Core.Interfaces;
 using BririDex.Shared.Core.Utilities;
-using BririDex.Shared.Core.Interfaces.Attendance;
 using BririDex.Shared.Core.Models;
-using BririDex.Shared.Core.Extensions;
-using BririDex.Shared.Core.Targeting;
 
 using BririDex.Shared.Droid.UI;
 

@@ -8,16 +8,11 @@ using Android.Widget;
 
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Droid.UI;
-using BririDex.Shared.Droid.UI.DrawingUtilities;
-using BririDex.Shared.Droid.UI.GoogleLocationServices.TrackingLayer;
-using BririDex.Shared.Droid.UI.Views;
 using BririDex.Shared.Core.UI.ViewCoordination;
 using BririDex.Shared.Droid.UI.ViewCoordination;
 
 using QuameFen.Shared.Core.CodeTables;
 using QuameFen.Shared.Droid.UI.Common;
-using QuameFen.Shared.Droid.UI.Common.Navigation;
-using QuameFen.Shared.Droid.UI.ViewCoordination;
 
 using Shared.Droid;
 

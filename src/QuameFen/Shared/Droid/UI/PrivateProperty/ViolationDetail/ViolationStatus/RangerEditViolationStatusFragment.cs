@@ -14,32 +14,19 @@ using Android.Views;
 using Android.Widget;
 
 using BririDex.Shared.Core.Database;
-using BririDex.Shared.Core.Database.FileStorage;
 using BririDex.Shared.Core.Diagnostics;
-using BririDex.Shared.Core.ReadWrite;
 using BririDex.Shared.Core.Settings;
-using BririDex.Shared.Core.UI.Lists;
 using BririDex.Shared.Droid.UI;
-using BririDex.Shared.Droid.UI.DrawingUtilities;
-using BririDex.Shared.Droid.UI.GoogleLocationServices.ActivityRecognition;
-using BririDex.Shared.Droid.UI.GoogleLocationServices.LocationTracking;
-using BririDex.Shared.Droid.UI.GoogleLocationServices.MapTracking;
-using BririDex.Shared.Droid.UI.GoogleLocationServices.TrackingLayer;
 using BririDex.Shared.Droid.UI.Lists;
 using BririDex.Shared.Droid.UI.ViewCoordination;
-using BririDex.Shared.Droid.UI.Views;
 using BririDex.Shared.Core.UI.ViewCoordination;
 
 using QuameFen.Shared.Core.CodeTables;
 using QuameFen.Shared.Core.Database.PrivateProperty.Violations;
 using QuameFen.Shared.Core.Models;
-using QuameFen.Shared.Core.Models.FileStorage;
 using QuameFen.Shared.Core.Models.PrivateProperty.Violations;
-using QuameFen.Shared.Droid.CloudStorage;
 using QuameFen.Shared.Droid.UI.Common;
-using QuameFen.Shared.Droid.UI.Common.DrawableTextView;
 using QuameFen.Shared.Droid.UI.Common.Pictures;
-using QuameFen.Shared.Droid.UI.ViewCoordination;
 
 using Shared.Droid;
 

@@ -5,7 +5,6 @@ using Android.Content.PM;
 using Android.OS;
 using Android.Views;
 using BririDex.Shared.Core.Diagnostics;
-using BririDex.Shared.Core.Utils;
 using BririDex.Shared.Droid.UI;
 using Logger = BririDex.Shared.Core.Diagnostics.Logger;
 

@@ -9,10 +9,8 @@ using Android.Widget;
 
 using BririDex.Shared.Droid.UI;
 using BririDex.Shared.Droid.UI.ViewCoordination;
-using BririDex.Shared.Droid.UI.Views;
 
 using QuameFen.Shared.Core.Models.PrivateProperty.Violations;
-using QuameFen.Shared.Droid.UI.Common.Navigation;
 using BririDex.Shared.Core.UI.ViewCoordination;
 using QuameFen.Shared.Core.CodeTables;
 using BririDex.Shared.Core.Diagnostics;
