@@ -21,6 +21,7 @@ namespace QuameFen.Shared.Droid.UI.Login
     /// Sign-in screen built on BaseFragmentActivity; the Uf* overrides are its screen lifecycle
     /// hooks.
     /// </summary>
+    [Android.App.Activity(ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
     public class RangerLoginActivity : BaseFragmentActivity
     {
         public RangerLoginActivity() : base()

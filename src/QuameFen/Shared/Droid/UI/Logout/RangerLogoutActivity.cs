@@ -20,6 +20,7 @@ using BririDex.Shared.Core.Diagnostics;
 
 namespace QuameFen.Shared.Droid.UI.Logout
 {
+    [Activity(ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
     public class RangerLogoutActivity : BririDex.Shared.Droid.UI.BaseFragmentActivity
     {
         /// <summary>

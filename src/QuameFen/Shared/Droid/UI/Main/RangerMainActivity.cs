@@ -13,6 +13,7 @@ namespace QuameFen.Shared.Droid.UI.Main
 	/// <summary>
 	/// Implements the main fragment activity.
 	/// </summary>
+	[Activity(ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
 	public class RangerMainActivity : BaseFragmentActivity
 	{
 		public RangerMainActivity ()

@@ -11,6 +11,7 @@ namespace QuameFen.Shared.Droid.UI.Common.Pictures {
     /// <summary>
     /// RangerPictureGridActivity
     /// </summary>
+    [Android.App.Activity(ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
     public class RangerPictureGridActivity : BaseFragmentActivity {
         #region Constructors
 

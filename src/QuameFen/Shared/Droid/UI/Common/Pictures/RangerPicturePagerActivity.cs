@@ -9,6 +9,7 @@ namespace QuameFen.Shared.Droid.UI.Common.Pictures {
     /// <summary>
     /// RangerPicturePagerActivity
     /// </summary>
+    [Android.App.Activity(ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
     public class RangerPicturePagerActivity : BaseFragmentActivity {
         #region Constructors
         /// <summary>

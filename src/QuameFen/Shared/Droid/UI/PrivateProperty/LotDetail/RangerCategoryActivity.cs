@@ -16,6 +16,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail
     /// <summary>
     /// Screen that shows the categories of the current lot.
     /// </summary>
+    [Activity(ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
     public class RangerCategoryActivity : BaseFragmentActivity
     {
 

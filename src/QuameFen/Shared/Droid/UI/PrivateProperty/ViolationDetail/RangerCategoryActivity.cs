@@ -17,6 +17,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail
     /// <summary>
     /// Ranger Category Activitiy
     /// </summary>
+    [Activity(ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
     public class RangerCategoryActivity 
         :
         BaseFragmentActivity

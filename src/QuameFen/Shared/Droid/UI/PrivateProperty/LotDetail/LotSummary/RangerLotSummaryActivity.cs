@@ -9,6 +9,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.LotSummary
     /// <summary>
     /// Ranger LotSummary Activitiy
     /// </summary>
+    [Android.App.Activity(ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
     public class RangerLotSummaryActivity 
         :
         BaseFragmentActivity

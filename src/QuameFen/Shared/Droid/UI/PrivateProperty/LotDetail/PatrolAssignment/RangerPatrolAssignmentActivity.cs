@@ -16,6 +16,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.PatrolAssignment
     /// Hosts the patrol assignment fragment for a lot. Every lifecycle override only traces, so all
     /// screen logic lives in the fragment.
     /// </summary>
+    [Activity(ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
     public class RangerPatrolAssignmentActivity : BaseFragmentActivity
     {
         public RangerPatrolAssignmentActivity()

@@ -13,6 +13,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.PatrolDetail
     /// Screen host for one patrol job's details; it only sets the layout, and the detail fields are
     /// filled by the fragment that the layout holds.
     /// </summary>
+    [Activity(ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
     public class RangerPatrolDetailActivity : BaseFragmentActivity
     {
         public RangerPatrolDetailActivity()

@@ -18,6 +18,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.PatrolStatus
     /// Host screen for the patrol status view. It only sets its layout and logs each lifecycle
     /// step; any loading of patrol data happens in the layout's contents rather than here.
     /// </summary>
+    [Activity(ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
     public class RangerPatrolStatusActivity : BaseFragmentActivity
     {
         // ----------------------------------------------------------------------

@@ -14,6 +14,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.PatrolSummary
     /// Hosts the patrol summary screen; this class only sets the layout, so what the summary shows
     /// comes from that layout.
     /// </summary>
+    [Android.App.Activity(ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
     public class RangerPatrolSummaryActivity : BaseFragmentActivity
     {
         public RangerPatrolSummaryActivity()

@@ -23,6 +23,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.ViolationTypes
 	/// <summary>
 	/// Host screen for the violation type list. Its layout is set once in UfInitializeScreen.
 	/// </summary>
+	[Activity(ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
 	public class RangerViolationTypeListActivity : BaseFragmentActivity
 	{
 		public RangerViolationTypeListActivity () { }

@@ -10,6 +10,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.Violations
     /// <summary>
     /// Ranger Violation List Activitiy
     /// </summary>
+    [Android.App.Activity(ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
     public class RangerViolationListActivity 
         :
         BaseFragmentActivity
