@@ -970,7 +970,7 @@ namespace QuameFen.Shared.Core.Models.Dropbox
                 long.TryParse(oCloudFileName.getViolationId(), out lViolationID);
 
                 var oHandler = new ViolationModel();
-                bSuccess = await oHandler.SaveDocumentReference(sSource, sPath, lViolationID, lSessionID, sDescription, sLabel);
+                bSuccess = await oHandler.SaveDocumentReference(sSource, sPath, sDescription, sLabel, lSessionID, lViolationID);
             }
             catch (Exception E)
             {

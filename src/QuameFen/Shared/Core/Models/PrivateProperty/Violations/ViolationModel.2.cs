@@ -114,12 +114,6 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations
 
 
     /// <summary>
-    /// Static, so every ViolationModel instance shares one recent-updates list, and DumpAll clears
-    /// it for all of them.
-    /// </summary>
-    protected static ViolationRecentUpdatesList m_oRecentUpdated = new ViolationRecentUpdatesList();
-
-    /// <summary>
     /// Routes an outbox message to its handler by OutboxMessageTypeID. An unknown type yields no
     /// result, so nothing is recorded and false is returned.
     /// </summary>
@@ -704,191 +698,6 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations
     }
 
     /// <summary>
-    /// Maps a server record to a local Violation. OfflineID is cleared and the server clientToken
-    /// is kept in HistoricalOfflineID, so that UpdateSelectedViolation can match the record against
-    /// a selection made while offline. Server times are turned into local time here. Outgoing calls
-    /// convert back with ToUniversalTime.
-    /// </summary>
-    protected Violation ViolationConverter(ViolationDataObject oViolationDataObject)
-    {
-      Logger.Trace("[ViolationModel:ViolationConverter]");
-
-      Violation oViolation = new Violation
-      {
-        ViolationID = oViolationDataObject.violationID,
-        OfflineID = string.Empty,
-        HistoricalOfflineID = oViolationDataObject.clientToken,
-        LastAlertDateTime = DateTime.MinValue,
-        ViolationTypeID = oViolationDataObject.violationTypeID,
-        PatrolJobID = oViolationDataObject.patrolJobID,
-        CompanyID = oViolationDataObject.companyID,
-        CompanyLotID = oViolationDataObject.companyLotID,
-        VehicleID = oViolationDataObject.vehicleID,
-        SessionID = oViolationDataObject.sessionID,
-        Username = oViolationDataObject.username,
-        Space = oViolationDataObject.space,
-        StatusTime = oViolationDataObject.statusTime.ToLocalTime(),
-        Category = oViolationDataObject.category,
-        DriverNotes = oViolationDataObject.driverNotes,
-        Latitude = oViolationDataObject.GPS.Latitude,
-        Longitude = oViolationDataObject.GPS.Longitude,
-        GpsTime = oViolationDataObject.GPS.GpsTime,
-        Address1 = oViolationDataObject.address1,
-        City = oViolationDataObject.city,
-        State = oViolationDataObject.state,
-        Zip = oViolationDataObject.zip,
-        VehicleYear = oViolationDataObject.vehicleYear,
-        VehicleColor = oViolationDataObject.vehicleColor,
-        VehicleMake = oViolationDataObject.vehicleMake,
-        VehicleModel = oViolationDataObject.vehicleModel,
-        Vin = oViolationDataObject.vin,
-        License = oViolationDataObject.license,
-        LicenseState = oViolationDataObject.licenseState,
-        DisallowmentRuleID = oViolationDataObject.disallowmentRuleID,
-        Status = oViolationDataObject.status,
-        WarningTagRequiredFlag = oViolationDataObject.warningTagRequiredFlag,
-        UserEntryFlag = oViolationDataObject.userEntryFlag,
-        PreapprovalRequiredFlag = oViolationDataObject.preapprovalRequiredFlag,
-        AttendanceRequiredFlag = oViolationDataObject.attendanceRequiredFlag,
-        GracePeriod = oViolationDataObject.gracePeriod,
-        DocumentsAvailableFlag = oViolationDataObject.documentsAvailableFlag,
-        WarningTagTime = oViolationDataObject.warningTagTime.ToNullableLocalTime(),
-        PreapprovalUsername = oViolationDataObject.preapprovalUsername,
-        PreapprovalTime = oViolationDataObject.preapprovalTime.ToNullableLocalTime(),
-        LastApprovalNoticeTime = oViolationDataObject.lastApprovalNoticeTime.ToNullableLocalTime(),
-        CreatedDate = oViolationDataObject.createdDate.ToLocalTime(),
-        OpportunityTime = oViolationDataObject.opportunityTime.ToNullableLocalTime(),
-        OpportunityTimeCalculated = oViolationDataObject.opportunityTimeCalculated,
-        CancelledTime = oViolationDataObject.cancelledTime.ToNullableLocalTime(),
-        TowJobID = oViolationDataObject.towJobID,
-        TowJobHostStatusID = oViolationDataObject.towJobStatusID,
-        TowJobHostStatusDescription = oViolationDataObject.towJobStatus,
-        TowJobAssignedDriverNumber = oViolationDataObject.towJobAssignedDriverNumber,
-        TowJobAssignedDriverName = oViolationDataObject.towJobAssignedDriverName,
-        TowJobAssignedTruckNumber = oViolationDataObject.towJobAssignedTruckNumber,
-        IsDeleted = oViolationDataObject.isDeleted,
-        LotName = oViolationDataObject.lotName,
-        ViolationDescription = oViolationDataObject.violationDescription,
-        JobStatus = oViolationDataObject.jobStatus,
-        DriverUsername = oViolationDataObject.driverUsername,
-        VehicleDescription = oViolationDataObject.vehicleDescription,
-        CaseNumber = oViolationDataObject.caseNumber,
-        CaseNumberTime = oViolationDataObject.caseNumberTime.ToNullableLocalTime()
-      };
-      return (oViolation);
-    }
-
-    /// <summary>
-    /// CompanyLotID comes from the caller, not from the data object. The same server type can
-    /// therefore be stored once for each lot it is listed under.
-    /// </summary>
-    protected ViolationType ViolationTypeConverter(ViolationTypeDataObject oViolationTypeDataObject, long lCompanyLotID)
-    {
-      Logger.Trace("[ViolationModel:ViolationTypeConverter]");
-
-      ViolationType oViolationType = new ViolationType
-      {
-        ViolationTypeID = oViolationTypeDataObject.violationTypeID,
-        CompanyLotID = lCompanyLotID,
-        CompanyID = oViolationTypeDataObject.companyID,
-        Description = oViolationTypeDataObject.description,
-        Order = oViolationTypeDataObject.order,
-        Category = oViolationTypeDataObject.category,
-        RulesCount = oViolationTypeDataObject.rulesCount,
-        LotCount = oViolationTypeDataObject.lotCount,
-        WarningTagRequiredPossibly = oViolationTypeDataObject.warningTagRequiredPossibly,
-        IsDeleted = oViolationTypeDataObject.isDeleted
-      };
-
-      return (oViolationType);
-    }
-
-    /// <summary>
-    /// The ID is stored first. The offline ID is written only if that write succeeded, so a failure
-    /// can leave a new ID beside an old offline ID.
-    /// </summary>
-    public async Task<bool> SetSelectedViolation(long lViolationID, string sOfflineID)
-    {
-      bool bSuccess = false;
-
-      Logger.Trace("[ViolationModel:SetSelectedViolation] lViolationID=" + lViolationID);
-
-      bSuccess = await this.SetConfigurationValue<long>("PPViolationID", lViolationID);
-      if (bSuccess)
-      {
-        bSuccess = await this.SetConfigurationValue<string>("PPOfflineID", sOfflineID);
-      }
-
-      Logger.Trace("[ViolationModel:SetSelectedViolation] bSuccess=" + bSuccess);
-      return (bSuccess);
-    }
-
-    /// <summary>
-    /// The Selected event is published even when saving failed. It is not awaited, so subscribers
-    /// may run after this method returns. A null violation does nothing and returns false.
-    /// </summary>
-    public async Task<bool> SetSelectedViolation(Violation oViolation)
-    {
-      bool bSuccess = false;
-      if (oViolation != null)
-      {
-        Logger.Trace("[ViolationModel:SetSelectedViolation:2] oViolation=" + oViolation.ToString());
-        bSuccess = await SetSelectedViolation(oViolation.ViolationID, oViolation.OfflineID);
-        ViolationEventMessage oViolationEventMessage = new ViolationEventMessage
-        {
-          ViolationEvent = ViolationEvent.Selected,
-          ViolationID = oViolation.ViolationID,
-          OfflineID = oViolation.OfflineID
-        };
-        oViolationEventMessage.PublishAsync();
-      }
-      return (bSuccess);
-    }
-
-    public async Task<bool> ClearSelectedViolation()
-    {
-      bool bSuccess = false;
-
-      // -1 and an empty offline ID together mean that no violation is selected.
-      bSuccess = await this.SetConfigurationValue<long>("PPViolationID", (long)-1);
-      if (bSuccess)
-      {
-        bSuccess = await this.SetConfigurationValue<string>("PPOfflineID", string.Empty);
-      }
-
-      Logger.Trace("[ViolationModel:ClearSelectedViolation] bSuccess=" + bSuccess);
-      return (bSuccess);
-    }
-
-    /// <summary>
-    /// When a server copy of a violation created offline arrives, its HistoricalOfflineID is
-    /// compared with the stored offline ID. On a match, the selection is rewritten with the server
-    /// ID. Because the converted violation has an empty OfflineID, the stored offline ID becomes
-    /// empty too.
-    /// </summary>
-    public async Task<bool> UpdateSelectedViolation(Violation oViolation)
-    {
-      Logger.Trace("[ViolationModel:UpdateSelectedViolation]");
-
-      bool bUpdated = false;
-
-      if ((oViolation != null) && (oViolation.HistoricalOfflineID != null))
-      {
-        string sOfflineID = await this.GetConfigurationValue<string>("PPOfflineID");
-        // A null stored value never matches, because a null HistoricalOfflineID is excluded above.
-        if (sOfflineID == oViolation.HistoricalOfflineID)
-        {
-          Logger.Trace("[ViolationModel:UpdateSelectedViolation] Match! Reset the selected violation");
-          await this.SetSelectedViolation(oViolation);
-          bUpdated = true;
-        }
-      }
-
-      Logger.Trace("[ViolationModel:UpdateSelectedViolation] bUpdated=" + bUpdated);
-      return (bUpdated);
-    }
-
-    /// <summary>
     /// Used to update selected violation state when the app session is closes.
     /// </summary>
     /// <returns></returns>
@@ -899,6 +708,58 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations
       result = await this.ClearSelectedViolation();
 
       return result;
+    }
+
+
+    private async Task<ExecuteResult<SaveResponsePayload>> ExecuteSave(SaveRequestPayload oRequestPayload)
+    {
+      ExecuteResult<SaveResponsePayload> oResult = new ExecuteResult<SaveResponsePayload>();
+
+      ServiceInvoker oServiceInvoker = new ServiceInvoker();
+      // The returned result is ignored; the callback fills oResult in place, so any success state
+      // comes only from that object.
+      await oServiceInvoker.InvokeWebServiceMethod<SaveRequest, SaveRequestPayload, SaveResponse, SaveResponsePayload,
+          SaveService, SaveResponsePayload>(oRequestPayload, oResult, async (oResponsePayload, oExecuteResult) =>
+          {
+            Logger.Trace("[ViolationModel:ExecuteSave:Success] Success");
+
+            if (oResponsePayload != null)
+            {
+              // A BeatID of 0 or less is treated as a failed save even though the call itself
+              // succeeded.
+              if (oResponsePayload.BeatID > 0)
+              {
+                long lBeatID = oResponsePayload.BeatID;
+
+                Logger.Trace("[CitySpotter:btnSend_Click] lBeatID=" + lBeatID);
+
+                MessageHelper.ShowStatus("Your citation has been issued for: " + oResponsePayload.ViolationTypeDescription);
+
+                DropboxBackgroundModel oDropboxModel = TinyIoCContainer.Current.Resolve<DropboxBackgroundModel>();
+
+                if (oDropboxModel != null)
+                {
+                  Logger.Trace("[ViolationModel:ExecuteSave:Success] oResponsePayload=" + oResponsePayload.ForceString());
+
+                  Violation oViolation = ViolationConverter(oResponsePayload);
+
+                  Logger.Trace("[ViolationModel:ExecuteSave:Success] oViolation=" + oViolation.ForceString());
+
+                  // The rename and thumbnail refresh run on a worker thread, but the callback
+                  // awaits them, so it does not finish until the files have been handled.
+                  await Task.Run(() =>
+                      oDropboxModel.RecoverFilesThenRefreshThumbnails(oViolation.HistoricalOfflineID, oViolation.ViolationID));
+                }
+              }
+              else
+              {
+                Logger.Warn("[ViolationModel:ExecuteSave:Success] Unable to save the citation - error 534 (iPelidExtensionID)");
+                MessageHelper.ShowStatus("Unable to save the citation - error 534 (iPelidExtensionID)");
+              }
+            }
+          });
+
+      return oResult;
     }
   }
 }

@@ -8,10 +8,8 @@ using BririDex.Shared.Core.Utilities;
 
 using TinyIoC;
 
-using QuameFen.Shared.Components;
+using QuameFen.Shared.Core.CodeTables;
 using QuameFen.Shared.Core.Components.Camera;
-using QuameFen.Shared.Core.Components.Signature;
-using QuameFen.Shared.Core.Database.PrivateProperty.Documents;
 using QuameFen.Shared.Core.Database.PrivateProperty.Violations;
 using QuameFen.Shared.Core.Models.Common;
 using QuameFen.Shared.Core.Models.Outbox;
@@ -235,7 +233,7 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations
                         oStatusMessage.towJobStatusTime = oWhen;
                         // The lot ID is only meaningful at the impound lot. For every other status
                         // it is sent as null, even if the caller passed one.
-                        oStatusMessage.towJobLotID = (lStatusID == (long)ViolationTowJobStatus.AtImpoundLot) ? lLotID : null;
+                        oStatusMessage.towJobLotID = (lStatusID == PPTowStatusCodeTable.STATUS_DROPPED) ? lLotID : null;
                         oStatusMessage.DriverNotes = sDriverNotes;
 
                         //

@@ -8,7 +8,6 @@ using BririDex.Shared.Core.Database.Outbox;
 using BririDex.Shared.Core.Utilities;
 using QuameFen.Shared.Core.WebServices.Common;
 using QuameFen.Shared.Core.Models.Common;
-using Android.Locations;
 using QuameFen.Shared.Core.WebServices.PrivateProperty.ViolationService.GetViolationByID;
 using QuameFen.Shared.Core.WebServices.PrivateProperty.ViolationService.Save;
 using QuameFen.Shared.Core.WebServices.PrivateProperty.ViolationService.SaveStatus;

@@ -130,35 +130,6 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations
             return await GetViolations(lCompanyLotID);
         }
 
-		/// <summary>
-		/// Returns null, not an empty list, when the data model is missing or the query throws.
-		/// Callers must check for null.
-		/// </summary>
-		public async Task<List<Violation>> GetViolations (long lCompanyLotID)
-		{
-			#region VARIABLES
-
-            List<Violation> oViolations = null;
-			ViolationDataModel oViolationDataModel;
-
-			#endregion
-
-            oViolations = null;
-			try {
-				oViolationDataModel = TinyIoC.TinyIoCContainer.Current.Resolve<ViolationDataModel> ();
-				if (oViolationDataModel != null) {
-					// The cast requires the query to return a List. Any other collection type
-					// throws here, is logged by the catch below, and the method returns null.
-					oViolations = (List<Violation>)await oViolationDataModel.QueryViolationsMatchingCompanyLotID (lCompanyLotID);
-				}
-			} catch (Exception ex) {
-				ex.Log ("[ViolationModel:GetViolations:2:Error]");
-			}
-			Logger.Trace ("[ViolationModel:GetViolations:2] array.Count=" + (oViolations == null ? "NULL!!" : oViolations.Count.ToString ()));
-
-			return oViolations;
-		}
-
 		#endregion
 
 		#region UPDATE OPERATIONS

@@ -12,33 +12,20 @@ using BririDex.Shared.Core;
 using BririDex.Shared.Core.Database.Outbox;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.Models;
-using BririDex.Shared.Core.Network;
 using BririDex.Shared.Core.UI.Alert;
 using BririDex.Shared.Core.Utilities;
 
 using QuameFen.Shared.Core.Database;
 using QuameFen.Shared.Core.Database.Common.AppEvents;
-using QuameFen.Shared.Core.Database.PrivateProperty.Permits;
 using QuameFen.Shared.Core.Database.PrivateProperty.Violations;
 using QuameFen.Shared.Core.Models.AppEvents;
 using QuameFen.Shared.Core.Models.Common;
-using QuameFen.Shared.Core.Models.PrivateProperty.Common;
 using QuameFen.Shared.Core.Models.PrivateProperty.Patrols;
 using QuameFen.Shared.Core.Models.PrivateProperty.Violations.OutboxMessages;
 using QuameFen.Shared.Core.UI.Alert;
-using QuameFen.Shared.Core.WebServices.PrivateProperty.ViolationService.AddViolation;
-using QuameFen.Shared.Core.WebServices.PrivateProperty.ViolationService.DeleteViolation;
-using QuameFen.Shared.Core.WebServices.PrivateProperty.ViolationService.GetPermitRenewalsByViolationID;
 using QuameFen.Shared.Core.WebServices.PrivateProperty.ViolationService.GetViolationByID;
-using QuameFen.Shared.Core.WebServices.PrivateProperty.ViolationService.GetViolationsAssignedToExcluding;
-using QuameFen.Shared.Core.WebServices.PrivateProperty.ViolationService.GetViolationsSince;
-using QuameFen.Shared.Core.WebServices.PrivateProperty.ViolationService.HandleTagViolation;
-using QuameFen.Shared.Core.WebServices.PrivateProperty.ViolationService.HandleTowJobAssignment;
 using QuameFen.Shared.Core.WebServices.PrivateProperty.ViolationService.HandleTowJobStatus;
-using QuameFen.Shared.Core.WebServices.PrivateProperty.ViolationService.HandleViolationReinspect;
-using QuameFen.Shared.Core.WebServices.PrivateProperty.ViolationService.HandleViolationRemoveTag;
 using QuameFen.Shared.Core.WebServices.PrivateProperty.ViolationService.SaveDocumentReference;
-using QuameFen.Shared.Core.WebServices.PrivateProperty.ViolationService.UpdateViolation;
 using QuameFen.Shared.Core.WebServices.PrivateProperty.Common;
 
 namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations
@@ -369,7 +356,7 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations
                             // other server time is converted to local time before it is stored.
                             var dtTowJobStatusTime = oExecuteResult.Result.Status.StatusTime.Equals(DateTime.MinValue) ? oViolation.TowJobStatusTime : oExecuteResult.Result.Status.StatusTime.ToLocalTime();
 
-                            var bUpdateSuccess = await oDB.UpdateViolationTowJobStatus(oViolation, lTowStatusID, dtTowJobStatusTime).ConfigureAwait(false);
+                            var bUpdateSuccess = await oDB.UpdateViolationTowJobStatus(oViolation, lTowStatusID, dtTowJobStatusTime, null, null).ConfigureAwait(false);
                             Logger.Trace("[ViolationModel:OutboxViolationTowJobStatusUpdate] bUpdateSuccess=" + bUpdateSuccess);
                         }
                     }

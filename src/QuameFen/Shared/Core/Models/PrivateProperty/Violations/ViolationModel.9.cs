@@ -4,13 +4,10 @@ using Newtonsoft.Json;
 using BririDex.Shared.Core.Database.Outbox;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.Models;
-using QuameFen.Shared.Core.Country;
 using QuameFen.Shared.Core.Database.PrivateProperty.Violations;
 using QuameFen.Shared.Core.Extensions;
-using QuameFen.Shared.Core.Globals;
 using QuameFen.Shared.Core.Models.Common;
 using QuameFen.Shared.Core.Models.PrivateProperty.Violations.OutboxMessages;
-using QuameFen.Shared.Core.Properties;
 using QuameFen.Shared.Core.WebServices.PrivateProperty.ViolationService.Update;
 using TinyIoC;
 
@@ -22,7 +19,7 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations
         /// Runs when the session closes. It returns false when no ViolationDataModel resolves or
         /// when Destroy reports failure, so callers can't tell the two cases apart.
         /// </summary>
-        public override async Task<bool> SessionClosed()
+        public async Task<bool> SessionClosed()
         {
             var bSuccess = false;
 

@@ -248,20 +248,6 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations {
 
 
 
-		protected String GenerateOfflineID() {
-			String sResult;
-			Guid oUUID;
-
-			oUUID = Guid.NewGuid();
-
-			// The result is "G" followed by 32 hex digits with no hyphens, 33 characters in all,
-			// e.g. "G3f2504e04f8941d39a0c0305e82c3301".
-			sResult = "G" + oUUID.ToString("N");
-
-			return sResult;
-		}
-
-
 		protected async Task<Violation> CreateOfflineViolation(String sVehicleYear, String sVehicleColor, String sVehicleMake, String sVehicleModel, 
 																String sLicensePlate, String sLicenceState, String sVIN, 
 																long lViolationTypeID, String sViolationTypeDescription, String sDriverNotes) {
@@ -600,6 +586,35 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations {
 			List<Violation> oResult = await getViolationService().GetViolations(lCompanyLotID);
 
 			return oResult;
+		}
+
+		/// <summary>
+		/// Returns null, not an empty list, when the data model is missing or the query throws.
+		/// Callers must check for null.
+		/// </summary>
+		public async Task<List<Violation>> GetViolations (long lCompanyLotID)
+		{
+			#region VARIABLES
+
+            List<Violation> oViolations = null;
+			ViolationDataModel oViolationDataModel;
+
+			#endregion
+
+            oViolations = null;
+			try {
+				oViolationDataModel = TinyIoC.TinyIoCContainer.Current.Resolve<ViolationDataModel> ();
+				if (oViolationDataModel != null) {
+					// The cast requires the query to return a List. Any other collection type
+					// throws here, is logged by the catch below, and the method returns null.
+					oViolations = (List<Violation>)await oViolationDataModel.QueryViolationsMatchingCompanyLotID (lCompanyLotID);
+				}
+			} catch (Exception ex) {
+				ex.Log ("[ViolationModel:GetViolations:2:Error]");
+			}
+			Logger.Trace ("[ViolationModel:GetViolations:2] array.Count=" + (oViolations == null ? "NULL!!" : oViolations.Count.ToString ()));
+
+			return oViolations;
 		}
 
 

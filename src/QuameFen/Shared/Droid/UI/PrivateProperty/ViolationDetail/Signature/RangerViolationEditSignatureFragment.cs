@@ -127,7 +127,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.Signature
                 {
                     // Update Violation Info
                     var oModel = new ViolationModel();
-                    var bStatusUpdated = await oModel.UpdateLastApprovedSignatureDateTime();
+                    var bStatusUpdated = await oModel.ClearLastApprovedSignatureDateTime();
                     // The result is only logged; success is still reported even if the stamp did
                     // not update.
                     Logger.Trace("[RangerViolationEditSignatureFragment:SaveSignature] bStatusUpdated=" + bStatusUpdated);

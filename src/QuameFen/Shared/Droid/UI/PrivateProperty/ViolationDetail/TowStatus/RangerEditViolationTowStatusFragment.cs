@@ -192,9 +192,9 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.TowStatus
 
             if (this.m_oStatusListManager != null)
             {
-                // 1018 is the only code that shows the lot view. SavePrepare uses the same code to
+                // Dropped is the only status that shows the lot view. SavePrepare uses the same code to
                 // decide whether to send a lot, so the two checks must stay in step.
-                if (this.m_oStatusListManager.GetSelected().Code == 1018L)
+                if (this.m_oStatusListManager.GetSelected().Code == PPTowStatusCodeTable.STATUS_DROPPED)
                 {
                     this.CurrentContentViewType = TowStatusCoordinatedViewType.ContentWithLot;
                 }
@@ -247,9 +247,9 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.TowStatus
             SaveRequest oSaveRequest = new SaveRequest();
             oSaveRequest.TowStatusID = this.m_oStatusListManager.GetSelected().Code;
 
-            // A lot is sent only for status 1018. Any other status sends null, even if the lot
+            // A lot is sent only for status Dropped. Any other status sends null, even if the lot
             // spinner still has a selection.
-            if (oSaveRequest.TowStatusID == 1018L)
+            if (oSaveRequest.TowStatusID == PPTowStatusCodeTable.STATUS_DROPPED)
             {
                 QuameFen.Shared.Core.Models.Types.Lot oLot = this.m_oLotListManager.GetSelected();
 
@@ -300,7 +300,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.TowStatus
             // The violation is fetched again here rather than reused from UfPopulateForm.
             Violation oViolation = await oViolationModel.GetViolation();
 
-            bool bResult = await oViolationModel.UpdateTowJobStatus(oViolation, oSaveRequest.TowStatusID, oSaveRequest.LotID, oSaveRequest.DriverNotes);
+            bool bResult = await oViolationModel.UpdateViolationTowJobStatus(oViolation, oSaveRequest.TowStatusID, oSaveRequest.LotID, oSaveRequest.DriverNotes);
 
             if (bResult)
             {

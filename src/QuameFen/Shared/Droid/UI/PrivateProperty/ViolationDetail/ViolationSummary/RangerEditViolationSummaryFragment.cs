@@ -272,7 +272,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.ViolationSumm
 
 			Logger.Trace ("[RangerEditViolationSummaryFragment:ViolationSaveExecute] ===============================================================");
 			Logger.Trace("[RangerEditViolationSummaryFragment:ViolationSaveExecute] Execute Update Violation Detail...");
-			ExecuteResult oResult = await oViolationModel.UpdateViolationDetail (this.CurrentViolation,
+			ExecuteResult oResult = await oViolationModel.UpdateViolation (this.CurrentViolation,
 				oHelper.Year,
 				oHelper.Color,
 				oHelper.Make,
