@@ -12,7 +12,7 @@ namespace CloudStorage.Common.FileSystem
 		/// <summary>
 		/// File kinds. Aliases share a value: job photos (JobPicture, Image_VehiclePhoto) are SERVICE files
 		/// (named with the storage job id); violation photos (VIOLATION, ViolationCitation) are VIOLATION_PICTURE files.
-		/// DroidTest is a signature (PNG).
+		/// DroidTest is a test kind (PNG); the app names signatures as VIOLATION_PICTURE files (linked to their violation).
 		/// </summary>
 		public enum CloudFileNameTypeEnum
 		{

@@ -6,6 +6,7 @@ using System.Text;
 using System.Threading.Tasks;
 
 using CloudStorage.Common.FileSystem;
+using CloudStorage.Dropbox;
 using CloudStorage.Dropbox.StorageProvider;
 
 using BririDex.Shared.Core.Utilities;
@@ -23,6 +24,7 @@ using QuameFen.Shared.Core.WebServices.LotManager.CloudSave;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.Messenger;
 using BririDex.Shared.Core.FileSystem;
+using BririDex.Shared.Core.Settings;
 using BririDex.Shared.Core.UI.EventLimiter;
 using TinyIoC;
 
@@ -497,6 +499,8 @@ namespace QuameFen.Shared.Core.Models.Dropbox
         {
             Logger.Trace("[DropboxBackgroundModel:Login]");
             var bSuccess = false;
+            CloudStorageSettings.BaseAddress = new Uri(new SettingsManager().ApplyServerHost(CloudStorageSettings.BaseAddress.AbsoluteUri));
+            Logger.Trace("[DropboxBackgroundModel:Login] BaseAddress=" + CloudStorageSettings.BaseAddress);
             var oProvider = new DropboxStorageProvider(UserToken, UserSecret);
             bSuccess = await oProvider.Login();
 
@@ -636,7 +640,7 @@ namespace QuameFen.Shared.Core.Models.Dropbox
             try
             {
             #if __ANDROID__ || __IOS__
-                oStream = new FileStream(m_sFilePath, FileMode.Open, FileAccess.Read);
+                oStream = new FileStream(sFilename, FileMode.Open, FileAccess.Read);
 
                 oImage  = new byte[oStream.Length];
 

@@ -183,6 +183,8 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Upload
 
 			Logger.Trace ("[DropboxFileUpload:HandleUpload]");
 			try {
+				// The model uploads and deletes its FilePath, so it is pointed at this run's file.
+				m_oDropboxModel.FilePath = m_sFilename;
 				bool bSuccess = await m_oDropboxModel.UploadImage ();
 				if (bSuccess) {
 					oResult = UploadTrigger.Success;

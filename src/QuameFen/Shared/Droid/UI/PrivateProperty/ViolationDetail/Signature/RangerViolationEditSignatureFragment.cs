@@ -115,7 +115,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.Signature
                 Logger.Trace("[RangerViolationEditSignatureFragment:SaveSignature] LocalFileSystem model created");
 
                 // Generate File Name
-                var sFileName = oDropboxModel.GenerateFileName(CloudStorage.Common.FileSystem.CloudFileName.CloudFileNameTypeEnum.DroidTest);
+                var sFileName = oDropboxModel.GenerateFileName(CloudStorage.Common.FileSystem.CloudFileName.CloudFileNameTypeEnum.VIOLATION_PICTURE);
                 Logger.Trace("[RangerViolationEditSignatureFragment:SaveSignature] sFileName=" + StringUtilities.ForceString(sFileName));
 
                 // Save It
