@@ -9,6 +9,11 @@ using BririDex.Shared.Core.Database.Outbox;
 using BririDex.Shared.Core.Encryption;
 using BririDex.Shared.Core.UI.EventLimiter;
 using BririDex.Shared.Core.UI.ViewCoordination;
+using QuameFen.Shared.Core.Database;
+using QuameFen.Shared.Core.Database.PrivateProperty.Patrols;
+using QuameFen.Shared.Core.Database.PrivateProperty.Properties;
+using QuameFen.Shared.Core.Database.PrivateProperty.Violations;
+using QuameFen.Shared.Core.Database.VehicleMakesModels;
 using TinyIoC;
 using Xunit;
 
@@ -19,13 +24,19 @@ namespace Ranger.Tests
 	public class FrameworkTests
 	{
 		/// <summary>
-		/// Registers a database in a new temporary folder, as the application registers its own.
+		/// Registers a database in a new temporary folder, and new data models on it, as the
+		/// application registers its own.
 		/// </summary>
 		internal static void UseNewDatabase()
 		{
 			string sFolder = Path.Combine(Path.GetTempPath(), "ranger-tests", Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(sFolder);
 			TinyIoCContainer.Current.Register<DatabaseManager>(new DatabaseManager(Path.Combine(sFolder, "Ranger")));
+			TinyIoCContainer.Current.Register(new ConfigurationDataModel());
+			TinyIoCContainer.Current.Register(new PropertyDataModel());
+			TinyIoCContainer.Current.Register(new PatrolDataModel());
+			TinyIoCContainer.Current.Register(new ViolationDataModel());
+			TinyIoCContainer.Current.Register(new VehicleMakeModelDataModel());
 		}
 
 		[Fact]

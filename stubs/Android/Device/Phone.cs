@@ -115,6 +115,8 @@ namespace Android.Device
 			Directory.CreateDirectory(sDataDir);
 			Phone oPhone = new Phone(oAppAssembly, sDataDir);
 			Current = oPhone;
+			// What the app writes to the console goes to the log, as on a phone.
+			Console.SetOut(new LogWriter());
 			oPhone.MakePersonalFolder();
 			oPhone.Loop = new UiLoop(oPhone.Crash);
 			if (oSettings != null && oSettings.Count > 0)
@@ -610,6 +612,30 @@ namespace Android.Device
 				m_oEvents.Add(sEvent);
 			}
 			Unprinted("event: " + sEvent);
+		}
+
+		/// <summary>The console of the app: each line it writes is a log line.</summary>
+		private class LogWriter : TextWriter
+		{
+			private readonly StringBuilder m_oLine = new StringBuilder();
+
+			public override Encoding Encoding { get { return Encoding.UTF8; } }
+
+			public override void Write(char cValue)
+			{
+				lock (m_oLine)
+				{
+					if (cValue == '\n')
+					{
+						Current?.WriteLog("I/stdout: " + m_oLine.ToString().TrimEnd('\r'));
+						m_oLine.Clear();
+					}
+					else
+					{
+						m_oLine.Append(cValue);
+					}
+				}
+			}
 		}
 
 		internal void WriteLog(string sLine)
