@@ -134,7 +134,7 @@ namespace QuameFen.Shared.Droid.UI.Logout
 						LogoutSuccess ();
 					}
 				}
-				else
+				else if (await LogoutPrepare ())
 				{
 					// The user-requested path runs on a thread-pool thread, so the UI keeps
 					// drawing the waiting indicator; LogoutExecute's result is awaited by nobody,
@@ -146,9 +146,9 @@ namespace QuameFen.Shared.Droid.UI.Logout
 			}
 		} // End of UfPopulateForm ()
 
-		protected void PerformLogout ()
+		protected async Task PerformLogout ()
 		{
-			if (LogoutPrepare ())
+			if (await LogoutPrepare ())
 			{
 				m_oViewCoordinator.ShowGroup (CoordinatedViewType.Activity);
 				// As in UfPopulateForm, the logout runs on a thread-pool thread after the
@@ -157,10 +157,19 @@ namespace QuameFen.Shared.Droid.UI.Logout
 			} // End of if (LogoutPrepare ())
 		} // End of PerformLogout ()
 		
-		protected bool LogoutPrepare ()
+		/// <summary>
+		/// Refuses the logout while the outbox still holds messages; the failure dialog says so and
+		/// its OK closes this screen.
+		/// </summary>
+		protected async Task<bool> LogoutPrepare ()
 		{
-			Logger.Trace ("[RangerLogoutFragment:LogoutPrepare] Done");
-			return (true);
+			bool bCanLogout = await m_oSessionModel.CheckLogout ();
+			if (bCanLogout == false)
+			{
+				LogoutFailure (0, "Some work is still waiting to be sent. Please log out once it is sent.");
+			}
+			Logger.Trace ("[RangerLogoutFragment:LogoutPrepare] Done bCanLogout=" + bCanLogout);
+			return (bCanLogout);
 		} // End of LogoutPrepare ()
 
 		/// <summary>
