@@ -100,14 +100,9 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations
                         OutboxBackgroundModel oOutboxModel = TinyIoCContainer.Current.Resolve<OutboxBackgroundModel>();
                         if (oOutboxModel != null)
                         {
-                            // The return value of Add is ignored here, unlike the other methods.
-                            // Success is set whenever an outbox model resolves, even if the add
-                            // reported false.
-                            oOutboxModel.Add(oOutboxMessage, oContext);
-
                             //
-                            // All done.
-                            oResult.Success = true;
+                            // All done when the message is queued.
+                            oResult.Success = oOutboxModel.Add(oOutboxMessage, oContext);
                         }
                     }
                     else

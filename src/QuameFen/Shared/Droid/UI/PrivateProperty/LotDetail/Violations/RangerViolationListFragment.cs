@@ -193,6 +193,22 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.Violations
 
             // The list is shown first; UfPopulateForm switches to the indicator while it loads.
             ViewCoordinator.ShowGroup(CoordinatedViewType.Content);
+
+            // A tap selects the violation and opens its detail hub.
+            var oListView = View.FindViewById<ListView>(global::Shared.Droid.Resource.Id.ranger_pp_lotdetail_violations_list_fragment_list);
+            if (oListView != null)
+            {
+                oListView.ItemClick += async (sender, e) =>
+                {
+                    var oItem = (oListView.Adapter as ViolationListAdapter)?[e.Position];
+                    if ((oItem != null) && !EventLimiter.IsEventTooSoon(oListView))
+                    {
+                        Logger.Trace("[RangerViolationListFragment:UfInitializeForm:ItemClick] Position=" + e.Position);
+                        await new ViolationModel().SetSelectedViolation(oItem);
+                        Activity.StartActivity(typeof(QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.RangerCategoryActivity));
+                    }
+                };
+            }
         }
 
         /// <summary>

@@ -177,6 +177,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.TowStatus
                     // Called once directly so the visible group matches the stored status before
                     // any selection event.
                     this.StatusChanged();
+                    this.IsPopulated = true;
                 }
             }
 

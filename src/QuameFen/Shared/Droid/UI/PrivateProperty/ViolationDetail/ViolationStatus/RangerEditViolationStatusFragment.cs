@@ -76,8 +76,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.ViolationStat
     {
       Logger.Trace("[RangerEditViolationStatusFragment:UfInitializeForm]");
 
-      // Reset on every initialization, but never set to true, so each populate call reloads the
-      // violation and overwrites any edits on screen.
+      // Reset on every initialization; set once the form is filled, so a resume keeps the edits.
       this.IsPopulated = false;
 
       RangerActivityIndicatorBuilder oActivityIndicator = new RangerActivityIndicatorBuilder(this.View);
@@ -136,6 +135,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.ViolationStat
           // The current status is passed as the initial selection; only its code is filled, the
           // display part is empty.
           await this.m_oStatusListManager.Populate(new BririDex.Shared.Core.CodeTables.CodeTableElement<string, string>(string.Empty, oViolation.Status));
+          this.IsPopulated = true;
         }
       }
 

@@ -167,6 +167,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.ViolationSumm
 
 					await m_oStateListManager.Populate(
 						new CodeTableElement<string,string>(String.Empty, this.CurrentViolation.LicenseState.Trim()));
+					IsPopulated = true;
 				}
 				Logger.Trace ("[RangerEditViolationSummaryFragment:UfPopulateForm] Complete");
 			}
