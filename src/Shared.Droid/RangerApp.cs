@@ -12,7 +12,13 @@ using QuameFen.Shared.Core.Database.PrivateProperty.Properties;
 using QuameFen.Shared.Core.Database.PrivateProperty.Violations;
 using QuameFen.Shared.Core.Database.VehicleMakesModels;
 using QuameFen.Shared.Core.FileSystem;
+using BririDex.Shared.Core.Database.Outbox;
 using QuameFen.Shared.Core.Models.Outbox;
+using QuameFen.Shared.Core.Models.PrivateProperty.Patrols;
+using QuameFen.Shared.Core.Models.PrivateProperty.Patrols.OutboxMessages;
+using QuameFen.Shared.Core.Models.PrivateProperty.Violations;
+using QuameFen.Shared.Core.Models.PrivateProperty.Violations.OutboxMessages;
+using QuameFen.Shared.Core.Models.Push;
 using QuameFen.Shared.Core.UI.Alert;
 using QuameFen.Shared.Droid.App;
 using QuameFen.Shared.Droid.FileSystem;
@@ -37,6 +43,8 @@ namespace Shared.Droid
 		{
 			base.OnCreate();
 			RegisterModels();
+			RegisterOutboxSenders();
+			StartBackgroundModels();
 		}
 
 		protected override int GetPreferencesXmlResourceId()
@@ -66,7 +74,40 @@ namespace Shared.Droid
 			TinyIoCContainer.Current.Register<AppEventDataModel>().AsSingleton();
 			TinyIoCContainer.Current.Register<VehicleMakeModelDataModel>().AsSingleton();
 			TinyIoCContainer.Current.Register<OutboxBackgroundModel>().AsSingleton();
+			TinyIoCContainer.Current.Register<PushBackgroundModel>().AsSingleton();
 			TinyIoCContainer.Current.Register<ILocalFileSystem, AndroidLocalFileSystem>().AsSingleton();
+		}
+
+		/// <summary>
+		/// The outbox resolves each queued message's sender by the message's full type name.
+		/// </summary>
+		protected virtual void RegisterOutboxSenders()
+		{
+			Logger.Trace( "[RangerApp:RegisterOutboxSenders]" );
+
+			TinyIoCContainer.Current.Register<IOutboxSender, PatrolModel>( typeof( PatrolAssignedOutboxMessage ).FullName );
+			TinyIoCContainer.Current.Register<IOutboxSender, PatrolModel>( typeof( PatrolUpdatedOutboxMessage ).FullName );
+			TinyIoCContainer.Current.Register<IOutboxSender, PatrolModel>( typeof( PatrolUnassignedOutboxMessage ).FullName );
+			TinyIoCContainer.Current.Register<IOutboxSender, PatrolModel>( typeof( PatrolStatusUpdateOutboxMessage ).FullName );
+			TinyIoCContainer.Current.Register<IOutboxSender, PatrolModel>( typeof( PatrolAssignmentRequestOutboxMessage ).FullName );
+			TinyIoCContainer.Current.Register<IOutboxSender, ViolationModel>( typeof( ViolationStatusUpdateOutboxMessage ).FullName );
+			TinyIoCContainer.Current.Register<IOutboxSender, ViolationModel>( typeof( ViolationCreatedOutboxMessage ).FullName );
+			TinyIoCContainer.Current.Register<IOutboxSender, ViolationModel>( typeof( ViolationUpdatedOutboxMessage ).FullName );
+			TinyIoCContainer.Current.Register<IOutboxSender, ViolationModel>( typeof( ViolationSaveDocumentReferenceOutboxMessage ).FullName );
+			TinyIoCContainer.Current.Register<IOutboxSender, ViolationModel>( typeof( ViolationTowJobStatusUpdateOutboxMessage ).FullName );
+			TinyIoCContainer.Current.Register<IOutboxSender, ViolationModel>( typeof( ViolationDetailUpdateOutboxMessage ).FullName );
+		}
+
+		/// <summary>
+		/// The background models subscribe to the session's Login/Logout in their constructors, so
+		/// their one instance is made before any login (or the splash's resume of a stored session).
+		/// </summary>
+		protected virtual void StartBackgroundModels()
+		{
+			Logger.Trace( "[RangerApp:StartBackgroundModels]" );
+
+			TinyIoCContainer.Current.Resolve<OutboxBackgroundModel>();
+			TinyIoCContainer.Current.Resolve<PushBackgroundModel>();
 		}
 	}
 }

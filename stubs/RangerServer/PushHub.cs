@@ -50,11 +50,20 @@ namespace RangerServer
 			{
 				var oMessage = new PushMessage { ID = m_oStore.NewMessageID(), SessionID = lSessionID, Code = sCode, Params = sParams ?? string.Empty, CreatedUtc = DateTime.UtcNow };
 				m_oStore.Messages.Add(oMessage);
-				foreach (var oConnection in m_oConnections.Values.Where(c => c.Groups.Contains("AS" + lSessionID)))
+				Resend(oMessage);
+				return oMessage;
+			}
+		}
+
+		/// <summary>Queues a stored message again, same id, on every connection in its session's group (a redelivery).</summary>
+		public void Resend(PushMessage oMessage)
+		{
+			lock (m_oStore.Lock)
+			{
+				foreach (var oConnection in m_oConnections.Values.Where(c => c.Groups.Contains("AS" + oMessage.SessionID)))
 				{
 					Enqueue(oConnection, oMessage);
 				}
-				return oMessage;
 			}
 		}
 

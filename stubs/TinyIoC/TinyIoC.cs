@@ -103,6 +103,13 @@ namespace TinyIoC
             });
         }
 
+        public RegisterOptions Register<RegisterType, RegisterImplementation>(string name)
+            where RegisterType : class
+            where RegisterImplementation : class, RegisterType
+        {
+            return Add(typeof(RegisterType), name, new Registration { ImplementationType = typeof(RegisterImplementation) });
+        }
+
         public ResolveType Resolve<ResolveType>() where ResolveType : class
         {
             return (ResolveType)Resolve(typeof(ResolveType), string.Empty);

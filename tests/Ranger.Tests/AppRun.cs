@@ -34,6 +34,8 @@ namespace Ranger.Tests
 		public AppRun(string sDataDir = null)
 		{
 			DataDir = sDataDir ?? Path.Combine(Path.GetTempPath(), "ranger-tests", Guid.NewGuid().ToString("N"));
+			// each phone is a new app process: SessionModel's once-per-process login flag starts clear
+			typeof(QuameFen.Shared.Core.Models.Session.SessionModel).GetProperty("HandledLoginSuccess", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
 			Phone = Phone.Start(typeof(Shared.Droid.Resource).Assembly, DataDir, new Dictionary<string, string> { { "pref_server_host", ServerUrl } });
 		}
 
@@ -72,6 +74,9 @@ namespace Ranger.Tests
 		public void Dispose()
 		{
 			Phone.Stop();
+			// the app's process ends with the phone: its outbox and push connection stop too
+			TinyIoC.TinyIoCContainer.Current.Resolve<QuameFen.Shared.Core.Models.Outbox.OutboxBackgroundModel>().PleaseStop();
+			TinyIoC.TinyIoCContainer.Current.Resolve<QuameFen.Shared.Core.Models.Push.PushBackgroundModel>().StopPush().Wait();
 		}
 	}
 }

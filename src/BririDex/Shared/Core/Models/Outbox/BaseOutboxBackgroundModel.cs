@@ -33,9 +33,9 @@ namespace BririDex.Shared.Core.Models.Outbox
             {
                 BaseOutboxDataModel oOutboxDataModel = new BaseOutboxDataModel();
                 m_oBackgroundTask = new BaseOutboxTask(oOutboxDataModel);
-                // Passing false processes queued messages now, and afterwards only when messages
-                // are added by the app.
-                bSuccess = m_oBackgroundTask.Start(false); // process messages now and then only when messages added (by app)
+                // Passing true processes queued messages now, and afterwards each interval and
+                // when messages are added by the app.
+                bSuccess = m_oBackgroundTask.Start(true); // process messages now and then only when messages added (by app)
             }
 
             Logger.Trace("[BaseOutboxBackgroundModel:InitializeBackgroundTask] bSuccess=" + bSuccess);

@@ -105,6 +105,29 @@ namespace QuameFen.Shared.Core.Communication.SignalR
             Logger.Trace("[RangerSignalRDuplicateFilter:IsDuplicateMessageID] bDuplicate=" + bDuplicate);
             return bDuplicate; 
         }
+
+        /// <summary>
+        /// Drops an id recorded by IsDuplicateMessageID, for a message that was then not handled.
+        /// </summary>
+        public async Task<bool> ForgetMessageID(string sMessageID)
+        {
+            bool bSuccess = false;
+
+            Logger.Trace("[RangerSignalRDuplicateFilter:ForgetMessageID] sMessageID=" + sMessageID.ForceString("NULL!!"));
+
+            ConfigurationDataModel oConfigDB = TinyIoC.TinyIoCContainer.Current.Resolve<ConfigurationDataModel>();
+            if (oConfigDB != null && sMessageID != null)
+            {
+                List<string> oMessageIDs = await Load(oConfigDB);
+                if (oMessageIDs.Remove(sMessageID) == true)
+                {
+                    bSuccess = await Save(oConfigDB, oMessageIDs);
+                }
+            }
+
+            Logger.Trace("[RangerSignalRDuplicateFilter:ForgetMessageID] bSuccess=" + bSuccess);
+            return bSuccess;
+        }
         #endregion
 
         #region Protected Methods

@@ -11,6 +11,7 @@ using BririDex.Shared.Core.Utilities;
 using QuameFen.Shared.Core.Database;
 using TinyIoC;
 using BririDex.Shared.Core.Database;
+using BririDex.Shared.Core.Settings;
 
 namespace QuameFen.Shared.Core.Communication.SignalR
 {
@@ -38,7 +39,7 @@ namespace QuameFen.Shared.Core.Communication.SignalR
         {
             Logger.Trace("[RangerSignalRManager:RangerSignalRManager]");
 
-            HostUrl = SIGNALR_HOST_URL;
+            HostUrl = new SettingsManager().ApplyServerHost(SIGNALR_HOST_URL);
             HostHubName = "privatePropertyHub";
             TraceWriter = Console.Out;
         }
@@ -83,6 +84,13 @@ namespace QuameFen.Shared.Core.Communication.SignalR
                 else
                 {
                     Logger.Trace("[RangerSignalRManager:ProcessIncomingMessage] Duplicate. Ignore this message.");
+                }
+
+                // The filter recorded the id when it was checked; a message that was not handled
+                // is forgotten again, so its resend is processed rather than dropped.
+                if(bProcessMessage && !bMessageProcessed)
+                {
+                    await oDuplicateFilter.ForgetMessageID(oMessage.MessageID);
                 }
 
                 // An ack goes out only after the callback returns true. The same special-ID list
