@@ -377,8 +377,7 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Patrols
                 OutboxBackgroundModel oBackgroundModel = resolver.Resolve<OutboxBackgroundModel>();
                 if (oBackgroundModel != null)
                 {
-                    oBackgroundModel.Add(oMsg, oContext);
-                    bHandled = true;
+                    bHandled = oBackgroundModel.Add(oMsg, oContext);
                 }
 
 
@@ -431,8 +430,7 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Patrols
 						OutboxBackgroundModel oBackgroundModel = resolver.Resolve<OutboxBackgroundModel>();
 						if (oBackgroundModel != null)
 						{
-							oBackgroundModel.Add(oMsg, oContext);
-							bHandled = true;
+							bHandled = oBackgroundModel.Add(oMsg, oContext);
 						}
 
 					}
@@ -504,8 +502,7 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Patrols
 						OutboxBackgroundModel oBackgroundModel = resolver.Resolve<OutboxBackgroundModel>();
 						if (oBackgroundModel != null)
 						{
-							oBackgroundModel.Add(oMsg, oContext);
-							bHandled = true;
+							bHandled = oBackgroundModel.Add(oMsg, oContext);
 						}
 					}
 
