@@ -108,6 +108,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.PatrolStatus
 					// The current status is passed as the initial selection. Its description is
 					// left empty because only the code is used to match it.
 					await this.m_oStatusListManager.Populate (new CodeTableElement<string, string>(string.Empty, oPatrol.Status));
+					this.IsPopulated = true;
 				}
 			}
 
