@@ -12,6 +12,7 @@ using QuameFen.Shared.Core.Database.PrivateProperty.Properties;
 using QuameFen.Shared.Core.Database.PrivateProperty.Violations;
 using QuameFen.Shared.Core.Database.VehicleMakesModels;
 using QuameFen.Shared.Core.FileSystem;
+using QuameFen.Shared.Core.Models.Geolocation;
 using QuameFen.Shared.Core.Models.Outbox;
 using QuameFen.Shared.Core.UI.Alert;
 using QuameFen.Shared.Droid.App;
@@ -47,7 +48,7 @@ namespace Shared.Droid
 		protected override void RegisterAlerts()
 		{
 			base.RegisterAlerts();
-			TinyIoCContainer.Current.Register<IAlertManager<RangerAlertType>, BririDex.Shared.Droid.UI.Alert.AndroidAlertManager<RangerAlertType>>().AsSingleton();
+			TinyIoCContainer.Current.Register<IAlertManager<RangerAlertType>, QuameFen.Shared.Droid.UI.Alert.RangerAlertManager>().AsSingleton();
 		}
 
 		/// <summary>
@@ -66,6 +67,7 @@ namespace Shared.Droid
 			TinyIoCContainer.Current.Register<AppEventDataModel>().AsSingleton();
 			TinyIoCContainer.Current.Register<VehicleMakeModelDataModel>().AsSingleton();
 			TinyIoCContainer.Current.Register<OutboxBackgroundModel>().AsSingleton();
+			TinyIoCContainer.Current.Register<GeolocationBackgroundModel>( new GeolocationBackgroundModel() );
 			TinyIoCContainer.Current.Register<ILocalFileSystem, AndroidLocalFileSystem>().AsSingleton();
 		}
 	}

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 
 using Android.Device;
 using Microsoft.AspNetCore.Builder;
@@ -33,6 +34,8 @@ namespace Ranger.Tests
 
 		public AppRun(string sDataDir = null)
 		{
+			// A start on a phone is a new process: SessionModel's once-per-process login flag starts false
+			typeof(QuameFen.Shared.Core.Models.Session.SessionModel).GetProperty("HandledLoginSuccess", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 			DataDir = sDataDir ?? Path.Combine(Path.GetTempPath(), "ranger-tests", Guid.NewGuid().ToString("N"));
 			Phone = Phone.Start(typeof(Shared.Droid.Resource).Assembly, DataDir, new Dictionary<string, string> { { "pref_server_host", ServerUrl } });
 		}
