@@ -13,6 +13,7 @@ using QuameFen.Shared.Core.Database.PrivateProperty.Violations;
 using QuameFen.Shared.Core.Database.VehicleMakesModels;
 using QuameFen.Shared.Core.FileSystem;
 using BririDex.Shared.Core.Database.Outbox;
+using QuameFen.Shared.Core.Models.Geolocation;
 using QuameFen.Shared.Core.Models.Outbox;
 using QuameFen.Shared.Core.Models.PrivateProperty.Patrols;
 using QuameFen.Shared.Core.Models.PrivateProperty.Patrols.OutboxMessages;
@@ -55,7 +56,7 @@ namespace Shared.Droid
 		protected override void RegisterAlerts()
 		{
 			base.RegisterAlerts();
-			TinyIoCContainer.Current.Register<IAlertManager<RangerAlertType>, BririDex.Shared.Droid.UI.Alert.AndroidAlertManager<RangerAlertType>>().AsSingleton();
+			TinyIoCContainer.Current.Register<IAlertManager<RangerAlertType>, QuameFen.Shared.Droid.UI.Alert.RangerAlertManager>().AsSingleton();
 		}
 
 		/// <summary>
@@ -75,6 +76,7 @@ namespace Shared.Droid
 			TinyIoCContainer.Current.Register<VehicleMakeModelDataModel>().AsSingleton();
 			TinyIoCContainer.Current.Register<OutboxBackgroundModel>().AsSingleton();
 			TinyIoCContainer.Current.Register<PushBackgroundModel>().AsSingleton();
+			TinyIoCContainer.Current.Register<GeolocationBackgroundModel>( new GeolocationBackgroundModel() );
 			TinyIoCContainer.Current.Register<ILocalFileSystem, AndroidLocalFileSystem>().AsSingleton();
 		}
 
