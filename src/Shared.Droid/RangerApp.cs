@@ -12,10 +12,12 @@ using QuameFen.Shared.Core.Database.PrivateProperty.Properties;
 using QuameFen.Shared.Core.Database.PrivateProperty.Violations;
 using QuameFen.Shared.Core.Database.VehicleMakesModels;
 using QuameFen.Shared.Core.FileSystem;
+using QuameFen.Shared.Core.Models.Dropbox;
 using QuameFen.Shared.Core.Models.Outbox;
 using QuameFen.Shared.Core.UI.Alert;
 using QuameFen.Shared.Droid.App;
 using QuameFen.Shared.Droid.FileSystem;
+using QuameFen.Shared.Droid.Integration.Camera;
 using TinyIoC;
 using Logger = BririDex.Shared.Core.Diagnostics.Logger;
 
@@ -67,6 +69,8 @@ namespace Shared.Droid
 			TinyIoCContainer.Current.Register<VehicleMakeModelDataModel>().AsSingleton();
 			TinyIoCContainer.Current.Register<OutboxBackgroundModel>().AsSingleton();
 			TinyIoCContainer.Current.Register<ILocalFileSystem, AndroidLocalFileSystem>().AsSingleton();
+			TinyIoCContainer.Current.Register( new DropboxBackgroundModel( DropboxThumbnailURL.SCHEME_THUMBNAIL ) );
+			TinyIoCContainer.Current.Register<AndroidCamera>().AsSingleton();
 		}
 	}
 }

@@ -20,6 +20,7 @@ namespace Com.Nostra13.Universalimageloader.Core
 	{
 		private static readonly ImageLoader c_oInstance = new ImageLoader();
 		private ImageLoaderConfiguration m_oConfiguration;
+		private readonly System.Collections.Concurrent.ConcurrentDictionary<string, Bitmap> m_oMemoryCache = new System.Collections.Concurrent.ConcurrentDictionary<string, Bitmap>();
 
 		protected ImageLoader()
 		{
@@ -50,6 +51,7 @@ namespace Com.Nostra13.Universalimageloader.Core
 
 		public void ClearMemoryCache()
 		{
+			m_oMemoryCache.Clear();
 		}
 
 		public void ClearDiskCache()
@@ -87,6 +89,15 @@ namespace Com.Nostra13.Universalimageloader.Core
 				}
 				oListener?.OnLoadingStarted(sUri, oImageView);
 				oListener?.OnLoadingComplete(sUri, oImageView, null);
+				return;
+			}
+			if (oOptions.CacheInMemory && m_oMemoryCache.TryGetValue(sUri, out Bitmap oCached))
+			{
+				// A memory-cache hit is shown at once, as UIL does.
+				oListener?.OnLoadingStarted(sUri, oImageView);
+				oImageView.SetImageBitmap(oCached);
+				oImageView.ImageSource = sUri;
+				oListener?.OnLoadingComplete(sUri, oImageView, oCached);
 				return;
 			}
 			if (oOptions.ImageOnLoading != 0)
@@ -130,6 +141,10 @@ namespace Com.Nostra13.Universalimageloader.Core
 				{
 					if (oBitmap != null)
 					{
+						if (oOptions.CacheInMemory)
+						{
+							m_oMemoryCache[sUri] = oBitmap;
+						}
 						oImageView.SetImageBitmap(oBitmap);
 						oImageView.ImageSource = sUri;
 						oListener?.OnLoadingComplete(sUri, oImageView, oBitmap);
@@ -188,6 +203,7 @@ namespace Com.Nostra13.Universalimageloader.Core
 		internal int ImageForEmptyUri { get; private set; }
 		internal int ImageOnFail { get; private set; }
 		internal bool ResetViewBeforeLoading { get; private set; }
+		internal bool CacheInMemory { get; private set; }
 		internal Java.Lang.Object ExtraForDownloader { get; private set; }
 
 		public class Builder : Java.Lang.Object
@@ -201,7 +217,7 @@ namespace Com.Nostra13.Universalimageloader.Core
 			public Builder ShowImageOnLoading(int iResourceID) { m_oOptions.ImageOnLoading = iResourceID; return this; }
 			public Builder ShowImageForEmptyUri(int iResourceID) { m_oOptions.ImageForEmptyUri = iResourceID; return this; }
 			public Builder ShowImageOnFail(int iResourceID) { m_oOptions.ImageOnFail = iResourceID; return this; }
-			public Builder CacheInMemory(bool bCache) { return this; }
+			public Builder CacheInMemory(bool bCache) { m_oOptions.CacheInMemory = bCache; return this; }
 			public Builder CacheOnDisk(bool bCache) { return this; }
 			public Builder ConsiderExifParams(bool bConsider) { return this; }
 			public Builder BitmapConfig(Bitmap.Config eConfig) { return this; }
