@@ -77,6 +77,7 @@ namespace Ranger.Tests
 			// the app's process ends with the phone: its outbox and push connection stop too
 			TinyIoC.TinyIoCContainer.Current.Resolve<QuameFen.Shared.Core.Models.Outbox.OutboxBackgroundModel>().PleaseStop();
 			TinyIoC.TinyIoCContainer.Current.Resolve<QuameFen.Shared.Core.Models.Push.PushBackgroundModel>().StopPush().Wait();
+			TinyIoC.TinyIoCContainer.Current.Resolve<QuameFen.Shared.Core.Models.Dropbox.DropboxBackgroundModel>().HandleMessengerSessionLogout(null).Wait();
 		}
 	}
 }
