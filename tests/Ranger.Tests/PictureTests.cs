@@ -33,14 +33,14 @@ namespace Ranger.Tests
 			return sFile;
 		}
 
-		/// <summary>Logs in, gives the server and the phone one violation of lot 301 and opens its screen.</summary>
+		/// <summary>Logs in, gives the server and the phone one violation (on the server in no lot, so no lot list shows it) and opens its screen.</summary>
 		private static int OpenViolation(AppRun oApp, Type oActivity)
 		{
 			oApp.LogIn();
 			int iViolationID = 900000 + new Random().Next(99999);
 			lock (AppRun.Store.Lock)
 			{
-				AppRun.Store.Violations.Add(new RangerServer.ViolationData { violationID = iViolationID, companyID = 77, companyLotID = 301, status = "OPEN" });
+				AppRun.Store.Violations.Add(new RangerServer.ViolationData { violationID = iViolationID, companyID = 77, status = "OPEN" });
 			}
 			var oViolation = new Violation { ViolationID = iViolationID, CompanyLotID = 301, License = "PIC123" };
 			Task.Run(async () =>
