@@ -12,6 +12,7 @@ using QuameFen.Shared.Core.Database.PrivateProperty.Properties;
 using QuameFen.Shared.Core.Database.PrivateProperty.Violations;
 using QuameFen.Shared.Core.Database.VehicleMakesModels;
 using QuameFen.Shared.Core.FileSystem;
+using QuameFen.Shared.Core.Models.Dropbox;
 using BririDex.Shared.Core.Database.Outbox;
 using QuameFen.Shared.Core.Models.Geolocation;
 using QuameFen.Shared.Core.Models.Outbox;
@@ -23,6 +24,7 @@ using QuameFen.Shared.Core.Models.Push;
 using QuameFen.Shared.Core.UI.Alert;
 using QuameFen.Shared.Droid.App;
 using QuameFen.Shared.Droid.FileSystem;
+using QuameFen.Shared.Droid.Integration.Camera;
 using TinyIoC;
 using Logger = BririDex.Shared.Core.Diagnostics.Logger;
 
@@ -78,6 +80,8 @@ namespace Shared.Droid
 			TinyIoCContainer.Current.Register<PushBackgroundModel>().AsSingleton();
 			TinyIoCContainer.Current.Register<GeolocationBackgroundModel>( new GeolocationBackgroundModel() );
 			TinyIoCContainer.Current.Register<ILocalFileSystem, AndroidLocalFileSystem>().AsSingleton();
+			TinyIoCContainer.Current.Register( new DropboxBackgroundModel( DropboxThumbnailURL.SCHEME_THUMBNAIL ) );
+			TinyIoCContainer.Current.Register<AndroidCamera>().AsSingleton();
 		}
 
 		/// <summary>
