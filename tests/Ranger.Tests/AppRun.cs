@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 
 using Android.Device;
 using Microsoft.AspNetCore.Builder;
@@ -34,9 +33,9 @@ namespace Ranger.Tests
 
 		public AppRun(string sDataDir = null)
 		{
-			// A start on a phone is a new process: SessionModel's once-per-process login flag starts false
-			typeof(QuameFen.Shared.Core.Models.Session.SessionModel).GetProperty("HandledLoginSuccess", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 			DataDir = sDataDir ?? Path.Combine(Path.GetTempPath(), "ranger-tests", Guid.NewGuid().ToString("N"));
+			// each phone is a new app process: SessionModel's once-per-process login flag starts clear
+			typeof(QuameFen.Shared.Core.Models.Session.SessionModel).GetProperty("HandledLoginSuccess", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
 			Phone = Phone.Start(typeof(Shared.Droid.Resource).Assembly, DataDir, new Dictionary<string, string> { { "pref_server_host", ServerUrl } });
 		}
 
@@ -75,6 +74,12 @@ namespace Ranger.Tests
 		public void Dispose()
 		{
 			Phone.Stop();
+			// the app's process ends with the phone: its outbox and push connection stop too
+			TinyIoC.TinyIoCContainer.Current.Resolve<QuameFen.Shared.Core.Models.Outbox.OutboxBackgroundModel>().PleaseStop();
+			TinyIoC.TinyIoCContainer.Current.Resolve<QuameFen.Shared.Core.Models.Push.PushBackgroundModel>().StopPush().Wait();
+			// and its GPS uploads (the model's stop at logout; its 120 s timer would otherwise send under the next phone's session)
+			var oGeolocation = TinyIoC.TinyIoCContainer.Current.Resolve<QuameFen.Shared.Core.Models.Geolocation.GeolocationBackgroundModel>();
+			((System.Threading.Tasks.Task)oGeolocation.GetType().GetMethod("StopGeolocation", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(oGeolocation, null)).Wait();
 		}
 	}
 }

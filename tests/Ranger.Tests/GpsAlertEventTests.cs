@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 
-using QuameFen.Shared.Core.Communication.SignalR.Messages;
-using QuameFen.Shared.Core.Models.Push;
 using QuameFen.Shared.Droid.UI.AppAlerts;
 using QuameFen.Shared.Droid.UI.AppEvents;
 using Xunit;
@@ -55,14 +53,15 @@ namespace Ranger.Tests
 			using (var oApp = new AppRun())
 			{
 				oApp.LogIn();
+				long lSessionID = AppRun.Store.Sessions.Last().SessionID;
 				Assert.Contains("ListView 0 rows", Open(oApp, typeof(RangerAppAlertsActivity), "appalerts_list_fragment_list"));
+				for (int i = 0; i < 60 && RangerServer.Program.Hub.ConnectionCount(lSessionID) == 0; i++)
+				{
+					oApp.Do("wait 250");
+				}
 
-				// the path a PING push takes once it has arrived (MessageProcessorBackgroundTask)
-				var oTask = new MessageProcessorBackgroundTask();
-				oTask.Start();
-				oTask.ProcessMessage(new SignalRMessage("1^PING^"));
-				oApp.WaitFor("SignalR Ping");
-				oTask.PleaseStop();
+				RangerServer.Program.Hub.Push(lSessionID, "PING", null);
+				Assert.Contains("dialog: \"SignalR Ping\"", oApp.WaitFor("SignalR Ping"));
 				Assert.Contains(oApp.Phone.Events, e => e.StartsWith("vibrate"));
 
 				string sScreen = oApp.Do("dialog OK", "menu ranger_menu_item_refresh", "wait 1000");
