@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 
-using QuameFen.Shared.Droid.UI.AppAlerts;
-using QuameFen.Shared.Droid.UI.AppEvents;
 using Xunit;
 
 namespace Ranger.Tests
@@ -15,13 +13,6 @@ namespace Ranger.Tests
 			{
 				return AppRun.Store.GpsFixes.Count(f => f.SessionID == lSessionID && f.Latitude == dLatitude);
 			}
-		}
-
-		/// <summary>Starts a screen from the current one, as the main menu would.</summary>
-		private static string Open(AppRun oApp, Type oActivityType, string sText)
-		{
-			oApp.Phone.OnUiThread(() => { oApp.Phone.CurrentActivity.StartActivity(oActivityType); return 0; });
-			return oApp.WaitFor(sText);
 		}
 
 		[Fact]
@@ -53,8 +44,9 @@ namespace Ranger.Tests
 			using (var oApp = new AppRun())
 			{
 				oApp.LogIn();
+				oApp.WaitFor("| Log Out |");
 				long lSessionID = AppRun.Store.Sessions.Last().SessionID;
-				Assert.Contains("ListView 0 rows", Open(oApp, typeof(RangerAppAlertsActivity), "appalerts_list_fragment_list"));
+				Assert.Contains("ListView 0 rows", oApp.Do("pick android:list 3", "wait 1000"));
 				for (int i = 0; i < 60 && RangerServer.Program.Hub.ConnectionCount(lSessionID) == 0; i++)
 				{
 					oApp.Do("wait 250");
@@ -76,7 +68,8 @@ namespace Ranger.Tests
 			using (var oApp = new AppRun())
 			{
 				oApp.LogIn();
-				string sRow = Open(oApp, typeof(RangerAppEventsActivity), "Login (or Resume)").Split('\n').First(l => l.Contains("0: "));
+				oApp.WaitFor("| Log Out |");
+				string sRow = oApp.Do("pick android:list 4", "wait 1000").Split('\n').First(l => l.Contains("0: "));
 				string sSubject = sRow.Substring(sRow.IndexOf("0: ") + 3).Split(" | ")[0];
 				int iEvents = AppRun.Store.Events.Count;
 
