@@ -33,13 +33,15 @@ namespace Ranger.Tests
 		{
 			using (var oApp = OpenViolations())
 			{
+				// the lot may hold violations an earlier test sent to the server: nothing is added to them
+				string sRows = oApp.Do("wait 500").Split('\n').First(l => l.Contains("ListView")).Trim();
 				oApp.Do("menu ranger_menu_item_new");
 				oApp.WaitFor("Violation Type");
 				oApp.Do("pick ranger_pp_lotdetail_violations_add_fragment_violationtype_spinner 1");
 				string sScreen = oApp.Do("tap ranger_pp_lotdetail_violations_add_fragment_add_button");
 				Assert.Contains("Please enter a Make/Model, a License Number, or a VIN.", sScreen);
 				Assert.Contains("RangerViolationAddActivity", oApp.Do("dialog OK"));
-				Assert.Contains("ListView 0 rows", oApp.Do("wait 1100", "back", "wait 500"));
+				Assert.Contains(sRows, oApp.Do("wait 1100", "back", "wait 500"));
 			}
 		}
 
