@@ -33,8 +33,7 @@ namespace Ranger.Tests
 		{
 			using (var oApp = OpenViolations())
 			{
-				// the lot may hold violations an earlier test sent to the server: nothing is added to them
-				string sRows = oApp.Do("wait 500").Split('\n').First(l => l.Contains("ListView")).Trim();
+				string sRows = System.Text.RegularExpressions.Regex.Match(oApp.Phone.Screen(), "ListView [0-9]+ rows").Value;
 				oApp.Do("menu ranger_menu_item_new");
 				oApp.WaitFor("Violation Type");
 				oApp.Do("pick ranger_pp_lotdetail_violations_add_fragment_violationtype_spinner 1");
