@@ -78,7 +78,7 @@ namespace Shared.Droid
 			TinyIoCContainer.Current.Register<VehicleMakeModelDataModel>().AsSingleton();
 			TinyIoCContainer.Current.Register<OutboxBackgroundModel>().AsSingleton();
 			TinyIoCContainer.Current.Register<PushBackgroundModel>().AsSingleton();
-			TinyIoCContainer.Current.Register<GeolocationBackgroundModel>( new GeolocationBackgroundModel() );
+			TinyIoCContainer.Current.Register<GeolocationBackgroundModel>().AsSingleton();
 			TinyIoCContainer.Current.Register<ILocalFileSystem, AndroidLocalFileSystem>().AsSingleton();
 			TinyIoCContainer.Current.Register( new DropboxBackgroundModel( DropboxThumbnailURL.SCHEME_THUMBNAIL ) );
 			TinyIoCContainer.Current.Register<AndroidCamera>().AsSingleton();
@@ -114,6 +114,7 @@ namespace Shared.Droid
 
 			TinyIoCContainer.Current.Resolve<OutboxBackgroundModel>();
 			TinyIoCContainer.Current.Resolve<PushBackgroundModel>();
+			TinyIoCContainer.Current.Resolve<GeolocationBackgroundModel>();
 		}
 	}
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 
 using Android.Device;
 using Microsoft.AspNetCore.Builder;
@@ -34,8 +33,6 @@ namespace Ranger.Tests
 
 		public AppRun(string sDataDir = null)
 		{
-			// A start on a phone is a new process: SessionModel's once-per-process login flag starts false
-			typeof(QuameFen.Shared.Core.Models.Session.SessionModel).GetProperty("HandledLoginSuccess", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 			DataDir = sDataDir ?? Path.Combine(Path.GetTempPath(), "ranger-tests", Guid.NewGuid().ToString("N"));
 			// each phone is a new app process: SessionModel's once-per-process login flag starts clear
 			typeof(QuameFen.Shared.Core.Models.Session.SessionModel).GetProperty("HandledLoginSuccess", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
@@ -81,6 +78,9 @@ namespace Ranger.Tests
 			TinyIoC.TinyIoCContainer.Current.Resolve<QuameFen.Shared.Core.Models.Outbox.OutboxBackgroundModel>().PleaseStop();
 			TinyIoC.TinyIoCContainer.Current.Resolve<QuameFen.Shared.Core.Models.Push.PushBackgroundModel>().StopPush().Wait();
 			TinyIoC.TinyIoCContainer.Current.Resolve<QuameFen.Shared.Core.Models.Dropbox.DropboxBackgroundModel>().HandleMessengerSessionLogout(null).Wait();
+			// and its GPS uploads (the model's stop at logout; its 120 s timer would otherwise send under the next phone's session)
+			var oGeolocation = TinyIoC.TinyIoCContainer.Current.Resolve<QuameFen.Shared.Core.Models.Geolocation.GeolocationBackgroundModel>();
+			((System.Threading.Tasks.Task)oGeolocation.GetType().GetMethod("StopGeolocation", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(oGeolocation, null)).Wait();
 		}
 	}
 }

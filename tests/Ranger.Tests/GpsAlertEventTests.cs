@@ -1,10 +1,6 @@
 using System;
 using System.Linq;
 
-using QuameFen.Shared.Core.Communication.SignalR.Messages;
-using QuameFen.Shared.Core.Models.Push;
-using QuameFen.Shared.Droid.UI.AppAlerts;
-using QuameFen.Shared.Droid.UI.AppEvents;
 using Xunit;
 
 namespace Ranger.Tests
@@ -17,13 +13,6 @@ namespace Ranger.Tests
 			{
 				return AppRun.Store.GpsFixes.Count(f => f.SessionID == lSessionID && f.Latitude == dLatitude);
 			}
-		}
-
-		/// <summary>Starts a screen from the current one, as the main menu would.</summary>
-		private static string Open(AppRun oApp, Type oActivityType, string sText)
-		{
-			oApp.Phone.OnUiThread(() => { oApp.Phone.CurrentActivity.StartActivity(oActivityType); return 0; });
-			return oApp.WaitFor(sText);
 		}
 
 		[Fact]
@@ -55,14 +44,16 @@ namespace Ranger.Tests
 			using (var oApp = new AppRun())
 			{
 				oApp.LogIn();
-				Assert.Contains("ListView 0 rows", Open(oApp, typeof(RangerAppAlertsActivity), "appalerts_list_fragment_list"));
+				oApp.WaitFor("| Log Out |");
+				long lSessionID = AppRun.Store.Sessions.Last().SessionID;
+				Assert.Contains("ListView 0 rows", oApp.Do("pick android:list 3", "wait 1000"));
+				for (int i = 0; i < 60 && RangerServer.Program.Hub.ConnectionCount(lSessionID) == 0; i++)
+				{
+					oApp.Do("wait 250");
+				}
 
-				// the path a PING push takes once it has arrived (MessageProcessorBackgroundTask)
-				var oTask = new MessageProcessorBackgroundTask();
-				oTask.Start();
-				oTask.ProcessMessage(new SignalRMessage("1^PING^"));
-				oApp.WaitFor("SignalR Ping");
-				oTask.PleaseStop();
+				RangerServer.Program.Hub.Push(lSessionID, "PING", null);
+				Assert.Contains("dialog: \"SignalR Ping\"", oApp.WaitFor("SignalR Ping"));
 				Assert.Contains(oApp.Phone.Events, e => e.StartsWith("vibrate"));
 
 				string sScreen = oApp.Do("dialog OK", "menu ranger_menu_item_refresh", "wait 1000");
@@ -77,7 +68,8 @@ namespace Ranger.Tests
 			using (var oApp = new AppRun())
 			{
 				oApp.LogIn();
-				string sRow = Open(oApp, typeof(RangerAppEventsActivity), "Login (or Resume)").Split('\n').First(l => l.Contains("0: "));
+				oApp.WaitFor("| Log Out |");
+				string sRow = oApp.Do("pick android:list 4", "wait 1000").Split('\n').First(l => l.Contains("0: "));
 				string sSubject = sRow.Substring(sRow.IndexOf("0: ") + 3).Split(" | ")[0];
 				int iEvents = AppRun.Store.Events.Count;
 
