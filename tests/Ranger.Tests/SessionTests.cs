@@ -96,6 +96,10 @@ namespace Ranger.Tests
 				var oOutbox = TinyIoCContainer.Current.Resolve<OutboxBackgroundModel>();
 				oOutbox.Start();
 				Assert.True(oOutbox.Add("a message no sender takes"));
+				for (int i = 0; i < 50 && oOutbox.GetPendingCount().Result == 0; i++)
+				{
+					System.Threading.Thread.Sleep(100);
+				}
 				oApp.WaitFor("| Log Out |");
 				oApp.Do("pick android:list 5");
 				string sScreen = oApp.WaitFor("dialog:");
