@@ -496,28 +496,20 @@ namespace Android.Widget
 		}
 	}
 
-	/// <summary>Binds maps of values to the views of a row layout, by the given keys and ids.</summary>
-	public class SimpleAdapter : BaseAdapter
+	/// <summary>An adapter whose rows (and drop-down rows) are inflated from a layout and then bound.</summary>
+	public abstract class RowLayoutAdapter : BaseAdapter
 	{
 		private readonly Context m_oContext;
-		private readonly IList<IDictionary<string, object>> m_oData;
 		private readonly int m_iResource;
 		private int m_iDropDownResource;
-		private readonly string[] m_sFrom;
-		private readonly int[] m_iTo;
 
-		public SimpleAdapter(Context oContext, IList<IDictionary<string, object>> oData, int iResource, string[] sFrom, int[] iTo)
+		protected RowLayoutAdapter(Context oContext, int iResource)
 		{
 			m_oContext = oContext;
-			m_oData = oData;
 			m_iResource = iResource;
 			m_iDropDownResource = iResource;
-			m_sFrom = sFrom;
-			m_iTo = iTo;
 		}
 
-		public override int Count { get { return m_oData?.Count ?? 0; } }
-		public override Java.Lang.Object GetItem(int iPosition) { return m_oData[iPosition] as Java.Lang.Object; }
 		public override long GetItemId(int iPosition) { return iPosition; }
 
 		public void SetDropDownViewResource(int iResource)
@@ -535,7 +527,28 @@ namespace Android.Widget
 			return Bind(iPosition, oConvertView ?? LayoutInflater.From(m_oContext).Inflate(m_iDropDownResource, oParent, false));
 		}
 
-		private View Bind(int iPosition, View oRow)
+		protected abstract View Bind(int iPosition, View oRow);
+	}
+
+	/// <summary>Binds maps of values to the views of a row layout, by the given keys and ids.</summary>
+	public class SimpleAdapter : RowLayoutAdapter
+	{
+		private readonly IList<IDictionary<string, object>> m_oData;
+		private readonly string[] m_sFrom;
+		private readonly int[] m_iTo;
+
+		public SimpleAdapter(Context oContext, IList<IDictionary<string, object>> oData, int iResource, string[] sFrom, int[] iTo)
+			: base(oContext, iResource)
+		{
+			m_oData = oData;
+			m_sFrom = sFrom;
+			m_iTo = iTo;
+		}
+
+		public override int Count { get { return m_oData?.Count ?? 0; } }
+		public override Java.Lang.Object GetItem(int iPosition) { return m_oData[iPosition] as Java.Lang.Object; }
+
+		protected override View Bind(int iPosition, View oRow)
 		{
 			IDictionary<string, object> oItem = m_oData[iPosition];
 			for (int i = 0; i < m_iTo.Length && i < m_sFrom.Length; i++)
@@ -567,18 +580,13 @@ namespace Android.Widget
 		}
 	}
 
-	public class ArrayAdapter<T> : BaseAdapter
+	public class ArrayAdapter<T> : RowLayoutAdapter
 	{
-		private readonly Context m_oContext;
-		private readonly int m_iResource;
-		private int m_iDropDownResource;
 		private readonly List<T> m_oItems;
 
 		public ArrayAdapter(Context oContext, int iResource, IList<T> oItems)
+			: base(oContext, iResource)
 		{
-			m_oContext = oContext;
-			m_iResource = iResource;
-			m_iDropDownResource = iResource;
 			m_oItems = oItems.ToList();
 		}
 
@@ -589,24 +597,8 @@ namespace Android.Widget
 
 		public override int Count { get { return m_oItems.Count; } }
 		public override Java.Lang.Object GetItem(int iPosition) { return m_oItems[iPosition] as Java.Lang.Object; }
-		public override long GetItemId(int iPosition) { return iPosition; }
 
-		public void SetDropDownViewResource(int iResource)
-		{
-			m_iDropDownResource = iResource;
-		}
-
-		public override View GetView(int iPosition, View oConvertView, ViewGroup oParent)
-		{
-			return Bind(iPosition, oConvertView ?? LayoutInflater.From(m_oContext).Inflate(m_iResource, oParent, false));
-		}
-
-		public override View GetDropDownView(int iPosition, View oConvertView, ViewGroup oParent)
-		{
-			return Bind(iPosition, oConvertView ?? LayoutInflater.From(m_oContext).Inflate(m_iDropDownResource, oParent, false));
-		}
-
-		private View Bind(int iPosition, View oRow)
+		protected override View Bind(int iPosition, View oRow)
 		{
 			TextView oText = oRow as TextView ?? oRow.FindViewById<TextView>(Android.Resource.Id.Text1);
 			if (oText != null)
