@@ -786,20 +786,5 @@ namespace Android.App
 		public SoftInput WindowSoftInputMode { get; set; }
 	}
 
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
-	public sealed class IntentFilterAttribute : Attribute
-	{
-		public IntentFilterAttribute(string[] sActions)
-		{
-			Actions = sActions;
-		}
-
-		public string[] Actions { get; private set; }
-		public string[] Categories { get; set; }
-		public string DataScheme { get; set; }
-		public string DataHost { get; set; }
-		public string DataMimeType { get; set; }
-	}
-
 	#endregion
 }

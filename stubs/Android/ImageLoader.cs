@@ -287,9 +287,6 @@ namespace Com.Nostra13.Universalimageloader.Core.Display
 		}
 	}
 
-	public class SimpleBitmapDisplayer : Java.Lang.Object, IBitmapDisplayer
-	{
-	}
 }
 
 namespace Com.Nostra13.Universalimageloader.Core.Download
@@ -406,18 +403,3 @@ namespace Com.Nostra13.Universalimageloader.Utils
 	}
 }
 
-namespace UniversalImageLoader.Core
-{
-	/// <summary>The older binding's namespace, named in a using line only; kept so that line compiles.</summary>
-	public static class OlderBindingNamespace
-	{
-	}
-}
-
-namespace UniversalImageLoader.Core.Listener
-{
-	/// <summary>The older binding's namespace, named in a using line only; kept so that line compiles.</summary>
-	public static class OlderBindingNamespace
-	{
-	}
-}

@@ -76,21 +76,6 @@ namespace Java.Lang
 	{
 	}
 
-	public class Runnable : Object, IRunnable
-	{
-		private readonly Action m_oAction;
-
-		public Runnable(Action oAction)
-		{
-			m_oAction = oAction;
-		}
-
-		public void Run()
-		{
-			m_oAction?.Invoke();
-		}
-	}
-
 	public interface IRunnable
 	{
 		void Run();

@@ -513,17 +513,6 @@ namespace Android.Util
 	}
 }
 
-namespace Android.Webkit
-{
-	public static class MimeTypeMap
-	{
-		public static string GetFileExtensionFromUrl(string sUrl)
-		{
-			return System.IO.Path.GetExtension(sUrl ?? "").TrimStart('.');
-		}
-	}
-}
-
 namespace Android.Locations
 {
 	public class Location : Java.Lang.Object

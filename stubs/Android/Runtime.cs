@@ -17,23 +17,6 @@ namespace Android.Runtime
 	{
 	}
 
-	[AttributeUsage(AttributeTargets.All, AllowMultiple = false)]
-	public sealed class RegisterAttribute : Attribute
-	{
-		public RegisterAttribute(string sName)
-		{
-			Name = sName;
-		}
-
-		public string Name { get; private set; }
-	}
-
-	[AttributeUsage(AttributeTargets.All)]
-	public sealed class PreserveAttribute : Attribute
-	{
-		public bool AllMembers { get; set; }
-	}
-
 	/// <summary>Names the app's generated Resource class; the device reads ids and names from it.</summary>
 	[AttributeUsage(AttributeTargets.Assembly)]
 	public sealed class ResourceDesignerAttribute : Attribute
@@ -122,15 +105,6 @@ namespace Android
 		public sealed class Drawable
 		{
 			public const int IcDialogAlert = 0x01080027;
-		}
-	}
-
-	public static class Manifest
-	{
-		public static class Permission
-		{
-			public const string Camera = "android.permission.CAMERA";
-			public const string Internet = "android.permission.INTERNET";
 		}
 	}
 }

@@ -337,36 +337,6 @@ namespace Android.Widget
 		Vertical = 1,
 	}
 
-	public class RelativeLayout : ViewGroup
-	{
-		public RelativeLayout(Context oContext) : base(oContext) { }
-		public RelativeLayout(Context oContext, IAttributeSet oAttributes) : base(oContext, oAttributes) { }
-	}
-
-	public class TableLayout : LinearLayout
-	{
-		public TableLayout(Context oContext) : base(oContext) { }
-		public TableLayout(Context oContext, IAttributeSet oAttributes) : base(oContext, oAttributes) { }
-	}
-
-	public class TableRow : LinearLayout
-	{
-		public TableRow(Context oContext) : base(oContext) { }
-		public TableRow(Context oContext, IAttributeSet oAttributes) : base(oContext, oAttributes) { }
-	}
-
-	public class ScrollView : FrameLayout
-	{
-		public ScrollView(Context oContext) : base(oContext) { }
-		public ScrollView(Context oContext, IAttributeSet oAttributes) : base(oContext, oAttributes) { }
-	}
-
-	public class HorizontalScrollView : FrameLayout
-	{
-		public HorizontalScrollView(Context oContext) : base(oContext) { }
-		public HorizontalScrollView(Context oContext, IAttributeSet oAttributes) : base(oContext, oAttributes) { }
-	}
-
 	public class RadioGroup : LinearLayout
 	{
 		private bool m_bChanging;

@@ -7,8 +7,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 
-using UniversalImageLoader.Core;
-using UniversalImageLoader.Core.Listener;
 
 using Newtonsoft.Json;
 using BririDex.Shared.Droid.UI;
