@@ -15,6 +15,8 @@ namespace Shared.Droid
 		public LoginFragment()
 		{
 			ClientType = SessionClientType.PrivateProperty;
+			// rangers and tow drivers both log in here: the user/driver row is shown
+			LoginType = LoginViewType.ContentUser;
 		}
 
 		protected override bool HandleActionBarMenuSettings()

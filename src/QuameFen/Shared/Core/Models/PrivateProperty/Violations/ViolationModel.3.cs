@@ -423,8 +423,7 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations
                     {
                         //
                         // Queue it and let the background outbox sender do it's magic.
-                        oOutboxModel.Add(oMessage, oContext);
-                        bHandled = true;
+                        bHandled = oOutboxModel.Add(oMessage, oContext);
                     }
                 }
             }
