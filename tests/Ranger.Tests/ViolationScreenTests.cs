@@ -84,7 +84,7 @@ namespace Ranger.Tests
 				string sScreen = oApp.Do("pick ranger_shared_category_fragment_list 4", "wait 500");
 				Assert.Contains("[ranger_pp_violationdetail_violationsummary_fragment_violationid_text] TextView \"" + oViolation.violationID + "\"", sScreen);
 				Assert.Contains("violationsummary_fragment_edit_button", sScreen);
-				Assert.Contains("marker", oApp.Do("wait 1100", "back", "wait 1100", "pick ranger_shared_category_fragment_list 3", "wait 1000"));
+				Assert.Contains("markers: 0: 39.95310,-75.16400", oApp.Do("wait 1100", "back", "wait 1100", "pick ranger_shared_category_fragment_list 3", "wait 1000"));
 			}
 		}
 
