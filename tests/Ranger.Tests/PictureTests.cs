@@ -17,7 +17,7 @@ namespace Ranger.Tests
 	public class PictureTests
 	{
 		/// <summary>A small real JPEG (a colour gradient) in a scratch file.</summary>
-		private static string MakePhoto(int iWidth, int iHeight)
+		internal static string MakePhoto(int iWidth, int iHeight)
 		{
 			var abyPixels = new byte[iWidth * iHeight * 3];
 			for (int i = 0; i < iWidth * iHeight; i++)

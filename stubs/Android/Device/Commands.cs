@@ -69,8 +69,11 @@ namespace Android.Device
 				case "gps":
 					Gps(double.Parse(Need(sArg1, "gps LAT LON"), CultureInfo.InvariantCulture), double.Parse(Need(sRest, "gps LAT LON"), CultureInfo.InvariantCulture));
 					break;
+				case "network":
+					NetworkOn = Need(sArg1, "network on|off") == "on";
+					break;
 				default:
-					throw new ArgumentException("unknown command: " + sVerb + " (screen, type, tap, ime, pick, menu, dialog, back, photo, sign, scan, gps, wait, quit)");
+					throw new ArgumentException("unknown command: " + sVerb + " (screen, type, tap, ime, pick, menu, dialog, back, photo, sign, scan, gps, network, wait, quit)");
 			}
 		}
 

@@ -86,6 +86,9 @@ namespace Android.Device
 
 		public Android.Media.RingerMode RingerMode { get; set; } = Android.Media.RingerMode.Normal;
 
+		/// <summary>Off: the phone has no data connection (command `network off|on`); the app's web calls fail.</summary>
+		public bool NetworkOn { get; set; } = true;
+
 		/// <summary>The activity on top (null once the app has ended).</summary>
 		public Activity CurrentActivity
 		{
