@@ -10,6 +10,13 @@ namespace Ranger.Tests
 	/// </summary>
 	public class OfflinePictureTests
 	{
+		/// <summary>Opens the picture grid of the listed violation with plate OFF123 (other tests may have left violations on the lot).</summary>
+		private static void OpenPictures(AppRun oApp)
+		{
+			string sRow = System.Text.RegularExpressions.Regex.Match(oApp.Do("wait 500"), "([0-9]+): [^\n]*OFF123").Groups[1].Value;
+			oApp.Do("pick ranger_pp_lotdetail_violations_list_fragment_list " + sRow, "wait 500", "pick ranger_shared_category_fragment_list 0", "wait 500");
+		}
+
 		[Fact]
 		public void APhotoOfAViolationMadeWithoutNetworkEndsLinkedToTheServersViolation()
 		{
@@ -27,9 +34,9 @@ namespace Ranger.Tests
 				oApp.Do("network off", "menu ranger_menu_item_new", "wait 1000",
 					"type ranger_pp_lotdetail_violations_add_fragment_licensenumber_edit OFF123",
 					"pick ranger_pp_lotdetail_violations_add_fragment_violationtype_spinner 2",
-					"tap ranger_pp_lotdetail_violations_add_fragment_add_button", "wait 1000",
-					"pick ranger_pp_lotdetail_violations_list_fragment_list 0", "wait 500", "pick ranger_shared_category_fragment_list 0", "wait 500",
-					"menu menu_item_camera", "photo " + PictureTests.MakePhoto(320, 240));
+					"tap ranger_pp_lotdetail_violations_add_fragment_add_button", "wait 1000");
+				OpenPictures(oApp);
+				oApp.Do("menu menu_item_camera", "photo " + PictureTests.MakePhoto(320, 240));
 				string sScreen = oApp.WaitFor("image=dropthumb://");
 				Assert.Contains("_TG", sScreen);
 				Assert.DoesNotContain(AppRun.Store.Violations, v => v.license == "OFF123");
@@ -42,9 +49,9 @@ namespace Ranger.Tests
 				var oViolation = AppRun.Store.Violations.Single(v => v.license == "OFF123");
 
 				// a second photo of the (now numbered) violation starts the uploader: both files go up under the server id
-				oApp.Do("dialog OK", "wait 1100", "back", "wait 500", "pick ranger_pp_lotdetail_category_fragment_list 4", "wait 500",
-					"pick ranger_pp_lotdetail_violations_list_fragment_list 0", "wait 500", "pick ranger_shared_category_fragment_list 0", "wait 500",
-					"menu menu_item_camera", "photo " + PictureTests.MakePhoto(320, 240));
+				oApp.Do("dialog OK", "wait 1100", "back", "wait 500", "pick ranger_pp_lotdetail_category_fragment_list 4");
+				OpenPictures(oApp);
+				oApp.Do("menu menu_item_camera", "photo " + PictureTests.MakePhoto(320, 240));
 				for (int i = 0; i < 60 && AppRun.Store.Documents.Count(d => d.ViolationID == oViolation.violationID) < 2; i++) oApp.Do("wait 250");
 				lock (AppRun.Store.Lock)
 				{
@@ -52,6 +59,8 @@ namespace Ranger.Tests
 					Assert.Equal(2, oPaths.Count);
 					Assert.All(oPaths, p => Assert.Contains("_V" + oViolation.violationID + "_", p));
 					Assert.All(oPaths, p => Assert.Contains(AppRun.Store.CloudFiles, f => f.Path == p));
+					// closed on the server, so lot lists of later tests don't show it
+					oViolation.status = "CANCELLED";
 				}
 			}
 		}
