@@ -22,13 +22,8 @@ namespace Ranger.Tests
 		{
 			using (var oApp = new AppRun())
 			{
-				oApp.LogIn();
-				oApp.WaitFor("| Riverside North Lot |");
-				oApp.Do("pick android:list 2", "wait 500", "pick ranger_pp_lotdetail_category_fragment_list 1", "wait 500",
-					"tap ranger_pp_lotdetail_patrolassignment_fragment_assignment_button", "wait 500",
-					"tap ranger_pp_lotdetail_patrolassignment_request_fragment_submit_button");
-				oApp.WaitFor("dialog: \"New Patrol\"");
-				oApp.Do("dialog OK", "wait 1000", "back", "wait 500", "pick ranger_pp_lotdetail_category_fragment_list 4", "wait 500");
+				PatrolTests.RequestPatrol(oApp);
+				oApp.Do("pick ranger_pp_lotdetail_category_fragment_list 4", "wait 500");
 
 				// no coverage: the violation is kept with its offline id, its `save` stays in the outbox
 				oApp.Do("network off", "menu ranger_menu_item_new", "wait 1000",

@@ -12,7 +12,7 @@ namespace Ranger.Tests
 	public class PatrolTests
 	{
 		/// <summary>Requests a patrol for Riverside North Lot (301) and returns its job once the push has assigned it.</summary>
-		private static RangerServer.PatrolData RequestPatrol(AppRun oApp)
+		internal static RangerServer.PatrolData RequestPatrol(AppRun oApp)
 		{
 			oApp.LogIn();
 			oApp.WaitFor("| Riverside North Lot |");
