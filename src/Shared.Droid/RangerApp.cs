@@ -34,7 +34,7 @@ namespace Shared.Droid
 	/// The app's start: the shared RangerApplication, plus the registrations its screens and models
 	/// resolve.
 	/// </summary>
-	[Application]
+	[Application(Label = "@string/ranger_general_app_name")]
 	public class RangerApp : RangerApplication
 	{
 		public RangerApp( IntPtr handle, JniHandleOwnership ownerShip ) :

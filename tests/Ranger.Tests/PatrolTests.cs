@@ -46,6 +46,24 @@ namespace Ranger.Tests
 		}
 
 		[Fact]
+		public void TheFocusedPatrolsUnassignmentBouncesHomeAfterOK()
+		{
+			using (var oApp = new AppRun())
+			{
+				var oJob = RequestPatrol(oApp);
+				oApp.Do("pick ranger_pp_lotdetail_category_fragment_list 2", "wait 500");
+				int iSessionID;
+				lock (AppRun.Store.Lock)
+				{
+					iSessionID = AppRun.Store.Sessions.Last(s => s.Username == "jdoe" && s.ClosedUtc == null).SessionID;
+				}
+				RangerServer.Program.Hub.Push(iSessionID, "PPSJU", oJob.id.ToString());
+				Assert.Contains("== RangerPatrolStatusActivity", oApp.WaitFor("dialog: \"Unassigned Patrol\""));
+				Assert.Contains("== RangerMainActivity", oApp.Do("dialog OK", "wait 1000"));
+			}
+		}
+
+		[Fact]
 		public void AStatusEditReachesTheServer()
 		{
 			using (var oApp = new AppRun())

@@ -40,7 +40,7 @@ namespace Ranger.Tests
 			int iViolationID = 900000 + new Random().Next(99999);
 			lock (AppRun.Store.Lock)
 			{
-				AppRun.Store.Violations.Add(new RangerServer.ViolationData { violationID = iViolationID, companyID = 77, status = "OPEN" });
+				AppRun.Store.Violations.Add(new RangerServer.ViolationData { violationID = iViolationID, companyID = 770, status = "OPEN" });
 			}
 			var oViolation = new Violation { ViolationID = iViolationID, CompanyLotID = 301, License = "PIC123" };
 			Task.Run(async () =>

@@ -139,6 +139,15 @@ namespace BririDex.Shared.Droid.UI.Alert
         }
 
 
+        /// <summary>
+        /// Runs once the user presses OK on an alert: refreshes the screen. An app's manager
+        /// overrides it to act on the alert's navigation value.
+        /// </summary>
+        protected async virtual Task Acknowledged(Activity oActivity, T eNavigation)
+        {
+            await RefreshScreen(oActivity);
+        }
+
         public async virtual Task<bool> ShowAlert(BaseApplication oApplication, Activity oActivity, string sTitle, string sMessage, T eNavigation, bool bAudible)
         {
             bool bSuccess = false;
@@ -159,7 +168,7 @@ namespace BririDex.Shared.Droid.UI.Alert
 
                     // The screen refreshes only after the user acknowledges the alert, so new data
                     // is not shown under an open dialog.
-                    await RefreshScreen(oActivity);
+                    await Acknowledged(oActivity, eNavigation);
 
                 });
                 

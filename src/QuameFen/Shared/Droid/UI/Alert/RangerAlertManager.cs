@@ -1,6 +1,7 @@
 using Android.App;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Droid.App;
+using BririDex.Shared.Droid.UI;
 using BririDex.Shared.Droid.UI.Alert;
 using QuameFen.Shared.Core.Models.AppAlerts;
 using QuameFen.Shared.Core.UI.Alert;
@@ -11,7 +12,7 @@ namespace QuameFen.Shared.Droid.UI.Alert
     /// <summary>
     /// The app's alert manager: presents an alert as AndroidAlertManager does and stores the
     /// alerts whose type says logged (a SignalR ping, TimedAndLogged) with AppAlertModel, so the
-    /// App Alerts screen lists them.
+    /// App Alerts screen lists them. A Home alert, once acknowledged, bounces the screen home.
     /// </summary>
     public class RangerAlertManager : AndroidAlertManager<RangerAlertType>
     {
@@ -31,6 +32,20 @@ namespace QuameFen.Shared.Droid.UI.Alert
             }
 
             return await base.ShowAlert(oApplication, oActivity, sTitle, sMessage, eNavigation, bAudible);
+        }
+
+        protected async override Task Acknowledged(Activity oActivity, RangerAlertType eNavigation)
+        {
+            Logger.Trace("[RangerAlertManager:Acknowledged] eNavigation=" + eNavigation);
+
+            if ((eNavigation == RangerAlertType.Home) && (oActivity is BaseFragmentActivity))
+            {
+                ((BaseFragmentActivity)oActivity).NavigateUp(BaseFragmentActivity.NavigateUpTypeEnum.Home);
+            }
+            else
+            {
+                await base.Acknowledged(oActivity, eNavigation);
+            }
         }
     }
 }
