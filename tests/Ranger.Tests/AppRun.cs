@@ -31,6 +31,15 @@ namespace Ranger.Tests
 
 		public static RangerServer.Store Store { get { return RangerServer.Store.Current; } }
 
+		/// <summary>The ID of the user's open session on the server.</summary>
+		public static int OpenSessionID(string sUser = "jdoe")
+		{
+			lock (Store.Lock)
+			{
+				return Store.Sessions.Last(s => s.Username == sUser && s.ClosedUtc == null).SessionID;
+			}
+		}
+
 		public AppRun(string sDataDir = null)
 		{
 			DataDir = sDataDir ?? Path.Combine(Path.GetTempPath(), "ranger-tests", Guid.NewGuid().ToString("N"));

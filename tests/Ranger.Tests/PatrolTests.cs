@@ -52,11 +52,7 @@ namespace Ranger.Tests
 			{
 				var oJob = RequestPatrol(oApp);
 				oApp.Do("pick ranger_pp_lotdetail_category_fragment_list 2", "wait 500");
-				int iSessionID;
-				lock (AppRun.Store.Lock)
-				{
-					iSessionID = AppRun.Store.Sessions.Last(s => s.Username == "jdoe" && s.ClosedUtc == null).SessionID;
-				}
+				int iSessionID = AppRun.OpenSessionID();
 				RangerServer.Program.Hub.Push(iSessionID, "PPSJU", oJob.id.ToString());
 				Assert.Contains("== RangerPatrolStatusActivity", oApp.WaitFor("dialog: \"Unassigned Patrol\""));
 				Assert.Contains("== RangerMainActivity", oApp.Do("dialog OK", "wait 1000"));

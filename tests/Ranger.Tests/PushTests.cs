@@ -14,11 +14,7 @@ namespace Ranger.Tests
 		private static int LogInToHub(AppRun oApp)
 		{
 			oApp.LogIn();
-			int iSessionID;
-			lock (AppRun.Store.Lock)
-			{
-				iSessionID = AppRun.Store.Sessions.Last(s => s.Username == "jdoe" && s.ClosedUtc == null).SessionID;
-			}
+			int iSessionID = AppRun.OpenSessionID();
 			for (int i = 0; i < 60 && RangerServer.Program.Hub.ConnectionCount(iSessionID) == 0; i++)
 			{
 				oApp.Do("wait 250");
