@@ -19,8 +19,8 @@ namespace BririDex.Shared.Core.Communication.SignalR
         public TextWriter TraceWriter { get; set; }
 
         /// <summary>
-        /// Replaced on every Connect. The queued work items read this property when they run, not
-        /// when they are queued, so they may act on a newer client.
+        /// Replaced on every Connect. Connect and Disconnect capture the client when they queue work;
+        /// the other queued work items read this property when they run, so they may act on a newer client.
         /// </summary>
         protected SignalRClient m_oSignalRClient { get; set; }
 
@@ -68,7 +68,8 @@ namespace BririDex.Shared.Core.Communication.SignalR
                 // Register our client host's events to be invoked by the hub
                 RegisterEventHandlers();
 
-                System.Threading.ThreadPool.QueueUserWorkItem(cb => m_oSignalRClient.Connect());
+                SignalRClient oNewClient = m_oSignalRClient;
+                System.Threading.ThreadPool.QueueUserWorkItem(cb => oNewClient.Connect());
 
                 // Assume success if we got here
                 bResult = true;
@@ -92,7 +93,8 @@ namespace BririDex.Shared.Core.Communication.SignalR
             {
                 if (m_oSignalRClient != null)
                 {
-                    System.Threading.ThreadPool.QueueUserWorkItem(cb => m_oSignalRClient.Disconnect());
+                    SignalRClient oOldClient = m_oSignalRClient;
+                    System.Threading.ThreadPool.QueueUserWorkItem(cb => oOldClient.Disconnect());
 
                     // Assume success if we got here
                     bResult = true;
