@@ -339,11 +339,10 @@ namespace BririDex.Shared.Core.Geolocation.XamarinMobile
             {
                 // The volume is 70 on a 0 to 100 scale. Failures are logged and swallowed so a
                 // beep can never break the caller.
-                using (ToneGenerator tonegen = new ToneGenerator(Stream.Notification, 70))
-                {
-                    // Disposing right after StartTone may cut the 500 ms tone short.
-                    tonegen.StartTone(Tone.Dtmf9, 500);
-                }
+                ToneGenerator tonegen = new ToneGenerator(Stream.Notification, 70);
+                // Released only after the 500 ms tone has had time to play.
+                tonegen.StartTone(Tone.Dtmf9, 500);
+                System.Threading.Tasks.Task.Delay(500).ContinueWith(t => { tonegen.Release(); tonegen.Dispose(); });
             }
             catch (Exception ex)
             {
