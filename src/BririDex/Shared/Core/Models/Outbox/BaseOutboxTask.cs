@@ -162,10 +162,11 @@ namespace BririDex.Shared.Core.Models.Outbox
 
                     if (bSent)
                     {
-                        // Removed only after a successful send; a failed dequeue is just logged,
+                        // Removed only after a successful send; a failed dequeue ends this run,
                         // so the message may be sent again on a later run.
                         bool bDequeue = await m_oOutboxDataModel.Dequeue(oOutboxMessage);
                         Logger.Trace("[BaseOutboxTask:SendMessages] bDequeue=" + bDequeue);
+                        bSent = bDequeue;
 
                         iNumSent += 1;
                     }
