@@ -112,7 +112,10 @@ namespace BririDex.Shared.Core.UI.ViewCoordination
 
 			foreach (var keyValPair in m_dictViewGroups) 
 			{
-				lstAllShowViews.AddRange (keyValPair.Value.ShowViews); //List of ALL views to show
+				if (keyValPair.Value.ShowViews != null)
+				{
+					lstAllShowViews.AddRange (keyValPair.Value.ShowViews); //List of ALL views to show
+				}
 			}
 
 			Logger.Trace ("[ViewCoordinator:AddInferHidden] Total views to Show = " + lstAllShowViews.Count);
@@ -130,7 +133,7 @@ namespace BririDex.Shared.Core.UI.ViewCoordination
 						{
 							// Views are matched with SamePlatformView, so a group never hides a
 							// view it shows itself.
-							if (!keyValPair.Value.ShowViews.Any (plat => plat.SamePlatformView (oView))) 
+							if (keyValPair.Value.ShowViews == null || !keyValPair.Value.ShowViews.Any (plat => plat != null && plat.SamePlatformView (oView))) 
 							{
 								if (keyValPair.Value.HideViews == null) 
 								{
