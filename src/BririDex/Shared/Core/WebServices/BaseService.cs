@@ -96,10 +96,16 @@ namespace BririDex.Shared.Core.WebServices {
 
 			// Runs the request on a pool thread and returns true at once. The result therefore
 			// never reflects the outcome. The callback runs on the pool thread and receives null
-			// when the reply was invalid.
+			// when the reply was invalid or the call failed.
 			ThreadPool.QueueUserWorkItem(async cb => {
 				Logger.Trace("[BaseService:Execute<T>] Execute the service on separate thread");
-				T oServiceResponse = await ExecuteAsync<T>(oRequest);
+				T oServiceResponse = default(T);
+				try {
+					oServiceResponse = await ExecuteAsync<T>(oRequest);
+				}
+				catch (Exception ex) {
+					Logger.Trace("[BaseService:Execute<T>] Service call failed: " + ex);
+				}
 
 				if(oCallback != null) {
 					Logger.Trace("[BaseService:Execute<T>] Invoke the callback");
