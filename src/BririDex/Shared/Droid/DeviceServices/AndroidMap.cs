@@ -125,7 +125,11 @@ namespace BririDex.Shared.Droid.DeviceServices
 
 			// Launch the Maps application and Navigate from current location (chosen by Map App)
 			return LaunchGoogleNavigation( string.Format(
-				"google.navigation:q={0},{1}+{2}+{3}", sStreet, sCity, sState, sZIP));
+				"google.navigation:q={0},{1}+{2}+{3}",
+				System.Uri.EscapeDataString( StringUtilities.ForceString( sStreet)),
+				System.Uri.EscapeDataString( StringUtilities.ForceString( sCity)),
+				System.Uri.EscapeDataString( StringUtilities.ForceString( sState)),
+				System.Uri.EscapeDataString( StringUtilities.ForceString( sZIP))));
 		}
 
 
