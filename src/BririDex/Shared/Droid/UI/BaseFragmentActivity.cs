@@ -237,7 +237,7 @@ namespace BririDex.Shared.Droid.UI
         //  execute the code before the children.
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
-            bool bMenuHandled = false;
+            bool bMenuHandled = HandleActionBarMenu(item.ItemId);
 
             return bMenuHandled ? bMenuHandled : base.OnOptionsItemSelected(item);
         }
