@@ -45,6 +45,7 @@ namespace Ranger.Tests
 		{
 			Assert.Equal("Arrived", new LotPatrolStatusCodeTable("enroute").MatchCodeGetDisplay(LotPatrolStatusCodeTable.STATUS_ARRIVED));
 			Assert.Null(new LotPatrolStatusCodeTable("ARRIVED").Match(LotPatrolStatusCodeTable.STATUS_ENROUTE));
+			Assert.Null(new LotPatrolStatusCodeTable("CLEAR").Match(LotPatrolStatusCodeTable.STATUS_ASSIGNED));
 			Assert.Equal("Quick Clear", new PPTowStatusCodeTable(PPTowStatusCodeTable.STATUS_HOOKED).MatchCodeGetDisplay(PPTowStatusCodeTable.STATUS_QUICKCLEAR));
 			Assert.False(new PPTowStatusCodeTable(PPTowStatusCodeTable.STATUS_CLEAR).IsEditable());
 		}

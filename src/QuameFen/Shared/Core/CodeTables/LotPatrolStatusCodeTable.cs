@@ -52,7 +52,9 @@ namespace QuameFen.Shared.Core.CodeTables
             {
                 Add(new CodeTableElement<string, string>("Clear", STATUS_CLEAR, 10));
             }
-            else if (sCurrentStatus.ToUpper().Equals(LotPatrolStatusCodeTable.STATUS_UNASSIGNED) == true)
+            else if (sCurrentStatus.ToUpper().Equals(LotPatrolStatusCodeTable.STATUS_UNASSIGNED) == true ||
+                     sCurrentStatus.ToUpper().Equals(LotPatrolStatusCodeTable.STATUS_CLEAR) == true ||
+                     sCurrentStatus.ToUpper().Equals(LotPatrolStatusCodeTable.STATUS_CANCEL) == true)
             {
             }
             else
