@@ -130,7 +130,14 @@ namespace QuameFen.Shared.Core.Communication.SignalR
                         Logger.Trace("[RangerSignalRManager:RegisterClientMethods:sendPrivateMessage] sMessage=" + StringUtilities.ForceString(sMessage));
                         
 
-                        await ProcessIncomingMessage(sMessage);
+                        try
+                        {
+                            await ProcessIncomingMessage(sMessage);
+                        }
+                        catch (Exception E)
+                        {
+                            Logger.Trace("[RangerSignalRManager:RegisterClientMethods:sendPrivateMessage] EXCEPTION E=" + E + "");
+                        }
                     });
 
                     oHubProxy.On<string, string>("messageReceived", async (sClientId, sMessage) =>
@@ -140,7 +147,14 @@ namespace QuameFen.Shared.Core.Communication.SignalR
                         Logger.Trace("[RangerSignalRManager:RegisterClientMethods:messageReceived] sMessage=" + StringUtilities.ForceString(sMessage));
 
 
-                        await ProcessIncomingMessage(sMessage);
+                        try
+                        {
+                            await ProcessIncomingMessage(sMessage);
+                        }
+                        catch (Exception E)
+                        {
+                            Logger.Trace("[RangerSignalRManager:RegisterClientMethods:messageReceived] EXCEPTION E=" + E + "");
+                        }
                     });
 
                     oHubProxy.On<string, string>("broadcastMessage", async (sClientId, sMessage) =>
@@ -150,7 +164,14 @@ namespace QuameFen.Shared.Core.Communication.SignalR
                         Logger.Trace("[RangerSignalRManager:RegisterClientMethods:broadcastMessage] sMessage=" + StringUtilities.ForceString(sMessage));
 
 
-                        await ProcessIncomingMessage(sMessage);
+                        try
+                        {
+                            await ProcessIncomingMessage(sMessage);
+                        }
+                        catch (Exception E)
+                        {
+                            Logger.Trace("[RangerSignalRManager:RegisterClientMethods:broadcastMessage] EXCEPTION E=" + E + "");
+                        }
                     });
 
                     // The connection hub events are only logged. Joining is driven by StateChanged
