@@ -224,7 +224,7 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
                             {
                                 Logger.Trace("[DropboxThumbnailGenerator:HandleLocalJobPhotos] sJobID=" + sJobId);
                                 // For job id "42" the pattern is "*_J42*". It matches names such
-                                // as "IMG_J42.jpg", and also any name containing "_J420".
+                                // as "IMG_J42.jpg"; a name containing "_J420" is skipped below.
                                 String PhotoName = "*_J" + sJobId + "*";
                                 List<System.IO.FileInfo> oFileList = oFileSystemManager.GetFolderFileList(UploadFolderName, PhotoName);
                                 if (oFileList != null)
@@ -234,7 +234,8 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
                                         // Local files are added as File-type entries holding the
                                         // full path, next to any cloud entries from the earlier
                                         // stages.
-                                        this.Add(new ThumbnailUrl(ThumbnailUrlType.File, oFile.FullName));
+                                        if (IsWholeIdMatch(oFile.Name, "_J", sJobId))
+                                            this.Add(new ThumbnailUrl(ThumbnailUrlType.File, oFile.FullName));
                                     }
                                 }
                             }
@@ -247,9 +248,10 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
                 eReturn = SMTrigger.Success;
                 Logger.Trace("[DropboxThumbnailGenerator:HandleLocalViolationPhotos] eResult=" + eReturn);
             }
-            catch (Exception)
+            catch (Exception oException)
             {
-                throw;
+                Logger.Trace("[DropboxThumbnailGenerator:HandleLocalJobPhotos] Exception=" + oException.Message);
+                eReturn = SMTrigger.Failure;
             }
             return (eReturn);
         }
@@ -283,15 +285,16 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
                             if (!oDropboxThumbnailRequest.CancellationToken.IsCancellationRequested)
                             {
                                 Logger.Trace("[DropboxThumbnailGenerator:HandleLocalViolationPhotos] sViolationID=" + sViolationId);
-                                // For violation id "7" the pattern is "*_V7*". It also matches
-                                // names containing "_V70".
+                                // For violation id "7" the pattern is "*_V7*". Names containing
+                                // "_V70" are skipped below.
                                 String PhotoName = "*_V" + sViolationId + "*";
                                 List<System.IO.FileInfo> oFileList = oFileSystemManager.GetFolderFileList(UploadFolderName, PhotoName);
                                 if (oFileList != null)
                                 {
                                     foreach (var oFile in oFileList)
                                     {
-                                        this.Add(new ThumbnailUrl(ThumbnailUrlType.File, oFile.FullName));
+                                        if (IsWholeIdMatch(oFile.Name, "_V", sViolationId))
+                                            this.Add(new ThumbnailUrl(ThumbnailUrlType.File, oFile.FullName));
                                     }
                                 }
                             }
@@ -319,7 +322,8 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
                                 {
                                     foreach (var oFile in oFileList)
                                     {
-                                        this.Add(new ThumbnailUrl(ThumbnailUrlType.File, oFile.FullName));
+                                        if (IsWholeIdMatch(oFile.Name, "_T", sTemporaryId))
+                                            this.Add(new ThumbnailUrl(ThumbnailUrlType.File, oFile.FullName));
                                     }
                                 }
                             }
@@ -330,11 +334,30 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
                 eReturn = SMTrigger.Success;
                 Logger.Trace("[DropboxThumbnailGenerator:HandleLocalViolationPhotos] eResult=" + eReturn);
             }
-            catch (Exception)
+            catch (Exception oException)
             {
-                throw;
+                Logger.Trace("[DropboxThumbnailGenerator:HandleLocalViolationPhotos] Exception=" + oException.Message);
+                eReturn = SMTrigger.Failure;
             }
             return (eReturn);
+        }
+
+        /// <summary>
+        /// IsWholeIdMatch
+        /// </summary>
+        /// <remarks>True when marker plus id occurs in the name and is not followed by a letter or digit.</remarks>
+        private static bool IsWholeIdMatch(string sFileName, string sMarker, string sId)
+        {
+            string sToken = sMarker + sId;
+            int iIndex = sFileName.IndexOf(sToken, StringComparison.OrdinalIgnoreCase);
+            while (iIndex >= 0)
+            {
+                int iNext = iIndex + sToken.Length;
+                if (iNext >= sFileName.Length || !char.IsLetterOrDigit(sFileName[iNext]))
+                    return true;
+                iIndex = sFileName.IndexOf(sToken, iIndex + 1, StringComparison.OrdinalIgnoreCase);
+            }
+            return false;
         }
 
         /// <summary>
