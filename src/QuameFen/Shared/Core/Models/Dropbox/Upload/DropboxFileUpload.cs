@@ -62,7 +62,7 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Upload
 			Logger.Trace ("[DropboxFileUpload:Upload] Start Now=" + DateTime.Now.ToLongTimeString ());
 			// Does nothing and returns false when a run is already in progress or no file name was
 			// given.
-			if ((m_oCancellationTokenSource == null) && (m_sFilename != null)) {
+			if ((m_oCancellationTokenSource == null) && (m_sFilename != null) && (m_oStateMachine.State == UploadState.Disconnected)) {
 				m_oCancellationTokenSource = new CancellationTokenSource ();
 				// The machine is driven on a pool thread so that this method can reach the timed
 				// wait below; the chain of OnEntry handlers fires each next trigger itself.
@@ -262,8 +262,11 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Upload
 			try {
 				// The token source may already be gone if the wait timed out and Upload disposed
 				// it first.
-				if (m_oCancellationTokenSource != null) {
-					m_oCancellationTokenSource.Cancel ();
+				CancellationTokenSource oSource = m_oCancellationTokenSource;
+				if (oSource != null) {
+					try {
+						oSource.Cancel ();
+					} catch (ObjectDisposedException) {}
 				}
 
 				oResult = UploadTrigger.Success;
