@@ -346,14 +346,19 @@ namespace QuameFen.Shared.Core.Models.Geolocation
             Logger.Trace("[GeolocationBackgroundModel:ResetPeriodicTimer]");
             if ((PeriodicTimer != null))
             {
-                // Stops and then starts again, so after this call the timer runs whether or not it
-                // was running before. The restart goes through StartPeriodicTimer and still
-                // respects a 0 threshold.
-                StopPeriodicTimer();
+                // Stops and then starts again only if it was running before. The restart goes
+                // through StartPeriodicTimer and still respects a 0 threshold.
+                bool bWasRunning = StopPeriodicTimer();
 
-                PeriodicTimer.Interval = TimeThreshold.TotalMilliseconds; //preset Elapsed Time
+                if (TimeThreshold.TotalMilliseconds > 0)
+                {
+                    PeriodicTimer.Interval = TimeThreshold.TotalMilliseconds; //preset Elapsed Time
+                }
 
-                StartPeriodicTimer(false);
+                if (bWasRunning)
+                {
+                    StartPeriodicTimer(false);
+                }
 
                 bSuccess = true;
             }
