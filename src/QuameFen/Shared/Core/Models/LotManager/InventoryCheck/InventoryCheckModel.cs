@@ -186,6 +186,8 @@ namespace QuameFen.Shared.Core.Models.LotManager.InventoryCheck
 
         if (oChecksResult.Success)
         {
+          oResult.Success = true;
+
           // Loop through all of them and close them.
 
           foreach (SearchResult oSearchResult in oChecksResult.Result)
