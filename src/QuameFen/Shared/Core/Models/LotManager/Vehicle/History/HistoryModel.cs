@@ -136,7 +136,7 @@ namespace QuameFen.Shared.Core.Models.LotManager.Vehicle.History
             this.Username = oHistoryDataObject.Username;
             this.Fullname = oHistoryDataObject.Fullname;
             this.Timestamp = oHistoryDataObject.Timestamp;
-            this.TransactionSessionID = -oHistoryDataObject.TransactionSessionID;
+            this.TransactionSessionID = oHistoryDataObject.TransactionSessionID;
             this.TruckNumber = oHistoryDataObject.TruckNumber;
             this.DriverName = oHistoryDataObject.DriverName;
             this.DriverNumber = oHistoryDataObject.DriverNumber;
