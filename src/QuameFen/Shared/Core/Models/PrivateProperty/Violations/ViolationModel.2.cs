@@ -177,7 +177,7 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations
       {
         // The violation to refresh is read from the local store first. If it is absent, the
         // attempt is recorded as failed and no server call is made.
-        Violation oViolation = await oViolationDataModel.RetrieveViolation(128);
+        Violation oViolation = await oViolationDataModel.RetrieveViolation((oOutboxMessage as ViolationOutboxMessage).ViolationID);
        
 
         if (oViolation == null)
@@ -221,6 +221,12 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations
             }
           }
         }
+      }
+
+      if (oExecuteResult == null)
+      {
+        await oOutboxMessage.RecordAttempt(false, null);
+        return (OutboxResult.NoRetry(false));
       }
 
       await oOutboxMessage.RecordAttempt(oExecuteResult.Success, oExecuteResult.StatusMessage);
