@@ -179,6 +179,10 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations {
 				DriverNotes = sDriverNotes ?? ""
 			});
 
+			if (oExecuteResult.ExitCode != ExecuteResultExitCode.Success) {
+				return false;
+			}
+
 			// Update tow job DB
 			bResult = await getLinkService().UpdateTowJobStatus(oViolation.TowJobID, lStatusID, (long?)getCurrentDriverSession().ToCompanyLotID, oResponseGPSCoordinate);
 
