@@ -93,9 +93,8 @@ namespace QuameFen.Shared.Droid.FileSystem
 				// braces is used as given. A stray brace makes string.Format throw, which the
 				// catch below absorbs.
 				m_oFile = new Java.IO.File (storageDir, string.Format(sFileName, Guid.NewGuid()));
-				// FilePath uses the unformatted name plus ".jpg", so "img_{0}" gives
-				// ".../img_{0}.jpg" while oFile holds the Guid in its name.
-				m_sFilePath = storageDir + Java.IO.File.Separator + sFileName + ".jpg";
+				// FilePath is the full path of oFile, so both name the same file.
+				m_sFilePath = m_oFile.AbsolutePath;
 				Logger.Trace ("[AndroidLocalFileSystem:CreateImageFile] Absolute File = " + m_oFile.AbsoluteFile);
 				Logger.Trace ("[AndroidLocalFileSystem:CreateImageFile] m_sFilePath = " + m_sFilePath);
 			}
