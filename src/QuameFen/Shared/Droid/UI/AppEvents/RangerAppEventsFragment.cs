@@ -204,7 +204,7 @@ namespace QuameFen.Shared.Droid.UI.AppEvents
             AppEventList = await oModel.GetAppEvents(AppEventPriorityType.Verbose);
 
             //Adapter
-            var oListView = View.FindViewById<ListView>(Resource.Id.appevents_list_fragment_list);
+            var oListView = View == null ? null : View.FindViewById<ListView>(Resource.Id.appevents_list_fragment_list);
             if (oListView != null)
             {
                 //Set list view adapter
