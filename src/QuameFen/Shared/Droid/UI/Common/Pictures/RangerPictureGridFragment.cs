@@ -236,13 +236,14 @@ namespace QuameFen.Shared.Droid.UI.Common.Pictures
                     m_sImageUrls = null;
                 }
                 // This runs on both success and failure, so the content group replaces the spinner
-                // either way. An exception thrown by WaitForThumbnailUrls skips it, and the
-                // activity group stays shown.
+                // either way. An exception thrown by WaitForThumbnailUrls skips it here, and the
+                // catch below calls it instead.
                 LoadUrlsComplete();
             }
             catch (Exception exc)
             {
                 Logger.Trace("[RangerPictureGridFragment:LoadUrlsExecute] ERROR=" + exc.Message);
+                LoadUrlsComplete();
             }
             Logger.Trace("[RangerPictureGridFragment:LoadUrlsExecute] bSuccess=" + bSuccess);
             return bSuccess;
