@@ -126,12 +126,16 @@ namespace QuameFen.Shared.Droid.UI.Logout
 				{
 					Logger.Trace ("[RangerLogoutFragment:UfPopulateForm] Forced Logout");
 
-					// On the forced path a false result leaves the waiting indicator showing,
-					// because neither success nor failure handling runs.
+					// On the forced path a false result goes to the failure handling, which
+					// shows the default failure message.
 					bool bSuccess = await m_oSessionModel.HostLogout ();
 					if (bSuccess == true)
 					{
 						LogoutSuccess ();
+					}
+					else
+					{
+						LogoutFailure (0, null);
 					}
 				}
 				else if (await LogoutPrepare ())
