@@ -144,18 +144,28 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.PatrolStatus
 			// The patrol is read and saved off the UI thread. The selected code is read inside
 			// this work item, so it is whatever the spinner held when the work ran.
 			ThreadPool.QueueUserWorkItem (async cb => {
-				PatrolModel oPropertyModel = new PatrolModel ();
+				try {
+					if (this.m_oStatusListManager == null) {
+						this.SaveFailure (-1, "Failed to save status");
+						return;
+					}
 
-				Patrol oPatrol = await oPropertyModel.GetPatrol ();
-				// The patrol is fetched again rather than reused from UfPopulateForm, so the
-				// update is applied to the stored patrol.
-				bool bResult = await oPropertyModel.UpdatePatrolStatus (oPatrol, this.m_oStatusListManager.GetSelected ().Code);
+					PatrolModel oPropertyModel = new PatrolModel ();
 
-				if (bResult) {
-					this.SaveSuccess ();
-				} else {
-					// The -1 code is passed through unchanged; only the message is shown to the
-					// ranger.
+					Patrol oPatrol = await oPropertyModel.GetPatrol ();
+					// The patrol is fetched again rather than reused from UfPopulateForm, so the
+					// update is applied to the stored patrol.
+					bool bResult = await oPropertyModel.UpdatePatrolStatus (oPatrol, this.m_oStatusListManager.GetSelected ().Code);
+
+					if (bResult) {
+						this.SaveSuccess ();
+					} else {
+						// The -1 code is passed through unchanged; only the message is shown to the
+						// ranger.
+						this.SaveFailure (-1, "Failed to save status");
+					}
+				} catch (System.Exception oException) {
+					Logger.Trace ("[RangerEditPatrolStatusFragment:PerformSave] " + oException.Message);
 					this.SaveFailure (-1, "Failed to save status");
 				}
 			});
