@@ -133,6 +133,10 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.ViolationTypes
 			// fresh data rather than adding to the old list.
 			List<ViolationType> oViolationTypeList = await oViolationModel.GetViolationTypes ();
 
+			if (this.View == null) {
+				return;
+			}
+
 			ListView oListView = this.View.FindViewById<ListView> (Resource.Id.ranger_pp_lotdetail_violationtype_fragment_list);
 
 			// If the layout has no list view, the loaded types are simply not shown.
