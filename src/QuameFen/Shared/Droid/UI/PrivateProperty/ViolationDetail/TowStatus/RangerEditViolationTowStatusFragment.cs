@@ -236,14 +236,31 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.TowStatus
                 // itself.
                 System.Threading.ThreadPool.QueueUserWorkItem(async (cb) =>
                 {
-                    await SaveExecute(oSaveRequest);
+                    try
+                    {
+                        await SaveExecute(oSaveRequest);
+                    }
+                    catch (Exception oException)
+                    {
+                        Logger.Trace("[RangerEditViolationTowStatusFragment:PerformSave] " + oException.Message);
+                        this.SaveFailure(-1, "Failed to update Tow Status");
+                    }
                 });
+            }
+            else
+            {
+                m_oViewCoordinator.ShowGroup(this.CurrentContentViewType);
             }
         }
 
         protected SaveRequest SavePrepare()
         {
             SaveRequest oRequest = null;
+
+            if (this.m_oStatusListManager == null || this.m_oStatusListManager.GetSelected() == null)
+            {
+                return oRequest;
+            }
 
             SaveRequest oSaveRequest = new SaveRequest();
             oSaveRequest.TowStatusID = this.m_oStatusListManager.GetSelected().Code;
