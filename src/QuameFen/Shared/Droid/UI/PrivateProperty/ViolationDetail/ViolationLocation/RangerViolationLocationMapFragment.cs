@@ -181,7 +181,14 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.ViolationLoca
             // once; UpdateMap switches back to the UI thread for every map call.
             System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(async (cb) =>
             {
-                await this.UfPopulateForm();
+                try
+                {
+                    await this.UfPopulateForm();
+                }
+                catch (Exception oException)
+                {
+                    Logger.Trace("[RangerViolationLocationMapFragment:IOnMapReadyCallback.OnMapReady] EXCEPTION - " + oException.ToString());
+                }
             }));
 #pragma warning restore 4014
         }
@@ -192,7 +199,14 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.ViolationLoca
 
             // All GoogleMap and ClusterManager calls must happen on the UI thread; the returned
             // task completes before this work actually runs.
-            Activity.RunOnUiThread(() => 
+            Android.App.Activity oActivity = this.Activity;
+            if (oActivity == null)
+            {
+                Logger.Trace("[RangerViolationLocationMapFragment:UpdateMap] ACTIVITY IS NULL!");
+                return;
+            }
+
+            oActivity.RunOnUiThread(() => 
             {
                 if (this.GoogleMap != null)
                 {
