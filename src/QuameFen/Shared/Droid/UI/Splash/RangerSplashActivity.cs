@@ -106,10 +106,15 @@ namespace QuameFen.Shared.Droid.UI.Splash
 
 		/// <summary>
 		/// WaitCallback needs a void method, so this is async void, and an exception from
-		/// CheckLogin reaches no caller.
+		/// CheckLogin, which no caller would see, is logged here.
 		/// </summary>
 		private async void RunInThread(object o) {
-			await CheckLogin ();
+			try {
+				await CheckLogin ();
+			}
+			catch (Exception oException) {
+				Logger.Trace ("[RangerSplashActivity:RunInThread] " + oException);
+			}
 		}
 	}
 }
