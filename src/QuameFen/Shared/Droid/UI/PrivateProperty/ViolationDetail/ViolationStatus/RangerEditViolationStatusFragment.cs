@@ -168,18 +168,26 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.ViolationStat
       // The violation is re-read and written on a thread-pool thread; the spinner and notes are
       // also read there, after the tap.
       System.Threading.ThreadPool.QueueUserWorkItem(async cb => {
-        ViolationModel oViolationModel = new ViolationModel();
-        Violation oViolation = await oViolationModel.GetViolation();
+        try
+        {
+          ViolationModel oViolationModel = new ViolationModel();
+          Violation oViolation = await oViolationModel.GetViolation();
 
-        // The selected status code and the notes text are saved together in one update call.
-        bool bSuccess = await oViolationModel.UpdateViolationStatus(oViolation, this.m_oStatusListManager.GetSelected().Code, this.GetTextViewValue(Resource.Id.ranger_pp_violationdetail_violationstatus_edit_fragment_drivernotes_text, string.Empty));
-        if (bSuccess)
-        {
-          this.SaveSuccess();
+          // The selected status code and the notes text are saved together in one update call.
+          bool bSuccess = await oViolationModel.UpdateViolationStatus(oViolation, this.m_oStatusListManager.GetSelected().Code, this.GetTextViewValue(Resource.Id.ranger_pp_violationdetail_violationstatus_edit_fragment_drivernotes_text, string.Empty));
+          if (bSuccess)
+          {
+            this.SaveSuccess();
+          }
+          else
+          {
+            // -1 is only a placeholder; SaveFailure shows the message and ignores the code.
+            this.SaveFailure(-1, "Failed to save status");
+          }
         }
-        else
+        catch (System.Exception oException)
         {
-          // -1 is only a placeholder; SaveFailure shows the message and ignores the code.
+          Logger.Trace("[RangerEditViolationStatusFragment:PerformSave] " + oException.Message);
           this.SaveFailure(-1, "Failed to save status");
         }
       });
