@@ -108,7 +108,7 @@ namespace QuameFen.Shared.Droid.UI.AppAlerts
             var oModel = new AppAlertModel();
             AppAlertList = await oModel.GetAppAlerts();
 
-            var oListView = View.FindViewById<ListView>(Resource.Id.appalerts_list_fragment_list);
+            var oListView = View == null ? null : View.FindViewById<ListView>(Resource.Id.appalerts_list_fragment_list);
 
             // The adapter is bound only if the list view is found; the content group is shown
             // again in either case.
