@@ -227,7 +227,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.Violations
             // rows rather than adding to them.
             List<Violation> oItems = await oModel.GetViolations();
 
-            var listView = View.FindViewById<ListView>(global::Shared.Droid.Resource.Id.ranger_pp_lotdetail_violations_list_fragment_list);
+            var listView = View == null ? null : View.FindViewById<ListView>(global::Shared.Droid.Resource.Id.ranger_pp_lotdetail_violations_list_fragment_list);
             if (listView != null)
             {
                 // Prepare the user interface for the list view
