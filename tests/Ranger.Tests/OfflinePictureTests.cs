@@ -5,7 +5,7 @@ using Xunit;
 namespace Ranger.Tests
 {
 	/// <summary>
-	/// Issue 13 (offline): a photo taken while the violation has only its offline id is re-filed under
+	/// A photo taken while the violation has only its offline id is re-filed under
 	/// the server's id when the server's copy arrives by the push, then uploaded and linked to it.
 	/// </summary>
 	public class OfflinePictureTests

@@ -6,7 +6,7 @@ using Xunit;
 namespace Ranger.Tests
 {
 	/// <summary>
-	/// Issue 11: a patrol requested for a lot, assigned by the server's push, its status set by hand
+	/// A patrol requested for a lot, assigned by the server's push, its status set by hand
 	/// and by the lot's geofence.
 	/// </summary>
 	public class PatrolTests

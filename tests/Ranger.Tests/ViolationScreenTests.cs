@@ -7,7 +7,7 @@ using Xunit;
 namespace Ranger.Tests
 {
 	/// <summary>
-	/// Issue 12: the violation screens on the phone, reached as a new user reaches them: Main, the
+	/// The violation screens on the phone, reached as a new user reaches them: Main, the
 	/// lot Riverside North Lot (301), a patrol requested for it (assigned by the push, which stores
 	/// the lot's violation types), then the hub's Violations row. Plates are the test's own, so
 	/// violations other tests left on the lot don't matter.
