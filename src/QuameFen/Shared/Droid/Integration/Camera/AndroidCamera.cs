@@ -52,18 +52,14 @@ namespace QuameFen.Shared.Droid.Integration.Camera
         public bool
         LaunchJobPhoto(Activity oActivity)
         {
-            bool OutputV = Launch(oActivity, CloudFileName.CloudFileNameTypeEnum.JobPicture);
-            
-            return OutputV;
+            return Launch(oActivity, CloudFileName.CloudFileNameTypeEnum.JobPicture);
         }
 
         public bool
         LaunchViolationPhoto(Activity oActivity)
         {
-            bool OutputV = Launch(oActivity, CloudFileName.CloudFileNameTypeEnum.
+            return Launch(oActivity, CloudFileName.CloudFileNameTypeEnum.
                                                               ViolationCitation);
-            
-            return OutputV;
         }
 
         /// <summary>
@@ -77,7 +73,7 @@ namespace QuameFen.Shared.Droid.Integration.Camera
                             eCloudFileType = 
                                 CloudFileName.CloudFileNameTypeEnum.JobPicture)
         {
-            bool OutputV = false;
+            bool bSuccess = false;
             Java.IO.File oFile = null;
 
             BririDex.Shared.Core.Diagnostics.Logger.Trace("[AndroidCamera:Launch]");
@@ -148,7 +144,7 @@ namespace QuameFen.Shared.Droid.Integration.Camera
                     
                     // Reached only if IsFileSet was true; otherwise no camera is launched and
                     // m_sFilename keeps whatever value it had.
-                    OutputV = true;
+                    bSuccess = true;
                 }                                        
             }
             catch (System.Exception exp)
@@ -156,7 +152,7 @@ namespace QuameFen.Shared.Droid.Integration.Camera
                 BririDex.Shared.Core.Diagnostics.Logger.Trace("[AndroidCamera:Launch] ERROR = " + exp.Message);
             }
 
-            return OutputV;
+            return bSuccess;
         }
 
         /// <summary>
@@ -169,7 +165,7 @@ namespace QuameFen.Shared.Droid.Integration.Camera
                          Result  oResultCode,
                          Intent  data)
         {
-            bool OutputV = false;
+            bool bSuccess = false;
 
             BririDex.Shared.Core.Diagnostics.Logger.Trace("[AndroidCamera:OnActivityResult]");
 
@@ -209,14 +205,14 @@ namespace QuameFen.Shared.Droid.Integration.Camera
                 // Cleared only after DropboxUpload has read it. Moving this above the upload call
                 // would stop the photo from being queued.
                 m_sFilename = null;
-                OutputV = true;
+                bSuccess = true;
             }
 
             BririDex.Shared.Core.Diagnostics.Logger.Trace("[AndroidCamera:OnActivityResult] " + 
                 "bSuccess=" + 
-                OutputV);
+                bSuccess);
                         
-            return OutputV;
+            return bSuccess;
         }        
 
         /// <summary>
@@ -226,7 +222,7 @@ namespace QuameFen.Shared.Droid.Integration.Camera
         protected bool 
         DropboxUpload()
         {
-            bool OutputV = false;
+            bool bSuccess = false;
 
             BririDex.Shared.Core.Diagnostics.Logger.Trace("[AndroidCamera:DropboxUpload]");
 
@@ -256,15 +252,15 @@ namespace QuameFen.Shared.Droid.Integration.Camera
                                 "m_sFilename=" + m_sFilename);
 
                     oDropboxModel.AddImageToArray(m_sFilename);
-                    OutputV = true;
+                    bSuccess = true;
                 }
             }
 
             BririDex.Shared.Core.Diagnostics.Logger.Trace("[AndroidCamera:DropboxUpload] " +
                 "bSuccess=" + 
-                OutputV);
+                bSuccess);
 
-            return OutputV;
+            return bSuccess;
         }
         #endregion
     }
