@@ -68,21 +68,21 @@ namespace QuameFen.Shared.Core.Models.AppAlerts
         {
             Logger.Trace("[AppAlertModel:GetAppAlerts]");
 
-            List<AppAlert> oAppAlert = null;
+            List<AppAlert> oAppAlerts = null;
 
             AppAlertDataModel oAppAlertDataModel = TinyIoCContainer.Current.Resolve<AppAlertDataModel>();
 
             if (oAppAlertDataModel != null)
             {
-                oAppAlert = await oAppAlertDataModel.QueryAll(true);
+                oAppAlerts = await oAppAlertDataModel.QueryAll(true);
             }
 
             // The log line shows "NULL!!!" only when the list is null. An empty list logs as an
             // empty string.
             Logger.Trace("[AppAlertModel:GetAppAlerts] GetAppAlerts=" + 
-                ((oAppAlert != null) ? String.Concat(oAppAlert.Select(o => o.ToString() + ", ")) : "NULL!!!"));
+                ((oAppAlerts != null) ? String.Concat(oAppAlerts.Select(o => o.ToString() + ", ")) : "NULL!!!"));
 
-            return oAppAlert;
+            return oAppAlerts;
         }
 
         #endregion

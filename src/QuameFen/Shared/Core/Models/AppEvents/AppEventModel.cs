@@ -41,7 +41,7 @@ namespace QuameFen.Shared.Core.Models.AppEvents
 
             // If the data model cannot be resolved, nothing is written and the method returns
             // false rather than throwing.
-            AppEventDataModel oAppEventDataModel = (AppEventDataModel)TinyIoCContainer.Current.Resolve<AppEventDataModel>();
+            AppEventDataModel oAppEventDataModel = TinyIoCContainer.Current.Resolve<AppEventDataModel>();
             if (oAppEventDataModel != null)
             {
                 bSuccess = await oAppEventDataModel.InsertAppEvent(sSubject, sDescription, eCategory, ePriority);
@@ -68,9 +68,9 @@ namespace QuameFen.Shared.Core.Models.AppEvents
 
             List<AppEvent> oAppEvents = null;
 
-            AppEventDataModel oAppEventDataManager = (AppEventDataModel)TinyIoCContainer.Current.Resolve<AppEventDataModel>();
-            if (oAppEventDataManager != null)
-                oAppEvents = await oAppEventDataManager.QueryByPriority(ePriority, true);
+            AppEventDataModel oAppEventDataModel = TinyIoCContainer.Current.Resolve<AppEventDataModel>();
+            if (oAppEventDataModel != null)
+                oAppEvents = await oAppEventDataModel.QueryByPriority(ePriority, true);
 
             // The join leaves a trailing ", " after the last event, for example "A, B, ".
             Logger.Trace("[AppEventModel:GetAppEvents] oAppEvents=" + (oAppEvents != null ? string.Concat(oAppEvents.Select(o => o.ToString() + ", ")) : "NULL!!!"));

@@ -225,8 +225,8 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
                                 Logger.Trace("[DropboxThumbnailGenerator:HandleLocalJobPhotos] sJobID=" + sJobId);
                                 // For job id "42" the pattern is "*_J42*". It matches names such
                                 // as "IMG_J42.jpg"; a name containing "_J420" is skipped below.
-                                String PhotoName = "*_J" + sJobId + "*";
-                                List<System.IO.FileInfo> oFileList = oFileSystemManager.GetFolderFileList(UploadFolderName, PhotoName);
+                                String sPhotoPattern = "*_J" + sJobId + "*";
+                                List<System.IO.FileInfo> oFileList = oFileSystemManager.GetFolderFileList(UploadFolderName, sPhotoPattern);
                                 if (oFileList != null)
                                 {
                                     foreach (var oFile in oFileList)
@@ -287,8 +287,8 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
                                 Logger.Trace("[DropboxThumbnailGenerator:HandleLocalViolationPhotos] sViolationID=" + sViolationId);
                                 // For violation id "7" the pattern is "*_V7*". Names containing
                                 // "_V70" are skipped below.
-                                String PhotoName = "*_V" + sViolationId + "*";
-                                List<System.IO.FileInfo> oFileList = oFileSystemManager.GetFolderFileList(UploadFolderName, PhotoName);
+                                String sPhotoPattern = "*_V" + sViolationId + "*";
+                                List<System.IO.FileInfo> oFileList = oFileSystemManager.GetFolderFileList(UploadFolderName, sPhotoPattern);
                                 if (oFileList != null)
                                 {
                                     foreach (var oFile in oFileList)
@@ -316,8 +316,8 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
                                 Logger.Trace("[DropboxThumbnailGenerator:HandleLocalViolationPhotos] sTemporaryID=" + sTemporaryId);
                                 // Temporary records use the "_T" marker. For id "5" the pattern is
                                 // "*_T5*".
-                                String PhotoName = "*_T" + sTemporaryId + "*";
-                                List<System.IO.FileInfo> oFileList = oFileSystemManager.GetFolderFileList(UploadFolderName, PhotoName);
+                                String sPhotoPattern = "*_T" + sTemporaryId + "*";
+                                List<System.IO.FileInfo> oFileList = oFileSystemManager.GetFolderFileList(UploadFolderName, sPhotoPattern);
                                 if (oFileList != null)
                                 {
                                     foreach (var oFile in oFileList)

@@ -47,11 +47,11 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Properties
                 var oRequestPayload = new ListLotsAndPropertiesByCompanyRequestPayload();
                 oRequestPayload.id = lCompanyID;
 
-                ServiceInvoker oSvcInvkr = new ServiceInvoker();
+                ServiceInvoker oServiceInvoker = new ServiceInvoker();
 
                 /* Invoke the web service method */
 
-                oResult = await oSvcInvkr.InvokeWebServiceMethod<
+                oResult = await oServiceInvoker.InvokeWebServiceMethod<
                     ListLotsAndPropertiesByCompanyRequest, ListLotsAndPropertiesByCompanyRequestPayload,
                     ListLotsAndPropertiesByCompanyResponse, ListLotsAndPropertiesByCompanyResponsePayload,
                     ListLotsAndPropertiesByCompanyService, ListLotsAndPropertiesByCompanyResponsePayload>

@@ -121,12 +121,12 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.LotSummary
                 SetTextViewValue(global::Shared.Droid.Resource.Id.ranger_pp_lotdetail_lotsummary_fragment_othersecurity_text, (oLot.OtherSecurityFlag == true) ? "YES" : "NO");
 
                 // Wire up the driving directions listener
-                var oView2 = View.FindViewById<Button>(global::Shared.Droid.Resource.Id.ranger_pp_lotdetail_lotsummary_fragment_drivingdirections_button);
-                if (oView2 != null)
+                var oDrivingDirectionsButton = View.FindViewById<Button>(global::Shared.Droid.Resource.Id.ranger_pp_lotdetail_lotsummary_fragment_drivingdirections_button);
+                if (oDrivingDirectionsButton != null)
                 {
                     // The coordinates are copied into the listener now, so the button uses the lot
                     // as it was loaded here.
-                    oView2.SetOnClickListener(new DrivingDirectionListener() { Latitude = oLot.PhysicalLatitude, Longitude = oLot.PhysicalLongitude });
+                    oDrivingDirectionsButton.SetOnClickListener(new DrivingDirectionListener() { Latitude = oLot.PhysicalLatitude, Longitude = oLot.PhysicalLongitude });
                 }
             }
             else

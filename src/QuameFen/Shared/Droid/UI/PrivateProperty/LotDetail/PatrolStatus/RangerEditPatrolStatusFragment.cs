@@ -93,9 +93,9 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.PatrolStatus
 			Logger.Trace ("[RangerEditPatrolStatusFragment:UfPopulateForm]");
 
 			if (!this.IsPopulated) {
-				PatrolModel oPropertyModel = new PatrolModel ();
+				PatrolModel oPatrolModel = new PatrolModel ();
 					
-				Patrol oPatrol = await oPropertyModel.GetPatrol ();
+				Patrol oPatrol = await oPatrolModel.GetPatrol ();
 				if (oPatrol != null) {
 					Logger.Trace ("[RangerEditPatrolStatusFragment:UfPopulateForm] Init spionner manager");
 					// The code table is keyed on the patrol's current status, which limits the
@@ -150,12 +150,12 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.PatrolStatus
 						return;
 					}
 
-					PatrolModel oPropertyModel = new PatrolModel ();
+					PatrolModel oPatrolModel = new PatrolModel ();
 
-					Patrol oPatrol = await oPropertyModel.GetPatrol ();
+					Patrol oPatrol = await oPatrolModel.GetPatrol ();
 					// The patrol is fetched again rather than reused from UfPopulateForm, so the
 					// update is applied to the stored patrol.
-					bool bResult = await oPropertyModel.UpdatePatrolStatus (oPatrol, this.m_oStatusListManager.GetSelected ().Code);
+					bool bResult = await oPatrolModel.UpdatePatrolStatus (oPatrol, this.m_oStatusListManager.GetSelected ().Code);
 
 					if (bResult) {
 						this.SaveSuccess ();
