@@ -174,9 +174,7 @@ namespace QuameFen.Shared.Core.Models.Push
 			Logger.Trace ("[PushBackgroundModel:MessageReceivedHandler] oMessage=" + StringUtilities.GetProperties (oMessage));
 
 			if (oMessage != null) {
-				var MessageType = oMessage.MessageType;
-
-				switch (MessageType) {
+				switch (oMessage.MessageType) {
 				case SignalRMessageType.PrivatePropertySpotterJobAssigned:
 					Logger.Trace ("[PushBackgroundModel:MessageReceivedHandler] Spotter Job Assigned");
 

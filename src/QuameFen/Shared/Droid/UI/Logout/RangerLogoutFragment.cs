@@ -79,7 +79,7 @@ namespace QuameFen.Shared.Droid.UI.Logout
 			{
 				// The same ForcedLogout extra decides both this message and which logout path
 				// UfPopulateForm takes, defaulting to a user-requested logout when absent.
-				bool bForcedLogout = ((Activity)Activity).Intent.GetBooleanExtra ("ForcedLogout", false);
+				bool bForcedLogout = Activity.Intent.GetBooleanExtra ("ForcedLogout", false);
 				if (bForcedLogout)
 				{
 					oLogoutText.Text = Resources.GetString (DroidResource.String.logout_activity_logout_complete_forced_message);
@@ -121,7 +121,7 @@ namespace QuameFen.Shared.Droid.UI.Logout
 			// HostLogout.
 			if (m_bLogoutInitiated == false)
 			{
-				bool bForcedLogout = ((Activity)Activity).Intent.GetBooleanExtra ("ForcedLogout", false);
+				bool bForcedLogout = Activity.Intent.GetBooleanExtra ("ForcedLogout", false);
 				if (bForcedLogout)
 				{
 					Logger.Trace ("[RangerLogoutFragment:UfPopulateForm] Forced Logout");

@@ -85,7 +85,7 @@ namespace QuameFen.Shared.Core.Models.Geolocation.Geofencing
 			if (oPosition != null) {
 				// If we haven't completed a check in some time, then complete a check
 
-				var tsSinceLastCheck = new TimeSpan((Int64)DateTime.Now.Ticks - LastChecked.Ticks);
+				var tsSinceLastCheck = new TimeSpan(DateTime.Now.Ticks - LastChecked.Ticks);
 				Logger.Trace("[GeofenceMonitor:CheckGeofences] tsSinceLastCheck=" + tsSinceLastCheck.TotalSeconds);
 				if (tsSinceLastCheck >= MinimumInterval) {
 					// Good. It's been long enough since the last check.
@@ -128,7 +128,7 @@ namespace QuameFen.Shared.Core.Models.Geolocation.Geofencing
 			Logger.Trace ("[GeofenceMonitor:TestMode]");
 
 			if (oPosition != null) {
-				var tsSinceLastTest = new TimeSpan ((Int64)DateTime.Now.Ticks - LastTest.Ticks);
+				var tsSinceLastTest = new TimeSpan (DateTime.Now.Ticks - LastTest.Ticks);
 
 				// Test mode throttles to 15 seconds, but CheckGeofences still enforces its own 30
 				// second minimum, so checks land about every 15 to 30 seconds.

@@ -141,7 +141,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail
                 bool bIsTablet = Resources.GetBoolean(Resource.Boolean.is_tablet);
                 Logger.Trace("[RangerCategoryFragment:ListItemSelectedHandler] bIsTablet=" + bIsTablet);
 
-                var oViewContainer = ((Activity)Activity).FindViewById<FrameLayout>(Resource.Id.ranger_pp_lotdetail_category_activity_fragment_container);
+                var oViewContainer = Activity.FindViewById<FrameLayout>(Resource.Id.ranger_pp_lotdetail_category_activity_fragment_container);
 
                 if (oViewContainer == null)
                 {

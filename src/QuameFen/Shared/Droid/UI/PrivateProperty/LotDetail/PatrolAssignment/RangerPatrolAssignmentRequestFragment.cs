@@ -70,7 +70,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.PatrolAssignment
 
             // The host activity must be a BaseFragmentActivity, or this cast throws
             // InvalidCastException.
-            m_oViewCoordinator.PlatformNavigation = new AndroidNavigation() { Activity = (BaseFragmentActivity)Activity } as IPlatformNavigation;
+            m_oViewCoordinator.PlatformNavigation = new AndroidNavigation() { Activity = (BaseFragmentActivity)Activity };
             // The content group starts visible and the activity indicator hidden. ShowGroup then
             // makes Content the shown group.
             m_oViewCoordinator.AddInferHidden(new CoordinatedViewGroup<CoordinatedViewType>(CoordinatedViewType.Content, new AndroidView() { View = View.FindViewById(Resource.Id.ranger_pp_lotdetail_patrolstatus_edit_fragment_content_view) }, true));
