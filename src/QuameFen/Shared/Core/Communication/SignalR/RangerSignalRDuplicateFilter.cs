@@ -38,7 +38,7 @@ namespace QuameFen.Shared.Core.Communication.SignalR
         #endregion
         
         #region Protected Properties
-        // PP-1002 Need to use a whitelist since we have Presence messages going in the past, but we don't want
+        // Need to use a whitelist since we have Presence messages going in the past, but we don't want
         //         to throw them out because we go back to a Patrol callup from when we were at a different Lot.
         protected List<String> Whitelist { get; set; }
         #endregion

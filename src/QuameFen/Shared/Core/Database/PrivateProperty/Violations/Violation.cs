@@ -181,9 +181,8 @@ namespace QuameFen.Shared.Core.Database.PrivateProperty.Violations
         public bool IsOfflineViolation()
         {
             // A ViolationID of zero means the server has not yet assigned an ID, so the record
-            // counts as created offline and not yet synced. This is the same value as
-            // INVALID_VIOLATION_ID.
-            return (ViolationID == 0);
+            // counts as created offline and not yet synced.
+            return (ViolationID == INVALID_VIOLATION_ID);
         }
 
     }

@@ -1584,9 +1584,9 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Patrols
 
 			Patrol oPatrol = await this.GetPatrol();
 
-			// The radius is 804.67, about half a mile in metres. With no selected patrol, or
+			// The radius is DEFAULT_RADIUS, about half a mile in metres. With no selected patrol, or
 			// missing coordinates, the geofence is reported invalid and cleared to null.
-			PatrolGeofence oPatrolGeofence = new PatrolGeofence(oPatrol, 804.67);
+			PatrolGeofence oPatrolGeofence = new PatrolGeofence(oPatrol, PatrolGeofence.DEFAULT_RADIUS);
 			if (!oPatrolGeofence.IsValid)
 			{
 				//

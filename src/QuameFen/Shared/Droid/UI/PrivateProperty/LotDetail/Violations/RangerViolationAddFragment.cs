@@ -369,8 +369,8 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.Violations
                     bSuccess = true;
                 }
                 // Checked only after the identification rule passed, so the user sees at most one
-                // validation alert per attempt. An ID of 0 is treated as no violation type chosen.
-                if ((bSuccess) && (oHelper.ViolationTypeID == 0))
+                // validation alert per attempt. An ID of INVALID_ID is treated as no violation type chosen.
+                if ((bSuccess) && (oHelper.ViolationTypeID == RangerViolationTypeListManager.INVALID_ID))
                 {
                     new Android.App.AlertDialog.Builder(Activity).SetTitle("Validation Error").SetMessage("Please choose a Violation Type.")
                         .SetPositiveButton("OK", (senderAlert, args) =>
