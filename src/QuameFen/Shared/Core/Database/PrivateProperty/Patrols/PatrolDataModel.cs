@@ -88,11 +88,7 @@ namespace QuameFen.Shared.Core.Database.PrivateProperty.Patrols
                 
                 try
                     {
-                    int iTemp;
-                    // A single BulkInsert call replaces iInserted, which is still 0 here. The
-                    // temporary only matters if more batches are ever added to this running total.
-                    iTemp = iInserted + await this.BulkInsert(oPatrols);
-                    iInserted = iTemp;
+                    iInserted += await this.BulkInsert(oPatrols);
                     }
                 catch (Exception E1)
                     {
