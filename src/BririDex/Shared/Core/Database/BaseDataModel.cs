@@ -247,9 +247,9 @@ namespace BririDex.Shared.Core.Database
 
                             DateTime dtStart = DateTime.Now;
 
-                            foreach (T oLocationData in oItems)
+                            foreach (T oItem in oItems)
                             {
-                                iInsertResult = tran.Insert(oItemConverter(oLocationData));
+                                iInsertResult = tran.Insert(oItemConverter(oItem));
 
                                 // Only rows for which Insert reports 1 are counted, so the return
                                 // can be smaller than oItems.Count.

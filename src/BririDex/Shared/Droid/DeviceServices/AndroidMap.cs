@@ -40,8 +40,8 @@ namespace BririDex.Shared.Droid.DeviceServices
 			{
 				// Values go into the geo URI unchanged, so callers must pass plain decimal
 				// strings, e.g. "47.6" and "-122.3" give geo:47.6,-122.3.
-				Android.Net.Uri oPhoneURI = Android.Net.Uri.Parse( string.Format( "geo:{0},{1}", sLatitude, sLongitude));
-				var oMapIntent = new Intent( Intent.ActionView, oPhoneURI); 
+				Android.Net.Uri oGeoURI = Android.Net.Uri.Parse( string.Format( "geo:{0},{1}", sLatitude, sLongitude));
+				var oMapIntent = new Intent( Intent.ActionView, oGeoURI); 
 				oMapIntent.SetFlags( ActivityFlags.NewTask);
 				
 				Application.Context.StartActivity( oMapIntent); 
@@ -78,11 +78,11 @@ namespace BririDex.Shared.Droid.DeviceServices
 					StringUtilities.ForceString( sZIP).Trim());
 
 				// ----- Escape That HTML URL Encoded Shiz -------
-				Android.Net.Uri oPhoneURI = Android.Net.Uri.Parse( string.Format( "geo:0,0?q={0}", System.Uri.EscapeDataString( sAddress)));
+				Android.Net.Uri oGeoURI = Android.Net.Uri.Parse( string.Format( "geo:0,0?q={0}", System.Uri.EscapeDataString( sAddress)));
 				// The 0,0 centre with a q parameter asks the map app to search for the address;
 				// e.g. "1 Main St, Springfield, IL 62701" is escaped before it is put into the
 				// URI.
-				var oMapIntent = new Intent( Intent.ActionView, oPhoneURI); 
+				var oMapIntent = new Intent( Intent.ActionView, oGeoURI); 
 				oMapIntent.SetFlags( ActivityFlags.NewTask);
 				
 				Application.Context.StartActivity( oMapIntent); 

@@ -26,25 +26,25 @@ namespace BririDex.Shared.Droid.UI {
         /// </summary>
         public string GetTextViewValue(View oRootView, int iResourceID, string sDefault) {
             // Returns sDefault when no TextView with this ID is under oRootView.
-            string sResultV = sDefault;
+            string sResult = sDefault;
             TextView tv = oRootView.FindViewById<TextView>(iResourceID);
             if (tv != null) {
-                sResultV = tv.Text;
+                sResult = tv.Text;
             }
-            return sResultV;
+            return sResult;
         }
         /// <summary>
         /// SetTextViewValue
         /// </summary>
         public bool SetTextViewValue(View oRootView, int iResourceID, string sValue) {
             // Returns false when the ID is not found, so the caller can tell that nothing was set.
-            bool bResultV = false;
+            bool bResult = false;
             TextView tv = oRootView.FindViewById<TextView>(iResourceID);
             if (tv != null) {
                 tv.Text = sValue;
-                bResultV = true;
+                bResult = true;
             }
-            return bResultV;
+            return bResult;
         }
         /// <summary>
         /// ClearEditTextValues
@@ -52,27 +52,27 @@ namespace BririDex.Shared.Droid.UI {
         public int ClearEditTextValues(ViewGroup oRootView) {
             // Walks the view tree depth-first and clears every EditText at any depth. Returns how
             // many were cleared, or 0 for a null root.
-            int iResultV = 0;
+            int iResult = 0;
             if (oRootView != null) {
                 for (int i = 0; i < oRootView.ChildCount; i++) {
                     View oView = oRootView.GetChildAt(i);
                     if (oView != null) {
                         if (oView is EditText) {
                             ((EditText)oView).Text = string.Empty;
-                            ++iResultV;
+                            ++iResult;
                         } else if (oView is ViewGroup) {
-                            iResultV += ClearEditTextValues((ViewGroup)oView);
+                            iResult += ClearEditTextValues((ViewGroup)oView);
                         }
                     }
                 }
             }
-            return iResultV;
+            return iResult;
         }
         /// <summary>
         /// HideKeyboard
         /// </summary>
         public bool HideKeyboard(Activity oActivity) {
-            bool bResultV = false;
+            bool bResult = false;
             if (oActivity != null) {
                 // Hiding the keyboard needs the window token of the focused view. With nothing
                 // focused, nothing happens and the result is false.
@@ -83,10 +83,10 @@ namespace BririDex.Shared.Droid.UI {
                     oView.ClearFocus();
                     InputMethodManager inputMethodManager =
                         (InputMethodManager)oActivity.GetSystemService(Activity.InputMethodService);
-                    bResultV = inputMethodManager.HideSoftInputFromWindow(oView.WindowToken, 0);
+                    bResult = inputMethodManager.HideSoftInputFromWindow(oView.WindowToken, 0);
                 }
             }
-            return bResultV;
+            return bResult;
         }
         #endregion Methods
     }

@@ -67,8 +67,8 @@ namespace BririDex.Shared.Core.Database.Configuration
 			// If initialization fails nothing is written and false is returned.
 			if (await Initialize(oConn))
 			{
-				ParameterExpression bvFormula;
-				bvFormula = Expression.Parameter(typeof (ConfigurationItem), "f");
+				ParameterExpression oItemParameter;
+				oItemParameter = Expression.Parameter(typeof (ConfigurationItem), "f");
 
 				Logger.Trace("[BaseConfigurationDataModel:Set] Initialized");
 
@@ -77,10 +77,10 @@ namespace BririDex.Shared.Core.Database.Configuration
 				ConfigurationItem oConfigurationItem = await this.QueryFirst<ConfigurationItem>(
 					Expression.Lambda<Func<ConfigurationItem, bool>>(
 						Expression.Call(
-							Expression.Property(bvFormula, "Key"),
+							Expression.Property(oItemParameter, "Key"),
 							typeof(String).GetMethod("Equals", new Type[] { typeof(String) }),
 							Expression.Property(Expression.Constant(new { sKey }), "sKey")),
-						new ParameterExpression[] { bvFormula }
+						new ParameterExpression[] { oItemParameter }
 					), oConn);
 
 				// An existing key is updated in place so a key keeps one row; both Value and
@@ -129,17 +129,17 @@ namespace BririDex.Shared.Core.Database.Configuration
 
 			Logger.Trace("[BaseConfigurationDataModel:Get]");
 			
-			ParameterExpression bvFormula;
-			bvFormula = Expression.Parameter(typeof (ConfigurationItem), "f");
+			ParameterExpression oItemParameter;
+			oItemParameter = Expression.Parameter(typeof (ConfigurationItem), "f");
 
 			// No connection is passed here, unlike Set, so QueryFirst supplies its own.
 			ConfigurationItem oConfigurationItem = await this.QueryFirst<ConfigurationItem>(
 				Expression.Lambda<Func<ConfigurationItem, bool>>(
 					Expression.Call(
-						Expression.Property(bvFormula, "Key"),
+						Expression.Property(oItemParameter, "Key"),
 						typeof(String).GetMethod("Equals", new Type[] { typeof(String) }),
 						Expression.Property(Expression.Constant(new { sKey }), "sKey")),
-					new ParameterExpression[] { bvFormula }
+					new ParameterExpression[] { oItemParameter }
 				));
 
 			if (oConfigurationItem != null)

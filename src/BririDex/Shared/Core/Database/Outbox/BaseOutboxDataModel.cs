@@ -216,7 +216,7 @@ namespace BririDex.Shared.Core.Database.Outbox
 			OutboxMessage oResult = null;
 			OutboxMessage	oOutboxMessage;
 			var parameterExpressionPriority = Expression.Parameter(typeof(OutboxMessage), "s");
-			var parameterExpressionCreated = Expression.Parameter(typeof(OutboxMessage), "s");
+			var parameterExpressionId = Expression.Parameter(typeof(OutboxMessage), "s");
 
 			Logger.Trace("[BaseOutboxDataModel:Peek]");
 
@@ -228,8 +228,8 @@ namespace BririDex.Shared.Core.Database.Outbox
 						Expression.Property(parameterExpressionPriority, typeof(OutboxMessage).GetMethod("get_Priority")), typeof(int)), 
 					parameterExpressionPriority),
 				Expression.Lambda<Func<OutboxMessage, int>>(
-					Expression.Property(parameterExpressionCreated, typeof(OutboxMessage).GetMethod("get_OutboxMessageId")), 
-					parameterExpressionCreated),
+					Expression.Property(parameterExpressionId, typeof(OutboxMessage).GetMethod("get_OutboxMessageId")), 
+					parameterExpressionId),
 			};
 			// Both keys sort ascending, so the lowest Priority value comes first and, within one
 			// priority, the lowest OutboxMessageId. Ties on priority therefore resolve in
@@ -282,8 +282,8 @@ namespace BririDex.Shared.Core.Database.Outbox
 		/// <returns>Objects requested</returns>
 		public async Task<List<OutboxMessage>> QueryByLookupToken(string sLookupToken)
 		{
-			var sFilterExpression = Expression.Parameter(typeof(OutboxMessage), "f");
-			var sOrderExpression = Expression.Parameter(typeof(OutboxMessage), "s");
+			var oFilterParameter = Expression.Parameter(typeof(OutboxMessage), "f");
+			var oOrderParameter = Expression.Parameter(typeof(OutboxMessage), "s");
 			List<OutboxMessage> oResult = null;
 			List<OutboxMessage> oQueryResult;
 
@@ -293,14 +293,14 @@ namespace BririDex.Shared.Core.Database.Outbox
 				// WHERE
 				Expression.Lambda<Func<OutboxMessage, bool>>
 				( 
-					Expression.Call(Expression.Property(sFilterExpression, typeof(OutboxMessage).GetMethod("get_LookupToken")), typeof(string).GetMethod("Equals", new[] { typeof(string) }), Expression.Constant(sLookupToken, typeof(string)))
-					, sFilterExpression 
+					Expression.Call(Expression.Property(oFilterParameter, typeof(OutboxMessage).GetMethod("get_LookupToken")), typeof(string).GetMethod("Equals", new[] { typeof(string) }), Expression.Constant(sLookupToken, typeof(string)))
+					, oFilterParameter 
 				)
 				// SORT
 				, Expression.Lambda<Func<OutboxMessage, DateTime>>
 				(
-					Expression.Property(sOrderExpression, typeof(OutboxMessage).GetMethod("get_CreatedDate")),
-					sOrderExpression
+					Expression.Property(oOrderParameter, typeof(OutboxMessage).GetMethod("get_CreatedDate")),
+					oOrderParameter
 				)
 				// SORT DESCENDING
 				, false
