@@ -439,7 +439,7 @@ namespace BririDex.Shared.Core.Database
         /// </summary>
         public async Task<T> QueryFirst<T>(Expression<Func<T, bool>> oFilterExpression) where T : new()
         {
-            return await this.QueryFirst<T, object>(oFilterExpression, null, true, (SQLiteAsyncConnection)null);
+            return await this.QueryFirst<T, object>(oFilterExpression, null, true, null);
         }
 
         /// <summary>
@@ -455,7 +455,7 @@ namespace BririDex.Shared.Core.Database
         /// </summary>
         public async Task<T> QueryFirst<T, U>(Expression<Func<T, bool>> oFilterExpression, Expression<Func<T, U>> oSortExpression, bool bSortAscending = true) where T : new()
         {
-            return await this.QueryFirst<T, U>(oFilterExpression, oSortExpression, bSortAscending, (SQLiteAsyncConnection)null);
+            return await this.QueryFirst<T, U>(oFilterExpression, oSortExpression, bSortAscending, null);
         }
 
         /// <summary>

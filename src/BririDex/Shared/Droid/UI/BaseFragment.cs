@@ -185,7 +185,7 @@ namespace BririDex.Shared.Droid.UI
 				EditText oText = sender as EditText;
 				InputMethodManager oManager = 
 					(InputMethodManager)Activity.GetSystemService(Android.Content.Context.InputMethodService);
-				oManager.HideSoftInputFromWindow(oText.WindowToken, 0);
+				oManager.HideSoftInputFromWindow(oText.WindowToken, HideSoftInputFlags.None);
 
 				KeyboardGo(oText);
 			}

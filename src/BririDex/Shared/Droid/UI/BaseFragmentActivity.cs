@@ -338,11 +338,7 @@ namespace BririDex.Shared.Droid.UI
 
         protected virtual async Task<bool> RefreshFragments()
         {
-            bool bSuccess = false;
-
-            bSuccess = await RefreshFragments(ChildFragmentIDs);
-
-            return bSuccess;
+            return await RefreshFragments(ChildFragmentIDs);
         }
 
         protected virtual async Task<bool> RefreshFragments(List<int> oFragmentIDs)
@@ -352,7 +348,7 @@ namespace BririDex.Shared.Droid.UI
             // fragment that is not a BaseFragment, are skipped. The result is always true.
             foreach (int iFragmentID in oFragmentIDs)
             {
-                Android.Support.V4.App.Fragment oFragment = (Android.Support.V4.App.Fragment)SupportFragmentManager.FindFragmentById(iFragmentID);
+                Android.Support.V4.App.Fragment oFragment = SupportFragmentManager.FindFragmentById(iFragmentID);
                 if (oFragment != null && 
                     oFragment is BaseFragment)
                 {

@@ -83,7 +83,7 @@ namespace BririDex.Shared.Droid.UI {
                     oView.ClearFocus();
                     InputMethodManager inputMethodManager =
                         (InputMethodManager)oActivity.GetSystemService(Activity.InputMethodService);
-                    bResult = inputMethodManager.HideSoftInputFromWindow(oView.WindowToken, 0);
+                    bResult = inputMethodManager.HideSoftInputFromWindow(oView.WindowToken, HideSoftInputFlags.None);
                 }
             }
             return bResult;

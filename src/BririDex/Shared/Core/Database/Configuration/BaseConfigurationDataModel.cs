@@ -24,20 +24,14 @@ namespace BririDex.Shared.Core.Database.Configuration
 		{
 			Logger.Trace("[BaseConfigurationDataModel:CreateTables]");
 
-			CreateTablesResult result;
-			result = await oConn.CreateTablesAsync(CreateFlags.None, typeof(ConfigurationItem));
-
-			return result;
+			return await oConn.CreateTablesAsync(CreateFlags.None, typeof(ConfigurationItem));
 		}
 
 		protected override async Task<int> DropTables(SQLiteAsyncConnection oConn)
 		{
 			Logger.Trace("[BaseConfigurationDataModel:DropTables]");
 
-			int iResult;
-			iResult = await oConn.DropTableAsync<ConfigurationItem>();
-
-			return iResult;
+			return await oConn.DropTableAsync<ConfigurationItem>();
 		}
 
 

@@ -46,8 +46,6 @@ namespace BririDex.Shared.Core.Integration.Imaging
         /// </summary>
         public async Task<string> ScanQRCode(bool bFrontCamera = false)
         {
-            string sResult = null;
-
             Logger.Trace("[ZXingManager:ScanQRCode]");
 
             //Now invoke the class that handles the ZXing scanning
@@ -55,9 +53,7 @@ namespace BririDex.Shared.Core.Integration.Imaging
             oOptions.PossibleFormats.Add(BarcodeFormat.QR_CODE);
             oOptions.UseFrontCameraIfAvailable = bFrontCamera;
 
-            sResult = await Scan(oOptions);
-
-            return sResult;
+            return await Scan(oOptions);
         }
 
         /// <summary>

@@ -234,7 +234,7 @@ namespace BririDex.Shared.Droid.UI.Alert
 
             try
             {
-                ActivityManager oActivityManager = (ActivityManager)oContext.GetSystemService("activity");
+                ActivityManager oActivityManager = (ActivityManager)oContext.GetSystemService(Context.ActivityService);
 
                 // Get All running tasks
                 List<ActivityManager.RunningTaskInfo> oRunningTasks = new List<ActivityManager.RunningTaskInfo>(oActivityManager.GetRunningTasks(100));

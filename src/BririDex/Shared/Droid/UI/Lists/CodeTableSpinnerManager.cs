@@ -86,7 +86,7 @@ namespace BririDex.Shared.Droid.UI.Lists
 
                     // Set the adapter
                     CodeTableAdapter<T, U> oAdapter = new CodeTableSpinnerManager<T, U>.CodeTableAdapter<T, U>(this.m_iLayoutResourceID, this.m_iTextViewResourceID) { AdapterData = this.Data, AdapterContext = this.Activity};
-                    this.Spinner.Adapter = (ISpinnerAdapter)oAdapter;
+                    this.Spinner.Adapter = oAdapter;
 
                     // Set the selection, if found
                     if (iSelected > 0)
