@@ -61,50 +61,59 @@ namespace QuameFen.Shared.Core.Communication.SignalR
             bool bProcessMessage = false;
             bool bMessageProcessed = false;
             
-            if(sMessage != null)
+            // Hub handlers are async void; an exception here would end the process, so it is
+            // logged and the message stays unacknowledged.
+            try
             {
-                Logger.Trace("[RangerSignalRManager:ProcessIncomingMessage] sMessage=" + StringUtilities.ForceString(sMessage));
-
-                SignalRMessage oMessage = new SignalRMessage(sMessage);
-                List<string> lstSpecialMessageIDs = new List<string>() { SIGNALR_SPECIAL_MESSAGE_ID };
-                // A new filter is built for each message, always with the same special-ID list.
-                RangerSignalRDuplicateFilter oDuplicateFilter = new RangerSignalRDuplicateFilter(lstSpecialMessageIDs);
-
-                // Filtering runs before the callback, so a duplicate never reaches the app.
-                bProcessMessage = !await oDuplicateFilter.IsDuplicateMessageID(oMessage);
-
-                if(bProcessMessage)
+                if(sMessage != null)
                 {
-                    if(MessageReceivedCallback != null)
+                    Logger.Trace("[RangerSignalRManager:ProcessIncomingMessage] sMessage=" + StringUtilities.ForceString(sMessage));
+
+                    SignalRMessage oMessage = new SignalRMessage(sMessage);
+                    List<string> lstSpecialMessageIDs = new List<string>() { SIGNALR_SPECIAL_MESSAGE_ID };
+                    // A new filter is built for each message, always with the same special-ID list.
+                    RangerSignalRDuplicateFilter oDuplicateFilter = new RangerSignalRDuplicateFilter(lstSpecialMessageIDs);
+
+                    // Filtering runs before the callback, so a duplicate never reaches the app.
+                    bProcessMessage = !await oDuplicateFilter.IsDuplicateMessageID(oMessage);
+
+                    if(bProcessMessage)
                     {
-                        bMessageProcessed = await MessageReceivedCallback(oMessage);                        
-                        Logger.Trace("[RangerSignalRManager:ProcessIncomingMessage] bMessageProcessed=" + bMessageProcessed);
+                        if(MessageReceivedCallback != null)
+                        {
+                            bMessageProcessed = await MessageReceivedCallback(oMessage);                        
+                            Logger.Trace("[RangerSignalRManager:ProcessIncomingMessage] bMessageProcessed=" + bMessageProcessed);
+                        }
+                    }
+                    else
+                    {
+                        Logger.Trace("[RangerSignalRManager:ProcessIncomingMessage] Duplicate. Ignore this message.");
+                    }
+
+                    // The filter recorded the id when it was checked; a message that was not handled
+                    // is forgotten again, so its resend is processed rather than dropped.
+                    if(bProcessMessage && !bMessageProcessed)
+                    {
+                        await oDuplicateFilter.ForgetMessageID(oMessage.MessageID);
+                    }
+
+                    // An ack goes out only after the callback returns true. The same special-ID list
+                    // given to the duplicate filter decides whether this message needs one.
+                    if(bMessageProcessed && oMessage.IsAcknowledgementRequired(lstSpecialMessageIDs))
+                    {
+                        // The result is not checked; failures are already logged inside
+                        // InvokeAcknowledgement.
+                        bool bAck = await InvokeAcknowledgement(oMessage);
+                    }
+                    else
+                    {
+                        Logger.Trace("[RangerSignalRManager:ProcessIncomingMessage] DO NOT ACK MESSAGE <<<< <<<< <<<< <<<< bMessageProcessed=" + bMessageProcessed);
                     }
                 }
-                else
-                {
-                    Logger.Trace("[RangerSignalRManager:ProcessIncomingMessage] Duplicate. Ignore this message.");
-                }
-
-                // The filter recorded the id when it was checked; a message that was not handled
-                // is forgotten again, so its resend is processed rather than dropped.
-                if(bProcessMessage && !bMessageProcessed)
-                {
-                    await oDuplicateFilter.ForgetMessageID(oMessage.MessageID);
-                }
-
-                // An ack goes out only after the callback returns true. The same special-ID list
-                // given to the duplicate filter decides whether this message needs one.
-                if(bMessageProcessed && oMessage.IsAcknowledgementRequired(lstSpecialMessageIDs))
-                {
-                    // The result is not checked; failures are already logged inside
-                    // InvokeAcknowledgement.
-                    bool bAck = await InvokeAcknowledgement(oMessage);
-                }
-                else
-                {
-                    Logger.Trace("[RangerSignalRManager:ProcessIncomingMessage] DO NOT ACK MESSAGE <<<< <<<< <<<< <<<< bMessageProcessed=" + bMessageProcessed);
-                }
+            }
+            catch (Exception E)
+            {
+                Logger.Trace("[RangerSignalRManager:ProcessIncomingMessage] EXCEPTION E=" + E);
             }
         }
 
@@ -130,14 +139,7 @@ namespace QuameFen.Shared.Core.Communication.SignalR
                         Logger.Trace("[RangerSignalRManager:RegisterClientMethods:sendPrivateMessage] sMessage=" + StringUtilities.ForceString(sMessage));
                         
 
-                        try
-                        {
-                            await ProcessIncomingMessage(sMessage);
-                        }
-                        catch (Exception E)
-                        {
-                            Logger.Trace("[RangerSignalRManager:RegisterClientMethods:sendPrivateMessage] EXCEPTION E=" + E + "");
-                        }
+                        await ProcessIncomingMessage(sMessage);
                     });
 
                     oHubProxy.On<string, string>("messageReceived", async (sClientId, sMessage) =>
@@ -147,14 +149,7 @@ namespace QuameFen.Shared.Core.Communication.SignalR
                         Logger.Trace("[RangerSignalRManager:RegisterClientMethods:messageReceived] sMessage=" + StringUtilities.ForceString(sMessage));
 
 
-                        try
-                        {
-                            await ProcessIncomingMessage(sMessage);
-                        }
-                        catch (Exception E)
-                        {
-                            Logger.Trace("[RangerSignalRManager:RegisterClientMethods:messageReceived] EXCEPTION E=" + E + "");
-                        }
+                        await ProcessIncomingMessage(sMessage);
                     });
 
                     oHubProxy.On<string, string>("broadcastMessage", async (sClientId, sMessage) =>
@@ -164,14 +159,7 @@ namespace QuameFen.Shared.Core.Communication.SignalR
                         Logger.Trace("[RangerSignalRManager:RegisterClientMethods:broadcastMessage] sMessage=" + StringUtilities.ForceString(sMessage));
 
 
-                        try
-                        {
-                            await ProcessIncomingMessage(sMessage);
-                        }
-                        catch (Exception E)
-                        {
-                            Logger.Trace("[RangerSignalRManager:RegisterClientMethods:broadcastMessage] EXCEPTION E=" + E + "");
-                        }
+                        await ProcessIncomingMessage(sMessage);
                     });
 
                     // The connection hub events are only logged. Joining is driven by StateChanged
