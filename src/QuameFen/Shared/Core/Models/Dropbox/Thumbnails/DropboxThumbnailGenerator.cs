@@ -12,6 +12,7 @@ using QuameFen.Shared.Core.Models.Dropbox;
 using QuameFen.Shared.Core.Models.Dropbox.Thumbnails;
 using System.Diagnostics;
 using BririDex.Shared.Core.FileSystem;
+using CloudStorage.Common.FileSystem;
 
 
 namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
@@ -234,7 +235,7 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
                                         // Local files are added as File-type entries holding the
                                         // full path, next to any cloud entries from the earlier
                                         // stages.
-                                        if (IsWholeIdMatch(oFile.Name, "_J", sJobId))
+                                        if (new CloudFileName(oFile.Name).JobId == sJobId)
                                             this.Add(new ThumbnailUrl(ThumbnailUrlType.File, oFile.FullName));
                                     }
                                 }
@@ -293,7 +294,7 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
                                 {
                                     foreach (var oFile in oFileList)
                                     {
-                                        if (IsWholeIdMatch(oFile.Name, "_V", sViolationId))
+                                        if (new CloudFileName(oFile.Name).ViolationId == sViolationId)
                                             this.Add(new ThumbnailUrl(ThumbnailUrlType.File, oFile.FullName));
                                     }
                                 }
@@ -322,7 +323,7 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
                                 {
                                     foreach (var oFile in oFileList)
                                     {
-                                        if (IsWholeIdMatch(oFile.Name, "_T", sTemporaryId))
+                                        if (new CloudFileName(oFile.Name).TemporaryId == sTemporaryId)
                                             this.Add(new ThumbnailUrl(ThumbnailUrlType.File, oFile.FullName));
                                     }
                                 }
@@ -340,24 +341,6 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
                 eReturn = SMTrigger.Failure;
             }
             return (eReturn);
-        }
-
-        /// <summary>
-        /// IsWholeIdMatch
-        /// </summary>
-        /// <remarks>True when marker plus id occurs in the name and is not followed by a letter or digit.</remarks>
-        private static bool IsWholeIdMatch(string sFileName, string sMarker, string sId)
-        {
-            string sToken = sMarker + sId;
-            int iIndex = sFileName.IndexOf(sToken, StringComparison.OrdinalIgnoreCase);
-            while (iIndex >= 0)
-            {
-                int iNext = iIndex + sToken.Length;
-                if (iNext >= sFileName.Length || !char.IsLetterOrDigit(sFileName[iNext]))
-                    return true;
-                iIndex = sFileName.IndexOf(sToken, iIndex + 1, StringComparison.OrdinalIgnoreCase);
-            }
-            return false;
         }
 
         /// <summary>
