@@ -145,11 +145,6 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.PatrolStatus
 			// this work item, so it is whatever the spinner held when the work ran.
 			ThreadPool.QueueUserWorkItem (async cb => {
 				try {
-					if (this.m_oStatusListManager == null) {
-						this.SaveFailure (-1, "Failed to save status");
-						return;
-					}
-
 					PatrolModel oPatrolModel = new PatrolModel ();
 
 					Patrol oPatrol = await oPatrolModel.GetPatrol ();
