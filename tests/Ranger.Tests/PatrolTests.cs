@@ -93,6 +93,12 @@ namespace Ranger.Tests
 				oApp.Do("gps 39.9700 -75.1640");
 				for (int i = 0; i < 40 && oJob.status != "@DEPARTED"; i++) Thread.Sleep(250);
 				Assert.Equal(new[] { "@ARRIVED", "@DEPARTED" }, StatusesOf(oJob).Where(s => s.StartsWith("@")));
+
+				// the finished patrol's fence stays finished: coming back marks no second arrival
+				Thread.Sleep(30500);
+				oApp.Do("gps 39.9531 -75.1640");
+				for (int i = 0; i < 40 && StatusesOf(oJob).Count(s => s.StartsWith("@")) < 3; i++) Thread.Sleep(250);
+				Assert.Equal(new[] { "@ARRIVED", "@DEPARTED" }, StatusesOf(oJob).Where(s => s.StartsWith("@")));
 			}
 		}
 	}

@@ -200,9 +200,9 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Patrols
         {
             Logger.Trace("[PatrolGeofence:NotifyComplete]");
 
-            // Leaving Complete goes back to waiting for entry. A later entry would mark the job
+            // The geofence stays Complete, so a later entry does not mark the finished job
             // "@ARRIVED" again.
-            this.WaitingForTransitionType				= GeofenceTransitionType.WaitingForEntrance;
+            this.WaitingForTransitionType				= GeofenceTransitionType.Complete;
 
             return true;
         }
