@@ -42,6 +42,18 @@ namespace Ranger.Tests
 				Assert.Contains("[ranger_pp_lotdetail_patrolstatus_fragment_status_text] TextView \"Assigned\"", oApp.Do("pick ranger_pp_lotdetail_category_fragment_list 2", "wait 500"));
 				Assert.Contains("[ranger_pp_lotdetail_patroldetail_fragment_patroljobid_text] TextView \"" + oJob.id + "\"", oApp.Do("wait 1000", "back", "wait 500", "pick ranger_pp_lotdetail_category_fragment_list 3", "wait 500"));
 				Assert.Contains("Parked in fire lane | SAFETY", oApp.Do("wait 1000", "back", "wait 500", "pick ranger_pp_lotdetail_category_fragment_list 5", "wait 1000"));
+
+				// a request made without coverage (Riverside Garage) stays queued and goes with the next one (Oak Street)
+				int iGarageJobs = AppRun.Store.PatrolJobs.Count(j => j.companyLotID == 302);
+				int iOakJobs = AppRun.Store.PatrolJobs.Count(j => j.companyLotID == 303);
+				oApp.Do("back", "wait 500", "back", "wait 500", "pick android:list 1", "wait 500", "pick ranger_pp_lotdetail_category_fragment_list 1", "wait 500",
+					"tap ranger_pp_lotdetail_patrolassignment_fragment_assignment_button", "wait 500", "network off",
+					"tap ranger_pp_lotdetail_patrolassignment_request_fragment_submit_button", "wait 1000", "network on", "back", "wait 500", "back", "wait 500",
+					"pick android:list 0", "wait 500", "pick ranger_pp_lotdetail_category_fragment_list 1", "wait 500",
+					"tap ranger_pp_lotdetail_patrolassignment_fragment_assignment_button", "wait 500",
+					"tap ranger_pp_lotdetail_patrolassignment_request_fragment_submit_button");
+				for (int i = 0; i < 40 && AppRun.Store.PatrolJobs.Count(j => j.companyLotID == 303) == iOakJobs; i++) Thread.Sleep(250);
+				Assert.Equal(iGarageJobs + 1, AppRun.Store.PatrolJobs.Count(j => j.companyLotID == 302));
 			}
 		}
 

@@ -1395,12 +1395,8 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Patrols
 				Logger.Trace("[PatrolModel:ExecuteSaveFromSession] EXEPTION E=" + e.ToString());
 			}
 
-			// Success is forced to true even when the call threw or the service reported failure,
-			// so a queued assignment request is reported as sent and is never retried. The
-			// transaction metadata is still whatever the invoker returned, or an empty result if
-			// it threw.
-			oResult.Success = true; //ALWAYS SUCCEED!!!
-
+			// Success is the invoker's, so a request that threw or failed stays queued in the
+			// outbox for a later send.
 
 			Logger.Trace("[PatrolModel:ExecuteSaveFromSession] oResult=" + oResult);
 
