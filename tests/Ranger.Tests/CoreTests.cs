@@ -1,11 +1,16 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Threading.Tasks;
+
+using BririDex.Shared.Core.Database;
 
 using QuameFen.Shared.Core.CodeTables;
 using QuameFen.Shared.Core.Communication.SignalR;
 using QuameFen.Shared.Core.Communication.SignalR.Messages;
 using QuameFen.Shared.Core.Database.PrivateProperty.Patrols;
 using QuameFen.Shared.Core.Database.PrivateProperty.Properties;
+using TinyIoC;
 using Xunit;
 
 namespace Ranger.Tests
@@ -29,6 +34,13 @@ namespace Ranger.Tests
 		[Fact]
 		public async Task PatrolsAreStoredAndReadBackByLot()
 		{
+			// a database that can't be opened (a folder stands at its file's path) stores nothing and says so
+			string sName = Path.Combine(Path.GetTempPath(), "ranger-tests", Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(sName + ".db3");
+			TinyIoCContainer.Current.Register<DatabaseManager>(new DatabaseManager(sName));
+			Assert.False(await new PatrolDataModel().InsertPatrol(new Patrol { PatrolJobID = 3, CompanyLotID = 30 }));
+			Assert.False(await new PatrolDataModel().UpdatePatrolStatus(3, "ENROUTE", DateTime.Now));
+
 			FrameworkTests.UseNewDatabase();
 			var oModel = new PatrolDataModel();
 			Assert.True(await oModel.InsertPatrol(new Patrol { PatrolJobID = 1, CompanyLotID = 10, LotName = "A" }));

@@ -644,13 +644,13 @@ namespace BririDex.Shared.Core.Database
 
                             Logger.Trace("[BaseDataModel:InsertCore] Transaction Complete. Elapsed=" + new TimeSpan(dtComplete.Ticks - dtStart.Ticks).TotalMilliseconds + "ms");
                         });
-                }
 
-                // Checked even when Initialize returned false: both counts stay 0, so a
-                // delete-only call, or an uninitialized model, reports success. Inserting 3
-                // records of which 2 report 1 gives 2 != 3 and false, though the transaction has
-                // already committed those 2.
-                bSuccess = (iInsertActualCount == iInsertExpectedCount);                   
+                    // Checked only once the model is initialized: a delete-only call reports
+                    // success, an uninitialized model failure. Inserting 3 records of which 2
+                    // report 1 gives 2 != 3 and false, though the transaction has already
+                    // committed those 2.
+                    bSuccess = (iInsertActualCount == iInsertExpectedCount);
+                }
             }
             catch (Exception E)
             {
@@ -753,12 +753,12 @@ namespace BririDex.Shared.Core.Database
                                 Logger.Trace("[BaseDataModel:UpdateCore] Transaction Complete. Elapsed=" + new TimeSpan(dtComplete.Ticks - dtStart.Ticks).TotalMilliseconds + "ms");
                             });
                     }
-                }
 
-                // Expected is 1 only when both the match expression and the action are given; with
-                // either one null both counts stay 0 and the call reports true without touching
-                // the database.
-                bSuccess = (iUpdateActualCount == iUpdateExpectedCount);
+                    // Expected is 1 only when both the match expression and the action are given;
+                    // with either one null both counts stay 0 and the call reports true without
+                    // touching the database. An uninitialized model reports false.
+                    bSuccess = (iUpdateActualCount == iUpdateExpectedCount);
+                }
             }
             catch( Exception E )
             {
