@@ -136,7 +136,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.PatrolAssignment
 
                             // Runs only after the request call has returned. If that call throws,
                             // the screen stays open.
-                            this.Activity.Finish();
+                            this.Activity?.Finish();
                         }
                     }
                 };

@@ -176,7 +176,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.PatrolStatus
 
 			// Closing the hosting activity returns the ranger to the previous screen once the
 			// status is saved.
-			Activity.Finish ();
+			Activity?.Finish ();
 		}
 
 
@@ -191,7 +191,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.PatrolStatus
 
 			// Dialogs and view changes must run on the UI thread, and this method is called from
 			// the thread-pool work item.
-			Activity.RunOnUiThread (() => {
+			Activity?.RunOnUiThread (() => {
 				new AlertDialog.Builder (Activity).SetTitle ("Save Failure").SetMessage (sErrorMessage)
 					.SetPositiveButton ("OK", delegate(object senderAlert, DialogClickEventArgs args) {
 						Logger.Trace ("[EditSummaryFragment:SaveFailure] OK Pressed");

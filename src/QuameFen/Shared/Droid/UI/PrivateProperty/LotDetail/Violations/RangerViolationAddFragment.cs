@@ -434,7 +434,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.Violations
         protected void ViolationAddSuccess()
         {
             Logger.Trace("[RangerViolationAddFragment:ViolationAddSuccess]");
-            Activity.RunOnUiThread(() =>
+            Activity?.RunOnUiThread(() =>
             {
                 Logger.Trace("[RangerViolationAddFragment:ViolationAddSuccess] Violation Added");
                 if (SelectedContentView == ViolationViewType.ContentRepeat)
@@ -463,7 +463,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.Violations
         protected void ViolationAddFailure(int iErrorCode, String sErrorMessage)
         {
             Logger.Trace("[RangerViolationAddFragment:ViolationAddFailure]");
-            Activity.RunOnUiThread(() =>
+            Activity?.RunOnUiThread(() =>
             {
                 new Android.App.AlertDialog.Builder(Activity).SetTitle("Violation Not Added").SetMessage(sErrorMessage)
                 .SetPositiveButton("OK", (senderAlert, args) =>

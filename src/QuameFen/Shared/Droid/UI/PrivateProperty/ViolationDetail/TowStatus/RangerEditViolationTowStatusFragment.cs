@@ -335,7 +335,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.TowStatus
         {
             Logger.Trace("[RangerEditViolationTowStatusFragment:SaveSuccess]");
 
-            base.Activity.Finish();
+            base.Activity?.Finish();
 
         }
 
@@ -345,7 +345,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.TowStatus
 
             // Called from the pool thread. The dialog and the view switch must run on the UI
             // thread.
-            base.Activity.RunOnUiThread(() =>
+            base.Activity?.RunOnUiThread(() =>
                 {
                     new AlertDialog.Builder(base.Activity)
                     .SetTitle("Save Failure")

@@ -201,7 +201,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.ViolationStat
       Logger.Trace("[RangerEditViolationStatusFragment:SaveSuccess]");
       // Finishing returns to the caller. This call is not marshalled to the UI thread, unlike
       // SaveFailure.
-      this.Activity.Finish();
+      this.Activity?.Finish();
     }
 
     /// <summary>
@@ -214,7 +214,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.ViolationStat
       Logger.Trace("[RangerEditViolationStatusFragment:SaveFailure]");
 
       // Display to the user
-      this.Activity.RunOnUiThread(() =>
+      this.Activity?.RunOnUiThread(() =>
       {
         Android.App.AlertDialog.Builder oAlert = new Android.App.AlertDialog.Builder(this.Activity);
         oAlert.SetTitle("Save Failure");

@@ -301,14 +301,14 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.ViolationSumm
 		protected void SaveSuccess()
 		{
 			Logger.Trace ("[RangerEditViolationSummaryFragment:SaveSuccess]");
-			this.Activity.Finish ();
+			this.Activity?.Finish ();
 		}
 		protected void SaveFailure(int iErrorCode, string sErrorMessage)
 		{
 			Logger.Trace ("[RangerEditViolationSummaryFragment:SaveFailure]");
 			// This is reached from the background save, so the alert and the view switch must be
 			// posted to the UI thread.
-			this.Activity.RunOnUiThread (() => 
+			this.Activity?.RunOnUiThread (() => 
 				{
 				new AlertDialog.Builder (this.Activity)
 				       .SetTitle ("Save Failure")
